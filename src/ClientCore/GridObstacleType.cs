@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace ClientCore
+{
+    public class GridObstacleType {
+
+        public Point start;
+        public Point end;
+
+
+    }
+}

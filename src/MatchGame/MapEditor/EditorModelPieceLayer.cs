@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+namespace MatchGame.MapEditor
+{
+	[Serializable]
+	public class EditorModelPieceLayer
+	{
+		public EditorModelPieceRow[] row;
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MessageTypeDefine {
+
+
+    public static string CHANGE_STH = "changesth";
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using ClientCore;
+
+abstract class Observer {
+	public abstract void Update();
+}

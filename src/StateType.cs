@@ -1,0 +1,6 @@
+public enum StateType
+{
+    Init,
+    Start,
+    In
+}

@@ -1,0 +1,22 @@
+using ClientCore;
+
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class UINoConnection : BaseWindow
+{
+    public void CloseWindow()
+    {
+        Close();
+    }
+
+    protected override void OnHide()
+    {
+        base.OnHide();
+        if (MapCamera.current != null)
+        {
+            MapCamera.current.operable = false;
+        }
+    }
+}
