@@ -25,7 +25,7 @@ public class AdjustStat : IStat
 		dictionary.Add("FB_Share", "q5zctq");
 		dictionary.Add("First_Open", "vd61le");
 		dictionary.Add("FirstBuy_Heart", "i7o33l");
-		dictionary.Add("FirstClick_Star", "nedais");
+		dictionary.Add("FirstClick_Start", "nedais");
 		dictionary.Add("FirstClick_Task", "jifcfz");
 		dictionary.Add("FirstEnd_Loading", "u8f29h");
 		dictionary.Add("FirstPurchase_Completed", "n6qhap");

@@ -21,7 +21,7 @@ public class CurrencyManager {
     }
 
     public int Silver {
-        get { return 100100100; }
+        get { return _curSilver; }
     }
 
     /// <summary>

@@ -47,7 +47,7 @@ public class FrenchGoldClick : BaseWindow
             {
                 TSingleton<UIManager>.Singleton.ShowWindow("GetProfits", new object[] { ProfitManager.instance.FrenchProfitsCount, false, RewardType.None, 0, CurrencyType.PROFITS }, UILayer.Popup, null, true);
                 ProfitManager.instance.GoldClickProfitCount ++;
-                if (ProfitManager.instance.FrenchProfitsCount == ProfitManager.instance.profitsId)
+                if (ProfitManager.instance.GoldClickProfitCount == ProfitManager.instance.profitsId)
                 {
                     ProfitManager.instance.AddProfitsTime();
                     ProfitManager.instance.GoldClickProfitCount = 0;

@@ -13,6 +13,15 @@ using UnityEngine;
 
 public class GSoundManager : MonoBehaviour
 {
+    /// <summary>
+    /// SoundFile IDs of the loading window's sounds.
+    /// </summary>
+    public enum GAMESOUND
+    {
+        TRANS = 68,
+        CLOSE = 69,
+    }
+
     #region UnityEngine.AudioSource
     public AudioSource music;
     private string _musicName;
@@ -51,6 +60,19 @@ public class GSoundManager : MonoBehaviour
         get
         {
             return Singleton<GSoundManager>.Instance;
+        }
+    }
+
+    void Awake()
+    {
+        // The sources come from the scene object; one made by Singleton gets its own.
+        if (music == null)
+        {
+            music = gameObject.AddComponent<AudioSource>();
+        }
+        if (sound == null)
+        {
+            sound = gameObject.AddComponent<AudioSource>();
         }
     }
 

@@ -302,7 +302,7 @@ public class LoginGame
                 TSingleton<UIManager>.Singleton.LoadWindow("UpdateGame", UILayer.Popup, (BaseWindow wnd) =>
                 {
                     UIUpdateGame updateGame = wnd as UIUpdateGame;
-                    wnd.Show(2);
+                    wnd.Show(new object[] { 2 });
                     updateGame.onClose = () =>
                     {
                         TSingleton<UIManager>.Singleton.ShowWindow("MainPanel", null, UILayer.HUD, null, false);
@@ -314,7 +314,7 @@ public class LoginGame
                 TSingleton<UIManager>.Singleton.LoadWindow("UpdateGame", UILayer.Popup, (BaseWindow wnd) =>
                 {
                     UIUpdateGame updateGame = wnd as UIUpdateGame;
-                    wnd.Show(1);
+                    wnd.Show(new object[] { 1 });
                     updateGame.onClose = () =>
                     {
                         TSingleton<UIManager>.Singleton.ShowWindow("MainPanel", null, UILayer.HUD, null, false);

@@ -691,7 +691,7 @@ public class MainPanelControl : BaseWindow
 
     private void CheckGoldPack()
     {
-        if (GoldPackManager.Singleton.CheckGoldGiftToOpen())
+        if (GoldPackManager.instance.CheckGoldGiftToOpen())
         {
             GameRecord.User.SelfShowGoldPack = true;
         }

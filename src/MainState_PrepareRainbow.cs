@@ -37,7 +37,7 @@ public class MainState_PrepareRainbow : State<LogicMain>
         {
             UnityEngine.Debug.Log("spwan piece is not null");
         }
-        effect = EffectManager.initEffectByName(PieceCreater.checkPieceEffectNeedChange(68));
+        effect = EffectManager.initEffectByName(PieceCreater.checkPieceEffectNeedChange(68, 0));
 
         effect.transform.position = flySrcPosition;
         effect.transform.SetParent(spawnPiece.transform);

@@ -288,7 +288,7 @@ public class MapCamera : MonoBehaviour
         this._inchAccelerated = Vector3.zero;
     }
 
-    public void FollowTarget(Transform target, float speed, Action action)
+    public void FollowTarget(Transform target, float speed, Action action = null)
     {
         this.ResetFollowInfo();
         if (target != null)

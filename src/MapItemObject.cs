@@ -20,6 +20,7 @@ public class MapItemObject : MapObject
                     base.OnHoldPress(holdTime);
 
                     UIManager.instance.ShowWindow("HoldBar", new object[] { false, holdTime, transform.position, instanceId, transform }, UILayer.Loading, null, false);
+                    break;
                 }
             }
         }

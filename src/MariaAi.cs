@@ -32,11 +32,11 @@ public class MariaAi : MonoBehaviour
     }
     void Update()
     { 
-        if (Scene.instance.SceneType != SceneType.HALL)   //非家里的场景返回
+        if (TSingleton<Scene>.Singleton.SceneType != SceneType.HALL)   //非家里的场景返回
         {
             return;
         }
-        if (!GoodsManager.instance.isPlayFilm)
+        if (!TSingleton<GoodsManager>.Singleton.isPlayFilm)
         {
             bubbleTimer -= Time.deltaTime;
             actionTimer -= Time.deltaTime;
@@ -126,7 +126,7 @@ public class MariaAi : MonoBehaviour
         UnityEngine.Events.UnityEvent ev = events[endPoint];
         ev.RemoveAllListeners();
 
-        if (!GoodsManager.instance.isPlayFilm)
+        if (!TSingleton<GoodsManager>.Singleton.isPlayFilm)
         {
             ev.AddListener(() =>
             {

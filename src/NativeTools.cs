@@ -62,6 +62,16 @@ public class NativeTools
 		}
 
 		public string GetUniquePsuedoID(){
-			return _androidJacaObj.Call<string> ("GetUniquePsuedoID");
+			if (Application.platform == RuntimePlatform.Android) {
+				return _androidJacaObj.Call<string> ("GetUniquePsuedoID");
+			}
+			// Off Android: an id made once per install and kept in PlayerPrefs.
+			string id = PlayerPrefs.GetString("UniquePsuedoID", string.Empty);
+			if (string.IsNullOrEmpty(id)) {
+				id = System.Guid.NewGuid().ToString("N");
+				PlayerPrefs.SetString("UniquePsuedoID", id);
+				PlayerPrefs.Save();
+			}
+			return id;
 		}
 }

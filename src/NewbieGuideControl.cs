@@ -113,7 +113,7 @@ public class NewbieGuideControl : BaseWindow
 			guideText2.gameObject.SetActive(true);
 		}
 
-		if ((guide.m_Scene == (int)Scene.Type.MAIN && guide.m_GuideType == (int)TutorialType.GUIDE) || (guide.m_Scene == (int)Scene.Type.GAME && guide.m_GuideType == (int)TutorialType.CANT_TAP && (guide.m_UnlockLevel == 2 || guide.m_UnlockLevel == 3 ||  guide.m_UnlockLevel == 9 || guide.m_UnlockLevel == 22 || guide.m_UnlockLevel == 24 || guide.m_UnlockLevel == 81)))
+		if ((guide.m_Scene == (int)SceneType.HALL && guide.m_GuideType == (int)TutorialType.GUIDE) || (guide.m_Scene == (int)SceneType.GAME && guide.m_GuideType == (int)TutorialType.CANT_TAP && (guide.m_UnlockLevel == 2 || guide.m_UnlockLevel == 3 ||  guide.m_UnlockLevel == 9 || guide.m_UnlockLevel == 22 || guide.m_UnlockLevel == 24 || guide.m_UnlockLevel == 81)))
 		{
 			guideRectTrans.anchoredPosition = new Vector3(float.Parse(guide.m_GuideContentPos[0]), float.Parse(guide.m_GuideContentPos[1]), float.Parse(guide.m_GuideContentPos[2]));
 		}
@@ -219,7 +219,7 @@ public class NewbieGuideControl : BaseWindow
 	            GuideManager.instance.SetGuide(cfg.m_NextId);
 	            if (GuideManager.instance.curGuideCfg.m_GuideType == (int)TutorialType.GUIDE ||
 	                (GuideManager.instance.curGuideCfg.m_GuideType == (int)TutorialType.CANT_TAP &&
-	                 (int)TSingleton<Scene>.Singleton.SceneType == GuideManager.instance.curGuideCfg.m_Scene))
+	                 (int)TSingleton<ClientCore.Scene>.Singleton.SceneType == GuideManager.instance.curGuideCfg.m_Scene))
 	            {
 	                GuideManager.instance.ShowGuide();
 	            }

@@ -77,7 +77,7 @@ public class PlayerMoveAi : MonoBehaviour
                 int n = Global.Srand.Next(0, AiPlayerID.Count);
                 while (Counts.Contains(n))
                 {
-                    n = Global.Srand.Next(0, PathManagers.Length);
+                    n = Global.Srand.Next(0, AiPlayerID.Count);
                 }
                 Counts.Add(n);
             }

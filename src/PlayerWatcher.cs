@@ -59,7 +59,7 @@ public class PlayerWatcher
 		}
 		string empty = string.Empty;
 		string arg = "playerinfo";
-		empty = $"http://203.0.113.10/{arg}/";
+		empty = ServerConfig.instance.GetUrl(arg) + "/";
 		// The snapshot is serialized to JSON and appended to the URL path, and the request is sent
 		// without handling its response.
 		new BestHTTP.HTTPRequest(new Uri(empty + JsonUtility.ToJson(playerInfo))).Send();

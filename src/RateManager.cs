@@ -75,13 +75,6 @@ public class RateManager
 
     private string GetUrl(string url)
     {
-        if (Application.platform == RuntimePlatform.WindowsEditor)
-        {
-            return "http://127.0.0.1:5000/" + url;
-        }
-        else
-        {
-            return "http://203.0.113.10/gamecms/" + url;
-        }
+        return ServerConfig.instance.GetUrl(url);
     }
 }

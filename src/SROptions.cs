@@ -119,7 +119,7 @@ public class SROptions
 
     public void TestVideo1()
     {
-        if (AdManager.instance.HasVideo())
+        if (AdManager.instance.HasVideo("1"))
         {
             Debug.Log("has video and start play");
             AdManager.instance.ShowAd(1, new AdShowCallback());
@@ -147,7 +147,7 @@ public class SROptions
 
     public void TestVideo5()
     {
-        AdManager.instance.ShowAd(3, new AdShowCallback());
+        AdManager.instance.ShowAd(5, new AdShowCallback());
     }
 
     public void TestBuyEevent()

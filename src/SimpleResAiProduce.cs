@@ -133,7 +133,7 @@ public class SimpleResAiProduce : FilmInvolvedAI
                     int n = Global.Srand.Next(0, AiPlayerID.Count);
                     while (Counts.Contains(n))
                     {
-                        n = Global.Srand.Next(0, pathManages.Length);
+                        n = Global.Srand.Next(0, AiPlayerID.Count);
                     }
                     Counts.Add(n);
                 }

@@ -9,11 +9,7 @@ public class TelleVanStat : IStat
 
 	public string GetUrl(string url)
 	{
-		if (Application.platform == RuntimePlatform.WindowsEditor)
-		{
-			return "http://127.0.0.1:5000" + url;
-		}
-		return "http://203.0.113.10" + url;
+		return ServerConfig.instance.baseUrl + url;
 	}
 
 	public void Init()

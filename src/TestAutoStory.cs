@@ -25,7 +25,7 @@ public class TestAutoStory : MonoBehaviour {
                 UIDrama uidrama = bw as UIDrama;
                 StartCoroutine(wait(5, () =>
                 {
-                    if (GoodsManager.instance.isPlayFilm)
+                    if (TSingleton<GoodsManager>.Singleton.isPlayFilm)
                     {
                         uidrama.CloseWindow();
                     }
@@ -52,7 +52,7 @@ public class TestAutoStory : MonoBehaviour {
             case "GetReward":
                 StartCoroutine(wait(2, bw.Close));
                 break;
-            case "ComeUpDogName":
+            case "ComeUPDogName":
                 UIComeUpDogName uicud = bw as UIComeUpDogName;
                 StartCoroutine(wait(2, () =>
                 {

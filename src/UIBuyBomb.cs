@@ -95,7 +95,7 @@ public class UIBuyBomb : BaseWindow
                 BuyButton.SetActive(!_isHasShowAd);
                 FreeContent.SetActive(_isHasShowAd);
                 buyText.text = priceText.text;
-                GameRecord.GetSingleton().SaveUser(true);
+                GameRecord.Singleton.SaveUser(true);
                 adCount.text = ( TSingleton<TableDB>.Singleton.AdTable[((int)type)].maxCount- AdManager.instance.GetAdCount((int)type)).ToString();
             }
         }
@@ -139,7 +139,7 @@ public class UIBuyBomb : BaseWindow
     {
         if (Stamina.instance.enoughStamina)
         {
-            UIManager.GetSingleton().ShowWindow("StartLevel", null, UILayer.Popup, null, true);
+            UIManager.Singleton.ShowWindow("StartLevel", null, UILayer.Popup, null, true);
         }
         else
         {
@@ -156,7 +156,7 @@ public class UIBuyBomb : BaseWindow
             {
                 if (Stamina.instance.enoughStamina)
                 {
-                    UIManager.GetSingleton().ShowWindow("StartLevel", null, UILayer.Popup, null, true);
+                    UIManager.Singleton.ShowWindow("StartLevel", null, UILayer.Popup, null, true);
                 }
                 else
                 {
@@ -167,16 +167,16 @@ public class UIBuyBomb : BaseWindow
             {
                 if (SceneManager.GetActiveScene().name == "MainScene")
                 {
-                    UIManager.GetSingleton().GetWindow<UIStartGame>("StartLevel", true).IsFromBuyState = 1;
-                    UIManager.GetSingleton().ShowWindow("StartLevel", null, UILayer.Popup, null, true);
+                    UIManager.Singleton.GetWindow<UIStartGame>("StartLevel", true).IsFromBuyState = 1;
+                    UIManager.Singleton.ShowWindow("StartLevel", null, UILayer.Popup, null, true);
                 }
 
                 if (SceneManager.GetActiveScene().name == "GameScene")
                 {
                     if (!GridManager.Instance().targetManager.isFinishTarget && ClientCore.GridManager.Instance().targetManager.getStep() == 0)
                     {
-                        UIManager.GetSingleton().GetWindow<UIStartGame>("StartLevel", true).IsFromBuyState = 1;
-                        UIManager.GetSingleton().ShowWindow("StartLevel", null, UILayer.Popup, null, true);
+                        UIManager.Singleton.GetWindow<UIStartGame>("StartLevel", true).IsFromBuyState = 1;
+                        UIManager.Singleton.ShowWindow("StartLevel", null, UILayer.Popup, null, true);
                     }
                 }
             }
@@ -185,24 +185,24 @@ public class UIBuyBomb : BaseWindow
         {
             if (finishCount == 1)
             {
-                UIManager.GetSingleton().ShowWindow("Shop", new object[] { 4, false, 1 }, UILayer.Popup, null, true);
+                UIManager.Singleton.ShowWindow("Shop", new object[] { 4, false, 1 }, UILayer.Popup, null, true);
             }
             else
             {
                 if (SceneManager.GetActiveScene().name == "MainScene")
                 {
-                    UIManager.GetSingleton().ShowWindow("Shop", new object[] { 7, false, 1 }, UILayer.Popup, null, true);
+                    UIManager.Singleton.ShowWindow("Shop", new object[] { 7, false, 1 }, UILayer.Popup, null, true);
                 }
 
                 if (SceneManager.GetActiveScene().name == "GameScene")
                 {
                     if (!GridManager.Instance().targetManager.isFinishTarget && ClientCore.GridManager.Instance().targetManager.getStep() == 0)
                     {
-                        UIManager.GetSingleton().ShowWindow("Shop", new object[] { 3, false, 1 }, UILayer.Popup, null, true);
+                        UIManager.Singleton.ShowWindow("Shop", new object[] { 3, false, 1 }, UILayer.Popup, null, true);
                     }
                     else
                     {
-                        UIManager.GetSingleton().ShowWindow("Shop", new object[] { 5, false, 1 }, UILayer.Popup, null, true);
+                        UIManager.Singleton.ShowWindow("Shop", new object[] { 5, false, 1 }, UILayer.Popup, null, true);
                     }
                 }
             }
@@ -214,7 +214,7 @@ public class UIBuyBomb : BaseWindow
             {
                 if (Stamina.instance.enoughStamina)
                 {
-                    UIManager.GetSingleton().ShowWindow("StartLevel", null, UILayer.Popup, null, true);
+                    UIManager.Singleton.ShowWindow("StartLevel", null, UILayer.Popup, null, true);
                 }
                 else
                 {
@@ -238,7 +238,7 @@ public class UIBuyBomb : BaseWindow
                 if (GameRecord.User.ShowlevelAdCount != -1)
                 {
                     GameRecord.User.ShowlevelAdCount++;
-                    GameRecord.GetSingleton().SaveUser(true);
+                    GameRecord.Singleton.SaveUser(true);
                 }
             }
         }
@@ -248,23 +248,23 @@ public class UIBuyBomb : BaseWindow
 
     public void Buy()
     {
-        UIStartGame startGameUI = UIManager.GetSingleton().GetWindow<UIStartGame>("StartLevel", true);
+        UIStartGame startGameUI = UIManager.Singleton.GetWindow<UIStartGame>("StartLevel", true);
         UserSetting userSettingEx = GameRecord.User;
 
         if (TSingleton<ItemManager>.Singleton.buybomb == 1)
         {
-            TableGoods goods = TSingleton<TableDB>.Instance().GoodsTable[1003];
+            TableGoods goods = TSingleton<TableDB>.Singleton.GoodsTable[1003];
             if (CurrencyManager.instance.enoughSliver((int)goods.m_Price))
             {
                 CurrencyManager.instance.UseSilver((int)goods.m_Price,CurrencyType.BUYBOMB);
                 userSettingEx.itemZhaDanCount += goods.m_Count;
-                GameRecord.GetSingleton().SaveUser(true);
+                GameRecord.Singleton.SaveUser(true);
                 startGameUI.AddInSelectedList(0);
                 _chooseCount = 1;
                 CloseEx();
                 TSingleton<GoodsManager>.Singleton.TiShiType = 2;
-                UIManager.GetSingleton().ShowWindow("TiShiFanKui", null, UILayer.Notice, null, true);
-                StatManager.instance.Buy(TSingleton<TableDB>.Instance().GoodsTable[1003].m_StatisticsId.ToString(), goods.m_Count, goods.m_Price);
+                UIManager.Singleton.ShowWindow("TiShiFanKui", null, UILayer.Notice, null, true);
+                StatManager.instance.Buy(TSingleton<TableDB>.Singleton.GoodsTable[1003].m_StatisticsId.ToString(), goods.m_Count, goods.m_Price);
             }
             else
             {
@@ -273,18 +273,18 @@ public class UIBuyBomb : BaseWindow
         }
         if (TSingleton<ItemManager>.Singleton.buybomb == 2)
         {
-            TableGoods goods = TSingleton<TableDB>.Instance().GoodsTable[1001];
+            TableGoods goods = TSingleton<TableDB>.Singleton.GoodsTable[1001];
             if (CurrencyManager.instance.enoughSliver((int)goods.m_Price))
             {
                 CurrencyManager.instance.UseSilver((int)goods.m_Price, CurrencyType.BUYBOMB);
                 userSettingEx.itemCaihongCount += goods.m_Count;
-                GameRecord.GetSingleton().SaveUser(true);
+                GameRecord.Singleton.SaveUser(true);
                 _chooseCount = 1;
                 startGameUI.AddInSelectedList(1);
                 CloseEx();
                 TSingleton<GoodsManager>.Singleton.TiShiType = 2;
-                UIManager.GetSingleton().ShowWindow("TiShiFanKui", null, UILayer.Notice, null, true);
-                StatManager.instance.Buy(TSingleton<TableDB>.Instance().GoodsTable[1001].m_StatisticsId.ToString(), goods.m_Count, goods.m_Price);
+                UIManager.Singleton.ShowWindow("TiShiFanKui", null, UILayer.Notice, null, true);
+                StatManager.instance.Buy(TSingleton<TableDB>.Singleton.GoodsTable[1001].m_StatisticsId.ToString(), goods.m_Count, goods.m_Price);
             }
             else
             {
@@ -293,18 +293,18 @@ public class UIBuyBomb : BaseWindow
         }
         if (TSingleton<ItemManager>.Singleton.buybomb == 3)
         {
-            TableGoods goods = TSingleton<TableDB>.Instance().GoodsTable[1002];
+            TableGoods goods = TSingleton<TableDB>.Singleton.GoodsTable[1002];
             if (CurrencyManager.instance.enoughSliver((int)goods.m_Price))
             {
                 CurrencyManager.instance.UseSilver((int)goods.m_Price, CurrencyType.BUYBOMB);
                 userSettingEx.itemZhaYaoCount += goods.m_Count;
-                GameRecord.GetSingleton().SaveUser(true);
+                GameRecord.Singleton.SaveUser(true);
                 _chooseCount = 1;
                 CloseEx();
                 startGameUI.AddInSelectedList(2);
                 TSingleton<GoodsManager>.Singleton.TiShiType = 2;
-                UIManager.GetSingleton().ShowWindow("TiShiFanKui", null, UILayer.Notice, null, true);
-                StatManager.instance.Buy(TSingleton<TableDB>.Instance().GoodsTable[1002].m_StatisticsId.ToString(), goods.m_Count, goods.m_Price);
+                UIManager.Singleton.ShowWindow("TiShiFanKui", null, UILayer.Notice, null, true);
+                StatManager.instance.Buy(TSingleton<TableDB>.Singleton.GoodsTable[1002].m_StatisticsId.ToString(), goods.m_Count, goods.m_Price);
 
             }
             else
@@ -315,12 +315,12 @@ public class UIBuyBomb : BaseWindow
 
         if (TSingleton<ItemManager>.Singleton.buybomb == 4)
         {
-            TableGoods goods = TSingleton<TableDB>.Instance().GoodsTable[1004];
+            TableGoods goods = TSingleton<TableDB>.Singleton.GoodsTable[1004];
             if (CurrencyManager.instance.enoughSliver((int)goods.m_Price))
             {
                 CurrencyManager.instance.UseSilver((int)goods.m_Price, CurrencyType.BUYBOMB);
                 userSettingEx.itemChuiziCount += goods.m_Count;
-                GameRecord.GetSingleton().SaveUser(true);
+                GameRecord.Singleton.SaveUser(true);
                 GameItemManager.instance.initItem();
                 if (finishCount == 1)
                 {
@@ -333,8 +333,8 @@ public class UIBuyBomb : BaseWindow
                 IsBuyHammer = true;
                 CloseEx();
                 TSingleton<GoodsManager>.Singleton.TiShiType = 2;
-                UIManager.GetSingleton().ShowWindow("TiShiFanKui", null, UILayer.Notice, null, true);
-                StatManager.instance.Buy(TSingleton<TableDB>.Instance().GoodsTable[1004].m_StatisticsId.ToString(), goods.m_Count, goods.m_Price);
+                UIManager.Singleton.ShowWindow("TiShiFanKui", null, UILayer.Notice, null, true);
+                StatManager.instance.Buy(TSingleton<TableDB>.Singleton.GoodsTable[1004].m_StatisticsId.ToString(), goods.m_Count, goods.m_Price);
             }
             else
             {
@@ -344,12 +344,12 @@ public class UIBuyBomb : BaseWindow
 
         if (TSingleton<ItemManager>.Singleton.buybomb == 5)
         {
-            TableGoods goods = TSingleton<TableDB>.Instance().GoodsTable[1005];
+            TableGoods goods = TSingleton<TableDB>.Singleton.GoodsTable[1005];
             if (CurrencyManager.instance.enoughSliver((int)goods.m_Price))
             {
                 CurrencyManager.instance.UseSilver((int)goods.m_Price, CurrencyType.BUYBOMB);
                 userSettingEx.itemSwitchCount += goods.m_Count;
-                GameRecord.GetSingleton().SaveUser(true);
+                GameRecord.Singleton.SaveUser(true);
                 GameItemManager.instance.initItem();
                 if (finishCount == 1)
                 {
@@ -361,8 +361,8 @@ public class UIBuyBomb : BaseWindow
                 }
                 CloseEx();
                 TSingleton<GoodsManager>.Singleton.TiShiType = 2;
-                UIManager.GetSingleton().ShowWindow("TiShiFanKui", null, UILayer.Notice, null, true);
-                StatManager.instance.Buy(TSingleton<TableDB>.Instance().GoodsTable[1005].m_StatisticsId.ToString(), goods.m_Count, goods.m_Price);
+                UIManager.Singleton.ShowWindow("TiShiFanKui", null, UILayer.Notice, null, true);
+                StatManager.instance.Buy(TSingleton<TableDB>.Singleton.GoodsTable[1005].m_StatisticsId.ToString(), goods.m_Count, goods.m_Price);
             }
             else
             {
@@ -372,12 +372,12 @@ public class UIBuyBomb : BaseWindow
 
         if (TSingleton<ItemManager>.Singleton.buybomb == 6)
         {
-            TableGoods goods = TSingleton<TableDB>.Instance().GoodsTable[1010];
+            TableGoods goods = TSingleton<TableDB>.Singleton.GoodsTable[1010];
             if (CurrencyManager.instance.enoughSliver((int)goods.m_Price))
             {
                 CurrencyManager.instance.UseSilver((int)goods.m_Price, CurrencyType.BUYBOMB);
                 userSettingEx.itemBigHammerCount += goods.m_Count;
-                GameRecord.GetSingleton().SaveUser(true);
+                GameRecord.Singleton.SaveUser(true);
                 GameItemManager.instance.initItem();
                 IsBuyHammer = true;
                 if (finishCount == 1)
@@ -390,8 +390,8 @@ public class UIBuyBomb : BaseWindow
                 }
                 CloseEx();
                 TSingleton<GoodsManager>.Singleton.TiShiType = 2;
-                UIManager.GetSingleton().ShowWindow("TiShiFanKui", null, UILayer.Notice, null, true);
-                StatManager.instance.Buy(TSingleton<TableDB>.Instance().GoodsTable[1010].m_StatisticsId.ToString(), goods.m_Count, goods.m_Price);
+                UIManager.Singleton.ShowWindow("TiShiFanKui", null, UILayer.Notice, null, true);
+                StatManager.instance.Buy(TSingleton<TableDB>.Singleton.GoodsTable[1010].m_StatisticsId.ToString(), goods.m_Count, goods.m_Price);
             }
             else
             {
@@ -421,7 +421,7 @@ public class UIBuyBomb : BaseWindow
             _chooseCount = 2;
             Close();
             TSingleton<GoodsManager>.Singleton.TiShiType = 3;
-            UIManager.GetSingleton().ShowWindow("TiShiFanKui", null, UILayer.Notice, null, true);
+            UIManager.Singleton.ShowWindow("TiShiFanKui", null, UILayer.Notice, null, true);
         }
     }
     public void CloseWindow()

@@ -181,7 +181,7 @@ public class UIBuySteps : BaseWindow
 				}
 			}
 			GameRecord.User.hasShowBuyFiveStepOff = true;
-			TSingleton<GameRecord>.Singleton.SaveUser(immediate: true);
+			TSingleton<GameRecord>.Singleton.SaveUser(true);
 			_isFromSaleOff = true;
 			saleText.text = num3 + "%";
 			_buyPrice = num2;
@@ -273,7 +273,7 @@ public class UIBuySteps : BaseWindow
             GSoundManager.instance.music.Play();
             CurrencyManager.instance.UseSilver(_buyPrice, CurrencyType.BUYSTEP);
             stepId = TSingleton<TableDB>.Singleton.StepTable[stepId].m_NextId;
-            TSingleton<GameRecord>.Singleton.SaveUser(immediate: true);
+            TSingleton<GameRecord>.Singleton.SaveUser(true);
             GridManager.Instance().targetManager.addStepCallback(5);
             GridManager.Instance().targetManager.haveBuyStep = true;
             GridManager.Instance().pieceControl.InitDropPieceInBuyStep();
@@ -288,7 +288,7 @@ public class UIBuySteps : BaseWindow
                 {
                     for (int j = 0; j < 9; j++)
                     {
-                        Piece.DigitalBomb digitalBomb = GridManager.Instance().m_grids[i, j].middlePiece as Piece.DigitalBomb;
+                        ClientCore.MatchGame.Piece.DigitalBomb digitalBomb = GridManager.Instance().m_grids[i, j].middlePiece as ClientCore.MatchGame.Piece.DigitalBomb;
                         if (digitalBomb != null && digitalBomb.name == "digitalBomb")
                         {
                             digitalBomb.BuyHp();
@@ -452,11 +452,11 @@ public class UIBuySteps : BaseWindow
     {
         GameRecord.User.stuckCount++;
         TSingleton<GoodsManager>.Singleton.isGameFail = true;
-        TSingleton<GameRecord>.Singleton.SaveUser(immediate: true);
+        TSingleton<GameRecord>.Singleton.SaveUser(true);
         TableDifficultControl tableDifficultControl = TSingleton<TableDB>.Singleton.DifficultControl[GridManager.Instance().getLevelConfig().getIntLevelName()];
         GridManager gridManager = GridManager.Instance();
         PlayerData.instance.ContinuousFailLevels++;
-        TSingleton<GameRecord>.Singleton.SaveUser(immediate: true);
+        TSingleton<GameRecord>.Singleton.SaveUser(true);
         PlayerData.instance.ContinuousPassLevels = 0;
         StatManager.instance.StatLevel(GridManager.instance.levelStat, isWin: false);
         if (PlayerData.instance.ContinuousFailLevels <= tableDifficultControl.m_difficult_n)

@@ -41,7 +41,7 @@ public class UICgLoding : BaseWindow
     {
         StatManager.instance.FirstEvent(StatEvent.EndLoadFromCG);
         TSingleton<UIManager>.Singleton.HideWindow("CgLooding");
-        TSingleton<UIManager>.Singleton.DestroyWindow("CgLooding", forceDestroy: true);
+        TSingleton<UIManager>.Singleton.DestroyWindow("CgLooding", unload: true);
         context.GetService<ILoginService>().Enter();
     }
 
@@ -77,7 +77,7 @@ public class UICgLoding : BaseWindow
     private void DelayEnterGame()
     {
         TSingleton<UIManager>.Singleton.HideWindow("CgLooding");
-        TSingleton<UIManager>.Singleton.DestroyWindow("CgLooding", forceDestroy: true);
+        TSingleton<UIManager>.Singleton.DestroyWindow("CgLooding", unload: true);
         ApplicationContext applicationContext = Context.GetApplicationContext();
         applicationContext.GetService<ILoginService>().Enter();
     }

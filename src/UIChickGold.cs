@@ -74,7 +74,7 @@ public class UIChickGold : BaseWindow
 			{
 				TSingleton<UIManager>.Singleton.ShowWindow("StartLevel", new UnityEngine.Object[0]);
 			}
-			TSingleton<UIManager>.Singleton.DestroyWindow("Drama", forceDestroy: false);
+			TSingleton<UIManager>.Singleton.DestroyWindow("Drama", unload: false);
 		}
 	}
 

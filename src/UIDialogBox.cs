@@ -55,9 +55,9 @@ public class UIDialogBox : BaseWindow
         dialogContent.Clear();
         for (int i = 0; i < type.Length; i++)
         {
-            if (!dialogContent.Contains(TableDB.instance.CharactersDialogTable[type[i]]))
+            if (!dialogContent.Contains(TableDB.Singleton.CharactersDialogTable[type[i]]))
             {
-                dialogContent.Add(TableDB.instance.CharactersDialogTable[type[i]]);
+                dialogContent.Add(TableDB.Singleton.CharactersDialogTable[type[i]]);
                 int last = dialogContent.Count - 1;
                 dialogContent[last].m_Content = dialogContent[last].m_Content.Replace("PlayerName", PlayerData.instance.playerName).Replace("DogName", PlayerData.instance.DogName);
             }
@@ -166,11 +166,11 @@ public class UIDialogBox : BaseWindow
         {
             if (storyName.ToString().Contains("Story") || storyName.ToString().Contains("HotDogs"))
             {
-                UIManager.instance.ShowWindow("TaskTips", new object[] { TableDB.instance.StoryPointTable[GameRecord.User.progressPlot + 1].m_StoryName, dialogContent[playIndex].m_TaskTipPicID }, UILayer.Notice);
+                UIManager.instance.ShowWindow("TaskTips", new object[] { TableDB.Singleton.StoryPointTable[GameRecord.User.progressPlot + 1].m_StoryName, dialogContent[playIndex].m_TaskTipPicID }, UILayer.Notice);
             }
             if (storyName.ToString().Contains("Party"))
             {
-                UIManager.instance.ShowWindow("TaskTips", new object[] { TableDB.instance.StoryPointExtraTable[GameRecord.User.ExtraprogressPlot + 1].m_StoryName, dialogContent[playIndex].m_TaskTipPicID }, UILayer.Notice);
+                UIManager.instance.ShowWindow("TaskTips", new object[] { TableDB.Singleton.StoryPointExtraTable[GameRecord.User.ExtraprogressPlot + 1].m_StoryName, dialogContent[playIndex].m_TaskTipPicID }, UILayer.Notice);
             }
             isShowTaskTips = true;
         }

@@ -179,6 +179,7 @@ public class UILoader : BaseWindow
     {
         yield return new WaitForSeconds(0.3f);
         GSoundManager.instance.PlayAudio((int)GSoundManager.GAMESOUND.CLOSE, 0);
+        OnLoadingEnd();
     }
 
     protected override void OnHide()

@@ -367,7 +367,7 @@ public class UIStartGame : BaseWindow
 
                 Stamina.instance.DecreaseStamina();
                 //开始游戏
-                TSingleton<Scene>.Singleton.EnterScene((int)EnumScene.GameScene, GameRecord.User.level);
+                TSingleton<ClientCore.Scene>.Singleton.EnterScene((int)EnumScene.GameScene, GameRecord.User.level);
             }
             else
             {
@@ -423,7 +423,7 @@ public class UIStartGame : BaseWindow
 
         if (_chooseCount == 4)
         {
-            TSingleton<Scene>.Singleton.EnterScene((int)EnumScene.GameScene, GameRecord.User.level);
+            TSingleton<ClientCore.Scene>.Singleton.EnterScene((int)EnumScene.GameScene, GameRecord.User.level);
             if (SceneManager.GetActiveScene().name == "MainScene")
             {
                 if (GameRecord.User.level > 20)
@@ -536,7 +536,7 @@ public class UIStartGame : BaseWindow
             GameRecord.User.LastAdTime = time.ToString();
             TSingleton<GameRecord>.Singleton.SaveUser();
             Debug.Log("播放广告");
-            AdManager.instance.ShowInterstitial((int)RewardVideoSource.RetryReward, new AdShowCallback());
+            AdManager.instance.ShowInterstitial((int)RewardVideoSource.Retry, new AdShowCallback());
         }
         if (continueFailCount + 1 >= 3)
         {
@@ -689,7 +689,7 @@ public class UIStartGame : BaseWindow
         {
             if (cfg.m_ID == 24 && GameRecord.User.HasZDItemsGuide == true)
             {
-                TSingleton<Scene>.Singleton.EnterScene((int)EnumScene.GameScene, GameRecord.User.level);
+                TSingleton<ClientCore.Scene>.Singleton.EnterScene((int)EnumScene.GameScene, GameRecord.User.level);
                 GameRecord.User.HasZDItemsGuide = false;
                 TSingleton<GameRecord>.Singleton.SaveUser();
 
@@ -698,7 +698,7 @@ public class UIStartGame : BaseWindow
 
             if (cfg.m_ID == 31 && GameRecord.User.HasChItemsGuide == true)
             {
-                TSingleton<Scene>.Singleton.EnterScene((int)EnumScene.GameScene, GameRecord.User.level);
+                TSingleton<ClientCore.Scene>.Singleton.EnterScene((int)EnumScene.GameScene, GameRecord.User.level);
                 GameRecord.User.HasChItemsGuide = false;
                 TSingleton<GameRecord>.Singleton.SaveUser();
 
@@ -707,7 +707,7 @@ public class UIStartGame : BaseWindow
 
             if (cfg.m_ID == 34 && GameRecord.User.HasZYItemsGuide == true)
             {
-                TSingleton<Scene>.Singleton.EnterScene((int)EnumScene.GameScene, GameRecord.User.level);
+                TSingleton<ClientCore.Scene>.Singleton.EnterScene((int)EnumScene.GameScene, GameRecord.User.level);
                 GameRecord.User.HasZYItemsGuide = false;
                 TSingleton<GameRecord>.Singleton.SaveUser();
 

@@ -33,12 +33,12 @@ namespace ClientCore
 		}
 
 		/// <summary>
-		/// The score comes from score_obstacle at index hp-1, and only when hp is below the table's
-		/// length; otherwise obstacleScore is left unchanged. Example: hp 2 reads entry 1.
+		/// The score comes from score_obstacle at index hp-1, and only when hp is from 1 to below the
+		/// table's length; otherwise obstacleScore is left unchanged. Example: hp 2 reads entry 1.
 		/// </summary>
 		private void initObstacleScore()
 		{
-			if (this.hp >= Constants.score_obstacle.Length) return;
+			if (this.hp < 1 || this.hp >= Constants.score_obstacle.Length) return;
 			this.obstacleScore = Constants.score_obstacle[this.hp - 1];
 		}
 

@@ -95,6 +95,8 @@ namespace ClientCore
 
         public WeeklyMatchBase weeklyMatch;
 
+        public System.Random rand = new System.Random(UnityEngine.Random.Range(0, int.MaxValue));
+
         private SwitchPieceAnimationArgs _switchPieceAnimationArgs = new SwitchPieceAnimationArgs();
 
         private float _lastSwapTime;

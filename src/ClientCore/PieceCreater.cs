@@ -256,16 +256,16 @@ public class PieceCreater
 		BasePiece newPiece = null;
 		char[] split = { '_' };
 		string[] configAndState = name.Split (split);
-		if (configAndState [0].isStringAColor () || configAndState [0].isStringASpecial ()) {
+		if (Common.isStringAColor (configAndState [0]) || Common.isStringASpecial (configAndState [0])) {
 			if (configAndState.Length == 1) {
 				return createPieceByColor (configAndState [0], x, y);
 			} else if (configAndState [1].Length == 1) {
 				return createPieceByColorGroup (StringUtils.StringToInt (configAndState [1]), x, y);
 			} 
-			else if (configAndState [1].isStringASpecial ()) {
+			else if (Common.isStringASpecial (configAndState [1])) {
 				return createSpecialPieceByParam (configAndState [1], configAndState [0], x, y, configAndState);
 			}
-		} else if (configAndState [0].isStringAObstacle ()) {
+		} else if (Common.isStringAObstacle (configAndState [0])) {
 			newPiece = createObstacleByParam (configAndState [0], x, y,configAndState);
 		}
 		return newPiece;

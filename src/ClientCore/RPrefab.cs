@@ -100,7 +100,7 @@ namespace ClientCore
 			return null;
 		}
 
-		public GameObject Instantiate(string path, string name, Transform parent)
+		public GameObject Instantiate(string path, string name, Transform parent = null)
 		{
 			Loxodon.Framework.Contexts.ApplicationContext applicationContext = Loxodon.Framework.Contexts.Context.GetApplicationContext();
 			AssetBundleManager service = applicationContext.GetService<AssetBundleManager>();

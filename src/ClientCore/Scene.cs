@@ -171,9 +171,9 @@ namespace ClientCore
 
         public static bool IsLoading()
         {
-            // True only when a window named Loader exists and is active in the hierarchy; false
+            // True only when the Loading window exists and is active in the hierarchy; false
             // when there is no such window.
-            var loadingFrame = TSingleton<UIManager>.Singleton.GetWindow("Loader");
+            var loadingFrame = TSingleton<UIManager>.Singleton.GetWindow("Loading");
             bool flag = false;
             if (loadingFrame != null)
             {

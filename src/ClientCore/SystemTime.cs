@@ -10,7 +10,7 @@ namespace ClientCore
         private long                m_CurrentRunTime;           // 程序运行时长
         private long                m_ServerTime;               // 服务器时间戳（UTC）
         public const long           MAX_DAYS_PER_MONTH        = 31;
-        public const long           MICROSECONDS_PER_SECOND   = 1200000;
+        public const long           MICROSECONDS_PER_SECOND   = 1000000;
         public const long           MILLISECONDS_PER_SECOND   = 1000;  // 1000 = 1 * 1000 * 1
         public const long           SECONDS_PER_DAY           = 86400;    // 86400 = 60 * 60 * 24
         public const long           SECONDS_PER_HOUR          = 3600;     // 3600 = 60 * 60 * 1

@@ -1,7 +1,7 @@
 namespace ClientCore
 {
     public abstract class TRecord<T> : TSingleton<T>
-        where T : class, new()
+        where T : class
     {
         protected TRecord()
         {

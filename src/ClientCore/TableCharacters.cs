@@ -16,8 +16,8 @@ namespace ClientCore
         {
             m_ID = MapIndex(s);
 
-            s.Parse<int>(ref m_CharacterType);
-            s.Parse<string>(ref m_CharacterName);
+            s.Parse(ref m_CharacterType);
+            s.Parse(ref m_CharacterName);
 
         }
 

@@ -17,7 +17,7 @@ namespace ClientCore
 		
 		public override void MapData(ISerializer s)
 		{
-			m_ID = MapIndex<int>(s);
+			m_ID = MapIndex(s);
 			s.Parse(ref m_LevelBaseAward);
 			s.Parse(ref m_RewardLittle);
 			s.Parse(ref m_RewardSmall);

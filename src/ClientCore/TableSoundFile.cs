@@ -9,7 +9,6 @@ using ClientCore.I18N;
 
 namespace ClientCore
 {
-	[StructLayout(LayoutKind.Sequential)]
 	public class TableSoundFile : TableInterface
 	{
 		public int 		m_ID;

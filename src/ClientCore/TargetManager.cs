@@ -577,7 +577,7 @@ namespace ClientCore
         /// </summary>
         private void Instance_GuideCompleted(int obj)
         {
-            TSingleton<UIManager>.Singleton.ShowWindow("BuySteps", false, 1);
+            TSingleton<UIManager>.Singleton.ShowWindow("BuySteps", new object[] { false, 1 });
             GuideManager.instance.GuideCompleted -= Instance_GuideCompleted;
         }
     }

@@ -222,7 +222,7 @@ namespace ClientCore {
         public static void LogRecord(object o)
         {
            
-            ClientCore.LogUtil.LogManager.Singleton.LogRecord(o.ToString());
+            global::LogUtil.LogManager.Singleton.LogRecord(o.ToString());
         }
 
         /// <summary>

@@ -41,8 +41,8 @@ namespace LogUtil
         /// </summary>
         public bool m_IsShowLog = true;
         /// <summary>
-        /// Six counters, one per entry of m_LogFilePath in the same order; in this code they are
-        /// only ever reset, in CompressAllLogFiles.
+        /// Six counters, one per entry of m_LogFilePath in the same order: lines written since
+        /// the last reset in CompressAllLogFiles.
         /// </summary>
         private static int[] m_LogFileCount;
         /// <summary>
@@ -378,8 +378,28 @@ namespace LogUtil
             FileInfo fileInfo = new FileInfo(Path.Combine(Application.temporaryCachePath, tempFileName));
             return fileInfo.Create();
         }
+        /// <summary>
+        /// Appends "time [type] message", then the stack trace, to the type's file (m_LogFilePath
+        /// order: Error, Assert, Warning, Log, Exception).
+        /// </summary>
         private void OutPutLog(string condition, string stackTrace, LogType type)
         {
+            int index;
+            switch (type)
+            {
+                case LogType.Error: index = 0; break;
+                case LogType.Assert: index = 1; break;
+                case LogType.Warning: index = 2; break;
+                case LogType.Exception: index = 4; break;
+                default: index = 3; break;
+            }
+            WriteLogFile(index, string.Format("{0} [{1}] {2}\n{3}\n", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff"), type, condition, stackTrace));
+        }
+        private void WriteLogFile(int index, string text)
+        {
+            DirectoryCreate(m_LogStorePath);
+            FileAppendText(m_LogFilePath[index], text);
+            m_LogFileCount[index]++;
         }
         #endregion
 
@@ -546,6 +566,7 @@ namespace LogUtil
         }
         private void OutPutRecordLog(string condition)
         {
+            WriteLogFile(5, string.Format("{0} {1}\n", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff"), condition));
         }
         /// <summary>
         /// Acts only when an instance exists: it unregisters both log callbacks, destroys the

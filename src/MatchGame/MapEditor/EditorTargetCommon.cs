@@ -138,7 +138,7 @@ namespace MatchGame.MapEditor
 				string pieceName = string.Empty;
 				if (TSingleton<TableDB>.Singleton.PieceTable.ContainsRow(pieceItem.piece))
 				{
-					pieceName = TSingleton<TableDB>.Singleton.PieceTable[pieceItem.piece].m_PieceName;
+					pieceName = TSingleton<TableDB>.Singleton.PieceTable[pieceItem.piece].m_PiecePrefab;
 				}
 				if (TSingleton<TableDB>.Singleton.ObstacleTable.ContainsRow(pieceItem.piece))
 				{

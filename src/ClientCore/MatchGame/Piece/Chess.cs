@@ -16,7 +16,7 @@ namespace ClientCore.MatchGame.Piece {
 			name = "chess";
 			layer = "middle";
 			moveable = true;
-			setType(Type.MOVEABLE);
+			setType(100);
 			m_piece = TSingleton<PrefabPoolManager>.Singleton.SpawnObject("chess", PREFAB_TYPE.PIECE, 1);
 			setPosition(x, y);
 			id = 111;

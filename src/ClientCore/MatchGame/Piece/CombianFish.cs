@@ -91,11 +91,11 @@ namespace ClientCore.MatchGame.Piece {
 							// column.
 							if ((vertical==false)) {
 								SendEvent.sendEventToRow(targetGrid.x, targetGrid.y, "Striped");
-								EffectManager.playStripedEffect(Common.getPiecePosition(targetGrid.x, targetGrid.y), false, Type());
+								EffectManager.playStripedEffect(Common.getPiecePosition(targetGrid.x, targetGrid.y), false, 1);
 							}
 							else {
 								SendEvent.sendEventToColumn(targetGrid.x, targetGrid.y, "Striped");
-								EffectManager.playStripedEffect(Common.getPiecePosition(targetGrid.x, targetGrid.y), true, Type());
+								EffectManager.playStripedEffect(Common.getPiecePosition(targetGrid.x, targetGrid.y), true, 1);
 							}
 							break;
 						case 1:

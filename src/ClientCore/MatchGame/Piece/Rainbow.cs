@@ -26,7 +26,7 @@ namespace ClientCore.MatchGame.Piece
 			getGameObject().transform.name = "rainbow";
 			this.id = Type();
 			m_piece.GetComponentInChildren<Animator>().SetInteger("State", 8);
-			LeanTween.moveZ(m_piece, 0f, 0.65f).setOnComplete(delegate
+			LeanTween.moveZ(m_piece, 0f, 0.65f).setOnComplete(delegate()
 			{
 				m_piece.GetComponentInChildren<Animator>().SetInteger("State", 7);
 			});
@@ -118,7 +118,7 @@ namespace ClientCore.MatchGame.Piece
 						for (int l = 0; l < TSingleton<TableDB>.Singleton.LevelGoldTable[GridManager.Instance().getLevelConfig().getIntLevelName()].m_RewardRainbow; l++)
 						{
 							float delayTime = 0.1f * (float)l;
-							LeanTween.moveZ(GameObject.Find("board"), 0f, 0f).setOnComplete(delegate
+							LeanTween.moveZ(GameObject.Find("board"), 0f, 0f).setOnComplete(delegate()
 							{
 								EffectManager.playGoldFlyingEffect(Common.getPiecePosition(x, y), GamePanelControl.instance.GoldImage.transform.position, delegate
 								{

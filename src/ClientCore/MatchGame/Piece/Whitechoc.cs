@@ -74,7 +74,7 @@ namespace ClientCore.MatchGame.Piece
                 base.refreshPiece();
                 m_piece = TSingleton<PrefabPoolManager>.Singleton.SpawnObject("whitechoc_1", PREFAB_TYPE.PIECE);
                 m_piece.GetComponent<SpriteRenderer>().enabled = false;
-                effect = EffectManager.playWhitechocBreathEffect(Common.getPiecePosition(x, y), hp);
+                effect = EffectManager.playWhitechocBreathEffect(Common.getPiecePosition(x, y), hp, null);
                 effect.transform.parent = m_piece.transform;
                 effect.transform.localPosition = new Vector3();
                 setPosition(x, y);

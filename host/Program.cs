@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace Host
+{
+    // Starts the game ("game") or the level editor ("editor") and reads commands from standard input between frames.
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            string mode = args.Length > 0 ? args[0] : "game";
+            if (mode != "game" && mode != "editor")
+            {
+                Console.Error.WriteLine("usage: host game|editor [-v]");
+                return 2;
+            }
+            string root = Session.FindRoot(AppContext.BaseDirectory) ?? Session.FindRoot(Directory.GetCurrentDirectory());
+            string persistent = Environment.GetEnvironmentVariable("GAME_PERSISTENT_PATH") ?? Path.Combine(root, ".persistent");
+            var session = new Session(mode, Path.Combine(root, "Assets"), persistent, Console.Out, Array.IndexOf(args, "-v") >= 0);
+            session.Start();
+
+            var lines = new List<string>();
+            bool interactive = !Console.IsInputRedirected;
+            if (!interactive)
+            {
+                string l;
+                while ((l = Console.In.ReadLine()) != null) lines.Add(l);
+            }
+            if (lines.Count == 0)
+            {
+                session.RunUntilStarted();
+                Console.Out.Write(session.Execute("tree"));
+                if (!interactive) return 0;
+            }
+            while (true)
+            {
+                string line;
+                if (interactive)
+                {
+                    Console.Out.Write("> ");
+                    line = Console.In.ReadLine();
+                    if (line == null) break;
+                }
+                else
+                {
+                    if (lines.Count == 0) break;
+                    line = lines[0];
+                    lines.RemoveAt(0);
+                    Console.Out.WriteLine("> " + line);
+                }
+                if (line.Trim() == "quit") break;
+                Console.Out.Write(session.Execute(line));
+            }
+            return 0;
+        }
+    }
+}

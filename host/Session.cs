@@ -1,0 +1,220 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Host
+{
+    // One run of the game on the engine stand-in: the launcher, the scenes' own objects and the player's commands.
+    public class Session
+    {
+        readonly string _mode;
+        readonly TextWriter _out;
+        int _errorsShown;
+
+        public Session(string mode, string dataPath, string persistentPath, TextWriter output, bool verbose)
+        {
+            _mode = mode;
+            _out = output;
+            Directory.CreateDirectory(persistentPath);
+            Player.Reset();
+            Player.DataPath = dataPath;
+            Player.PersistentDataPath = persistentPath;
+            Player.LogWriter = verbose ? Console.Error : null;
+            AssetFiles.BlankWhenMissing = p => !p.Replace('\\', '/').Contains("UI/");
+            Scenes.Register();
+        }
+
+        public static string FindRoot(string from)
+        {
+            for (var d = new DirectoryInfo(from); d != null; d = d.Parent)
+                if (Directory.Exists(Path.Combine(d.FullName, "Assets")) && File.Exists(Path.Combine(d.FullName, "Game.csproj")))
+                    return d.FullName;
+            return null;
+        }
+
+        // The player's first scene: one object with the launcher on it.
+        public void Start()
+        {
+            var go = new GameObject(_mode == "editor" ? "EditorLauncher" : "GameLauncher");
+            if (_mode == "editor")
+            {
+                Scenes.Setup("LevelEditor");
+                go.AddComponent<EditorLauncher>();
+            }
+            else
+            {
+                go.AddComponent<GameLauncher>();
+            }
+        }
+
+        // Runs frames until the start job is done: the Play button of BeginGame (game) or the editor in its In state.
+        public void RunUntilStarted(int maxFrames = 900)
+        {
+            for (int i = 0; i < maxFrames; i++)
+            {
+                Player.Step();
+                if (_mode == "game" ? FindTarget("Play") != null : Player.Errors.Count > 0 || i > 120) break;
+            }
+        }
+
+        public string Execute(string line)
+        {
+            var sb = new StringBuilder();
+            var parts = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return "";
+            string arg = parts.Length > 1 ? parts[1].Trim() : "";
+            try
+            {
+                switch (parts[0])
+                {
+                    case "run": Player.Run(arg == "" ? 1 : int.Parse(arg)); break;
+                    case "click": Click(arg, sb); break;
+                    case "drag": Drag(arg, sb); break;
+                    case "type": Type(arg, sb); break;
+                    case "key": Player.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg)); Player.Step(); break;
+                    case "tree": Tree(arg, sb); break;
+                    default: sb.AppendLine("unknown command: " + parts[0]); break;
+                }
+            }
+            catch (Exception e)
+            {
+                sb.AppendLine("error: " + e.Message);
+            }
+            for (; _errorsShown < Player.Errors.Count; _errorsShown++)
+                sb.AppendLine("log error: " + Player.Errors[_errorsShown]);
+            return sb.ToString();
+        }
+
+        void Click(string target, StringBuilder sb)
+        {
+            var go = FindTarget(target);
+            if (go == null) { sb.AppendLine("not found: " + target); return; }
+            var data = new PointerEventData(EventSystem.current) { position = ScreenPoint(go), button = PointerEventData.InputButton.Left };
+            ExecuteEvents.Execute(go, data, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
+            ExecuteEvents.Execute(go, data, ExecuteEvents.pointerClickHandler);
+            Player.Step();
+        }
+
+        void Drag(string arg, StringBuilder sb)
+        {
+            var a = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (a.Length < 3) { sb.AppendLine("usage: drag <path> <dx> <dy>"); return; }
+            var go = FindTarget(string.Join(" ", a.Take(a.Length - 2)));
+            if (go == null) { sb.AppendLine("not found: " + arg); return; }
+            float dx = float.Parse(a[a.Length - 2], System.Globalization.CultureInfo.InvariantCulture);
+            float dy = float.Parse(a[a.Length - 1], System.Globalization.CultureInfo.InvariantCulture);
+            Vector2 start = ScreenPoint(go);
+            var data = new PointerEventData(EventSystem.current) { position = start, pressPosition = start, button = PointerEventData.InputButton.Left };
+            Player.SetPointer(start, true);
+            ExecuteEvents.Execute(go, data, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.Execute(go, data, ExecuteEvents.beginDragHandler);
+            Player.Step();
+            const int steps = 5;
+            for (int i = 1; i <= steps; i++)
+            {
+                var pos = start + new Vector2(dx, dy) * (i / (float)steps);
+                data.delta = pos - data.position;
+                data.position = pos;
+                Player.SetPointer(pos, true);
+                ExecuteEvents.Execute(go, data, ExecuteEvents.dragHandler);
+                Player.Step();
+            }
+            ExecuteEvents.Execute(go, data, ExecuteEvents.endDragHandler);
+            ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
+            Player.SetPointer(data.position, false);
+            Player.Step();
+        }
+
+        void Type(string arg, StringBuilder sb)
+        {
+            int sp = arg.IndexOf(' ');
+            var go = FindTarget(sp < 0 ? arg : arg.Substring(0, sp));
+            var input = go == null ? null : go.GetComponentInChildren<InputField>();
+            if (input == null) { sb.AppendLine("no input field: " + arg); return; }
+            input.text = sp < 0 ? "" : arg.Substring(sp + 1);
+            input.onEndEdit.Invoke(input.text);
+            Player.Step();
+        }
+
+        static Vector2 ScreenPoint(GameObject go)
+        {
+            if (go.GetComponent<RectTransform>() != null) return go.transform.position;
+            var cam = Camera.main;
+            return cam != null ? (Vector2)cam.WorldToScreenPoint(go.transform.position) : (Vector2)go.transform.position;
+        }
+
+        // All active objects, roots first, in a stable order.
+        static List<Transform> Roots()
+        {
+            return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)
+                .OrderBy(t => t.GetInstanceID()).ToList();
+        }
+
+        static IEnumerable<Transform> Walk(Transform t)
+        {
+            if (!t.gameObject.activeInHierarchy) yield break;
+            yield return t;
+            for (int i = 0; i < t.childCount; i++)
+                foreach (var c in Walk(t.GetChild(i))) yield return c;
+        }
+
+        public static string PathOf(Transform t)
+        {
+            return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+        }
+
+        static string Label(Transform t)
+        {
+            var text = t.GetComponentInChildren<Text>();
+            return text != null ? text.text : null;
+        }
+
+        // A target is "path" (ending of an object's path), "name" or a button's label, with an optional "#n" ordinal (1-based).
+        public static GameObject FindTarget(string target)
+        {
+            int nth = 1;
+            int hash = target.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(target.Substring(hash + 1), out int n)) { nth = n; target = target.Substring(0, hash); }
+            var all = Roots().SelectMany(Walk).ToList();
+            var found = all.Where(t => PathOf(t) == target || PathOf(t).EndsWith("/" + target)).ToList();
+            if (found.Count == 0) found = all.Where(t => t.GetComponent<Selectable>() != null && Label(t) == target).ToList();
+            return found.Count >= nth ? found[nth - 1].gameObject : null;
+        }
+
+        void Tree(string path, StringBuilder sb)
+        {
+            IEnumerable<Transform> roots = Roots();
+            if (path != "")
+            {
+                var go = FindTarget(path);
+                if (go == null) { sb.AppendLine("not found: " + path); return; }
+                roots = new[] { go.transform };
+            }
+            foreach (var r in roots)
+                if (path != "" || r.GetComponentInChildren<RectTransform>() != null) Print(r, 0, sb);
+        }
+
+        static void Print(Transform t, int depth, StringBuilder sb)
+        {
+            if (!t.gameObject.activeInHierarchy) return;
+            sb.Append(' ', depth * 2).Append(t.name);
+            var text = t.GetComponent<Text>();
+            if (text != null) sb.Append(" \"").Append(text.text).Append('"');
+            var input = t.GetComponent<InputField>();
+            if (input != null) sb.Append(" [input \"").Append(input.text).Append("\"]");
+            if (t.GetComponent<Button>() != null) sb.Append(" [button]");
+            sb.AppendLine();
+            for (int i = 0; i < t.childCount; i++)
+            {
+                var c = t.GetChild(i);
+                if (c.GetComponentInChildren<RectTransform>(true) != null || c.GetComponent<RectTransform>() != null) Print(c, depth + 1, sb);
+            }
+        }
+    }
+}

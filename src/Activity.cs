@@ -1,0 +1,7 @@
+/// <summary>
+/// Activity table row of the shop's video gold reward.
+/// </summary>
+public enum Activity
+{
+    WACTCHVIDEO = 15,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Activity table row of the story window's video gold reward.
+/// </summary>
+public enum ActivityTableID
+{
+    PLOT_SHOW = 17,
+}

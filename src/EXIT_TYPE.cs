@@ -1,0 +1,10 @@
+/// <summary>
+/// How a level was left (juice festival window).
+/// </summary>
+public enum EXIT_TYPE
+{
+    PAUSE,
+    VICTORY,
+    FAILGIVEUP,
+    FAILRETRY,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Scene table ids.
+/// </summary>
+public enum EnumScene
+{
+    GameScene = 3,
+}

@@ -1,0 +1,31 @@
+/*
+ * Editor start: no BeginGame window. Loads the common bundles (tables, the Loading window, the
+ * shared sounds), fills the tables and enters In, whose client then ticks the level that the
+ * editor's Run starts.
+ */
+using ClientCore;
+
+public class StartEditorState : BaseGameState
+{
+    static readonly string[] COMMON_BUNDLE = new string[]{
+        "config/client",
+        "config/targets",
+        "ui/prefabs/common",
+        "ui/db",
+        "piece/prefabs/element",
+        "audio/prefabs/common",
+        "effect/prefabs/common"
+    };
+
+    public override void Enter()
+    {
+        StartGameState.CreateSoundManager();
+        var bundleManager = context.GetService<AssetBundleManager>();
+        bundleManager.LoadBundles(COMMON_BUNDLE, () =>
+        {
+            TableDB.Singleton.LoadTables();
+            bundleManager.PreLoadIcons();
+            context.GetService<IStateService>().ChangeState(StateType.In);
+        });
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    // One run of the host in a load context of its own, so each run starts with fresh statics, as a new start of the game does.
+    public sealed class GameRun
+    {
+        static readonly string Bin = Path.GetDirectoryName(typeof(GameRun).Assembly.Location);
+        public static readonly string Root = FindRoot();
+        public readonly string Persistent;
+        readonly object _session;
+        readonly MethodInfo _execute;
+
+        public GameRun(string mode, string persistent = null)
+        {
+            Persistent = persistent ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            var alc = new Isolated();
+            var host = alc.LoadFromAssemblyPath(Path.Combine(Bin, "host.dll"));
+            var type = host.GetType("Host.Session");
+            _session = Activator.CreateInstance(type, mode, Path.Combine(Root, "Assets"), Persistent, TextWriter.Null, false);
+            _execute = type.GetMethod("Execute");
+            type.GetMethod("Start").Invoke(_session, null);
+        }
+
+        // Starts the game and runs it until the launcher's start job is done.
+        public static GameRun Started(string mode = "game", string persistent = null)
+        {
+            var run = new GameRun(mode, persistent);
+            run._session.GetType().GetMethod("RunUntilStarted").Invoke(run._session, new object[] { 900 });
+            return run;
+        }
+
+        public string Do(params string[] commands)
+        {
+            string output = "";
+            foreach (var c in commands) output += (string)_execute.Invoke(_session, new object[] { c });
+            return output;
+        }
+
+        public string Prefs => File.ReadAllText(Path.Combine(Persistent, "playerprefs.json"));
+
+        static string FindRoot()
+        {
+            for (var d = new DirectoryInfo(Bin); d != null; d = d.Parent)
+                if (File.Exists(Path.Combine(d.FullName, "Game.csproj"))) return d.FullName;
+            throw new DirectoryNotFoundException("repository root");
+        }
+
+        sealed class Isolated : AssemblyLoadContext
+        {
+            protected override Assembly Load(AssemblyName name)
+            {
+                string path = Path.Combine(Bin, name.Name + ".dll");
+                return File.Exists(path) && !name.Name.StartsWith("System") && !name.Name.StartsWith("Microsoft") && !name.Name.StartsWith("xunit")
+                    ? LoadFromAssemblyPath(path) : null;
+            }
+        }
+    }
+}
