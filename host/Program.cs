@@ -27,9 +27,9 @@ namespace Host
                 string l;
                 while ((l = Console.In.ReadLine()) != null) lines.Add(l);
             }
+            session.RunUntilStarted();
             if (lines.Count == 0)
             {
-                session.RunUntilStarted();
                 Console.Out.Write(session.Execute("tree"));
                 if (!interactive) return 0;
             }

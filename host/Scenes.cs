@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 namespace Host
@@ -23,6 +24,7 @@ namespace Host
                     var cam = Make("SceneCamera", null, "Camera", "AudioListener", "MapCamera");
                     cam.tag = "SceneCamera";
                     Make("MapObjectManager", null, "MapObjectManager");
+                    Make("Maria", null, "MapObject").GetComponent<MapObject>().instanceId = 1;
                     break;
                 case "GameScene":
                     Make("Main Camera", null, "Camera").tag = "MainCamera";
@@ -51,9 +53,25 @@ namespace Host
             {
                 var type = new[] { typeof(GameLauncher).Assembly, typeof(GameObject).Assembly }
                     .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == c && typeof(Component).IsAssignableFrom(t));
-                if (type != null && go.GetComponent(type) == null) go.AddComponent(type);
+                if (type != null && go.GetComponent(type) == null) Fill(go.AddComponent(type));
             }
             return go;
+        }
+
+        // The scene's serialized references of a game script: a blank child of the field's type, as a scene without art holds.
+        static void Fill(Component c)
+        {
+            if (c.GetType().Assembly != typeof(GameLauncher).Assembly) return;
+            foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if ((!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(c) as UnityEngine.Object != null) continue;
+                if (f.FieldType == typeof(GameObject)) f.SetValue(c, Make(f.Name, c.gameObject));
+                else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+                {
+                    var child = Make(f.Name, c.gameObject);
+                    f.SetValue(c, child.GetComponent(f.FieldType) ?? child.AddComponent(f.FieldType));
+                }
+            }
         }
     }
 }

@@ -58,7 +58,8 @@ namespace Host
             for (int i = 0; i < maxFrames; i++)
             {
                 Player.Step();
-                if (_mode == "game" ? FindTarget("Play") != null : Player.Errors.Count > 0 || i > 120) break;
+                if (_mode == "game" ? FindTarget("BeginGame/Buttons") != null && FindTarget("BeginGame/Progress") == null
+                    : Player.Errors.Count > 0 || i > 120) break;
             }
         }
 

@@ -42,8 +42,9 @@ public class StartGameState : BaseGameState
     }
 
     /// <summary>
-    /// GSoundManager plays music and effects through its two AudioSources, set in the inspector in
-    /// the game; a manager made from code gets them here.
+    /// GSoundManager plays music and effects through its two AudioSources and carries the
+    /// AudioListener that the map camera moves, all set up in the inspector in the game; a manager
+    /// made from code gets them here.
     /// </summary>
     public static void CreateSoundManager()
     {
@@ -52,5 +53,11 @@ public class StartGameState : BaseGameState
             sound.music = sound.gameObject.AddComponent<AudioSource>();
         if (sound.sound == null)
             sound.sound = sound.gameObject.AddComponent<AudioSource>();
+        if (sound.GetComponentInChildren<AudioListener>() == null)
+        {
+            GameObject listener = new GameObject("AudioListener");
+            listener.AddComponent<AudioListener>();
+            listener.transform.SetParent(sound.transform, false);
+        }
     }
 }

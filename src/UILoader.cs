@@ -128,6 +128,7 @@ public class UILoader : BaseWindow
         yield return new WaitForSeconds(1f);
         TSingleton<Scene>.Singleton.PreLoadUI();
         UIBlackScreen.FadeIn(null, false);
+        OnLoadingEnd();
     }
 
     void Update()
@@ -179,7 +180,8 @@ public class UILoader : BaseWindow
     {
         yield return new WaitForSeconds(0.3f);
         GSoundManager.instance.PlayAudio((int)GSoundManager.GAMESOUND.CLOSE, 0);
-        OnLoadingEnd();
+        if (TSingleton<Scene>.Singleton.SceneType == SceneType.GAME)
+            OnLoadingEnd();
     }
 
     protected override void OnHide()

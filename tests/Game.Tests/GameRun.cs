@@ -45,10 +45,11 @@ namespace Game.Tests
 
         public string Prefs => File.ReadAllText(Path.Combine(Persistent, "playerprefs.json"));
 
-        static string FindRoot()
+        static string FindRoot([System.Runtime.CompilerServices.CallerFilePath] string source = "")
         {
-            for (var d = new DirectoryInfo(Bin); d != null; d = d.Parent)
-                if (File.Exists(Path.Combine(d.FullName, "Game.csproj"))) return d.FullName;
+            foreach (var start in new[] { Bin, Directory.GetCurrentDirectory(), Path.GetDirectoryName(source) })
+                for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
+                    if (File.Exists(Path.Combine(d.FullName, "Game.csproj"))) return d.FullName;
             throw new DirectoryNotFoundException("repository root");
         }
 
