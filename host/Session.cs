@@ -79,6 +79,7 @@ namespace Host
                     case "type": Type(arg, sb); break;
                     case "key": Player.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg)); Player.Step(); break;
                     case "tree": Tree(arg, sb); break;
+                    case "pause": Player.Pause(arg != "off"); Player.Step(); break;
                     default: sb.AppendLine("unknown command: " + parts[0]); break;
                 }
             }

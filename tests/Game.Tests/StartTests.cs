@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Game.Tests
@@ -28,6 +29,50 @@ namespace Game.Tests
             Assert.Contains("Level\n            Count \"1\"", output);
             Assert.Contains("Lives\n            Count \"5\"", output);
             Assert.Contains("userSetting", run.Prefs);
+        }
+    
+        [Fact]
+        public void EditorLauncherReachesItsRunningStateWithoutError()
+        {
+            var run = GameRun.Started("editor");
+            Assert.DoesNotContain("log error", run.Do("run 30"));
+        }
+
+        [Fact]
+        public void UserRecordSurvivesARestart()
+        {
+            var first = GameRun.Started();
+            first.Do("click Play", "run 120");
+            var prefs = JsonNode.Parse(first.Prefs);
+            string user = (string)prefs["userSetting"]["s"];
+            Assert.Contains("\"level\":1,", user);
+            prefs["userSetting"]["s"] = user.Replace("\"level\":1,", "\"level\":7,");
+            File.WriteAllText(Path.Combine(first.Persistent, "playerprefs.json"), prefs.ToJsonString());
+
+            var second = GameRun.Started(persistent: first.Persistent);
+            string output = second.Do("click Play", "run 120", "tree MainPanel");
+            Assert.Contains("Level\n      Count \"7\"", output);
+        }
+
+        [Fact]
+        public void BackKeyInTheHallAsksToQuit()
+        {
+            var run = GameRun.Started();
+            run.Do("click Play", "run 120");
+            string output = run.Do("key Escape", "run 5", "tree MessageBox");
+            Assert.Contains("Title \"Quit\"", output);
+            Assert.DoesNotContain("log error", output);
+        }
+
+        [Fact]
+        public void PausingInTheHallSavesTheTimeTheGameWasLeft()
+        {
+            var run = GameRun.Started();
+            run.Do("click Play", "run 120");
+            Assert.Null(JsonNode.Parse(run.Prefs)["systemSetting"]);
+            run.Do("pause");
+            var system = JsonNode.Parse((string)JsonNode.Parse(run.Prefs)["systemSetting"]["s"]);
+            Assert.True((int)system["lastOnEndTime"] > 0);
         }
     }
 }
