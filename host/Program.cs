@@ -12,12 +12,13 @@ namespace Host
             string mode = args.Length > 0 ? args[0] : "game";
             if (mode != "game" && mode != "editor")
             {
-                Console.Error.WriteLine("usage: host game|editor [-v]");
+                Console.Error.WriteLine("usage: host game|editor [-v] [--release]");
                 return 2;
             }
             string root = Session.FindRoot(AppContext.BaseDirectory) ?? Session.FindRoot(Directory.GetCurrentDirectory());
             string persistent = Environment.GetEnvironmentVariable("GAME_PERSISTENT_PATH") ?? Path.Combine(root, ".persistent");
             var session = new Session(mode, Path.Combine(root, "Assets"), persistent, Console.Out, Array.IndexOf(args, "-v") >= 0);
+            UnityEngine.Player.IsDebugBuild = Array.IndexOf(args, "--release") < 0;
             session.Start();
 
             var lines = new List<string>();

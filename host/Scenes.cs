@@ -21,17 +21,68 @@ namespace Host
             switch (scene)
             {
                 case "MainScene":
-                    var cam = Make("SceneCamera", null, "Camera", "AudioListener", "MapCamera");
+                    var cam = Make("SceneCamera", null, "Camera", "AudioListener", "MapCamera", "MouseClick");
                     cam.tag = "SceneCamera";
+                    cam.GetComponent<Camera>().orthographic = true;
                     Make("MapObjectManager", null, "MapObjectManager");
-                    Make("Maria", null, "MapObject").GetComponent<MapObject>().instanceId = 1;
+                    Make("FilmInvolvedAICtrl", null, "FilmInvolvedAICtrl");
+                    // Maria (1): her routine walks the waypoints of the RandomAction rows (1, 2) and does their actions
+                    var maria = Make("Maria", null);
+                    maria.SetActive(false);
+                    Add(maria, "MapObject", "Animator", "NavMeshAgent", "splineMove", "navMove", "ItemList", "MariaAiTalk", "MariaAiAction");
+                    Id(maria, 1).GetComponent<ItemList>().items.Add(Make("Book", maria));
+                    maria.transform.Find("Book").gameObject.SetActive(false);
+                    maria.GetComponent<SWS.navMove>().loopType = SWS.navMove.LoopType.loop;
+                    var route = maria.GetComponent<MariaAiAction>();
+                    route.AllWayPointIDs = new System.Collections.Generic.List<PointID> {
+                        new PointID { WayPointPos = At(Make("MariaPoint1", null), -15f, 0f, 9f).transform, id = 1 },
+                        new PointID { WayPointPos = At(Make("MariaPoint2", null), -12f, 0f, 9f).transform, id = 2 } };
+                    route.HotDogDialogs = new[] { 1 };
+                    route.HotdogAnimIDs = new System.Collections.Generic.List<int> { 40 };
+                    maria.GetComponent<MariaAiTalk>().NormalWordsID = new int[0];
+                    maria.SetActive(true);
+                    // the map seen along +z: the counter's slot (Items 7-9, placeholder 107) and a cloud (91)
+                    var map = Make("Map", null);
+                    Id(Make("Counter", At(Make("CounterSlot", map), -14f, 1f, 20f), "MapItemObject", "BoxCollider"), 107);
+                    Id(At(Make("Cloud", map, "MapObject"), -10f, 3f, 20f), 91);
+                    // Bruno (38) with his cello and accordion, and the stage slot of his instrument (Items 169-171 of group 172)
+                    var bruno = Id(Make("Bruno", null, "MapObject", "Animator", "splineMove", "ItemList", "BrunoAI"), 38);
+                    bruno.GetComponent<ItemList>().items.AddRange(new[] { Make("Cello", bruno), Make("Accordion", bruno) });
+                    Id(Make("Instrument", At(Make("StageSlot", map), -16f, 1f, 20f), "MapItemObject", "BoxCollider"), 272);
+                    // the simple restaurant: diners 51 and 52, Sam (2) at the counter, one table of two seats with the paths to them
+                    var ai = Make("SimpleRestaurant", null, "SimpleAIController").GetComponent<SimpleAIController>();
+                    ai.CustomerIDs = new[] { 51, 52 };
+                    ai.WaitressID = 2;
+                    ai.FoodPrefabs = new GameObject[0];
+                    ai.MinTime = 1f;
+                    ai.MaxTime = 3f;
+                    ai.AICreatePos = new[] { new Vector3(-20f, 0f, 6f) };
+                    ai.EntryLinePos = new Vector3(-14f, 0f, 10f);
+                    ai.TakeFoodPos = new Vector3(-12f, 0f, 14f);
+                    var table = Make("Table1", ai.gameObject, "TableInfo").GetComponent<TableInfo>();
+                    table.ServedPos = new Vector3(-10f, 0f, 12f);
+                    table.Seats = new[] { Seat(table.gameObject, "Seat1", -9.5f), Seat(table.gameObject, "Seat2", -10.5f) };
+                    ai.Tables = new[] { table };
                     break;
                 case "GameScene":
-                    Make("Main Camera", null, "Camera").tag = "MainCamera";
+                    var gameCam = Make("Main Camera", null, "Camera");
+                    gameCam.tag = "MainCamera";
+                    var lens = gameCam.GetComponent<Camera>();   // the board camera: 20 world units high, looking at the board
+                    lens.orthographic = true;
+                    lens.orthographicSize = 10f;
+                    gameCam.transform.position = new Vector3(0f, 0f, -10f);
+                    Make("EventSystem", null, "EventSystem");
                     var board = Make("board", null);
-                    Make("grids", board);
-                    Make("pieces", board);
-                    Make("CreateManager", null, "CreateManager");
+                    var grids = Make("grids", board);
+                    var pieces = Make("pieces", board);
+                    // CreateManager's Awake reads its serialized references, so they are set while its object is inactive.
+                    var manager = new GameObject("CreateManager");
+                    manager.SetActive(false);
+                    var create = manager.AddComponent<ClientCore.CreateManager>();
+                    create.grids = grids.transform;
+                    create.pieces = pieces.transform;
+                    Fill(create);
+                    manager.SetActive(true);
                     break;
                 case "LevelEditor":
                     Make("Main Camera", null, "Camera").tag = "MainCamera";
@@ -44,18 +95,44 @@ namespace Host
             }
         }
 
+        // A map object's id, and a place on the map.
+        static GameObject Id(GameObject go, int id)
+        {
+            go.GetComponent<MapObject>().instanceId = id;
+            return go;
+        }
+
+        // A seat at x by a table, and the two-point path that leads into it.
+        static SeatInfo Seat(GameObject table, string name, float x)
+        {
+            var path = Make(name, table, "PathManager").GetComponent<SWS.PathManager>();
+            path.waypoints = new[] { At(Make("Waypoint 0", path.gameObject), x, 0f, 10.5f).transform, At(Make("Waypoint 1", path.gameObject), x, 0f, 11.5f).transform };
+            return new SeatInfo { EntrySeatPath = path, SeatRotationY = 180, isEmpty = true };
+        }
+
+        static GameObject At(GameObject go, float x, float y, float z)
+        {
+            go.transform.position = new Vector3(x, y, z);
+            return go;
+        }
+
         // A new object with the named components (types looked up by name among the loaded assemblies).
         static GameObject Make(string name, GameObject parent, params string[] components)
         {
             var go = new GameObject(name);
             if (parent != null) go.transform.SetParent(parent.transform, false);
+            Add(go, components);
+            return go;
+        }
+
+        static void Add(GameObject go, params string[] components)
+        {
             foreach (var c in components)
             {
                 var type = new[] { typeof(GameLauncher).Assembly, typeof(GameObject).Assembly }
                     .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == c && typeof(Component).IsAssignableFrom(t));
                 if (type != null && go.GetComponent(type) == null) Fill(go.AddComponent(type));
             }
-            return go;
         }
 
         // The scene's serialized references of a game script: a blank child of the field's type, as a scene without art holds.

@@ -25,7 +25,10 @@ namespace Host
             Player.DataPath = dataPath;
             Player.PersistentDataPath = persistentPath;
             Player.LogWriter = verbose ? Console.Error : null;
-            AssetFiles.BlankWhenMissing = p => !p.Replace('\\', '/').Contains("UI/");
+            // The editor's Resources folder holds only its widgets, and the editor reads piece prefabs only for their
+            // sprites: there a missing prefab is null, as in Unity.
+            AssetFiles.BlankWhenMissing = p => !p.Replace('\\', '/').Contains("UI/") && !p.Contains("Prefabs/MapEditor/")
+                && !(mode == "editor" && p.Contains("Prefabs/Element/"));
             Scenes.Register();
         }
 
@@ -43,7 +46,6 @@ namespace Host
             var go = new GameObject(_mode == "editor" ? "EditorLauncher" : "GameLauncher");
             if (_mode == "editor")
             {
-                Scenes.Setup("LevelEditor");
                 go.AddComponent<EditorLauncher>();
             }
             else
@@ -76,9 +78,12 @@ namespace Host
                     case "run": Player.Run(arg == "" ? 1 : int.Parse(arg)); break;
                     case "click": Click(arg, sb); break;
                     case "drag": Drag(arg, sb); break;
+                    case "hold": Hold(arg, sb); break;
                     case "type": Type(arg, sb); break;
                     case "key": Player.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg)); Player.Step(); break;
                     case "tree": Tree(arg, sb); break;
+                    case "cell": Cell(arg, sb); break;
+                    case "option": Option(arg, sb); break;
                     case "pause": Player.Pause(arg != "off"); Player.Step(); break;
                     default: sb.AppendLine("unknown command: " + parts[0]); break;
                 }
@@ -100,6 +105,25 @@ namespace Host
             ExecuteEvents.Execute(go, data, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
             ExecuteEvents.Execute(go, data, ExecuteEvents.pointerClickHandler);
+            Player.Step();
+        }
+
+        // The level editor's board cell at column x, row y (as the level file counts them): the block of the topmost of
+        // its nine layer boards whose image takes the pointer, as Unity's raycast finds it.
+        void Cell(string arg, StringBuilder sb)
+        {
+            var a = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            var canvas = GameObject.FindGameObjectWithTag("EditorCanvas");
+            if (a.Length != 2 || canvas == null) { sb.AppendLine("usage: cell <x> <y> (in the editor)"); return; }
+            int index = int.Parse(a[1]) * 12 + int.Parse(a[0]);
+            var block = Enumerable.Range(0, canvas.transform.childCount).Select(i => canvas.transform.GetChild(i))
+                .Where(b => b.childCount == 108).Select(b => b.GetChild(index).gameObject).Reverse()
+                .FirstOrDefault(b => b.GetComponent<Image>() != null && b.GetComponent<Image>().enabled);
+            if (block == null) { sb.AppendLine("cell takes no clicks: " + arg); return; }
+            var data = new PointerEventData(EventSystem.current) { position = ScreenPoint(block), button = PointerEventData.InputButton.Left };
+            ExecuteEvents.Execute(block, data, ExecuteEvents.pointerDownHandler);
+            ExecuteEvents.Execute(block, data, ExecuteEvents.pointerUpHandler);
+            ExecuteEvents.Execute(block, data, ExecuteEvents.pointerClickHandler);
             Player.Step();
         }
 
@@ -130,6 +154,25 @@ namespace Host
             ExecuteEvents.Execute(go, data, ExecuteEvents.endDragHandler);
             ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
             Player.SetPointer(data.position, false);
+            Player.Step();
+        }
+
+        // A finger held on a map object for N frames, then lifted (N = 1 is a tap); the point is the object's place on the
+        // screen of the map camera (tag SceneCamera) or the main camera.
+        void Hold(string arg, StringBuilder sb)
+        {
+            var a = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            var go = a.Length < 2 ? null : FindTarget(string.Join(" ", a.Take(a.Length - 1)));
+            if (go == null) { sb.AppendLine("usage: hold <target> <frames>"); return; }
+            var scene = GameObject.FindGameObjectWithTag("SceneCamera");
+            var cam = scene != null ? scene.GetComponent<Camera>() : Camera.main;
+            Vector2 at = cam != null ? (Vector2)cam.WorldToScreenPoint(go.transform.position) : ScreenPoint(go);
+            var data = new PointerEventData(EventSystem.current) { position = at, pressPosition = at, button = PointerEventData.InputButton.Left };
+            Player.SetPointer(at, true);
+            ExecuteEvents.Execute(go, data, ExecuteEvents.pointerDownHandler);
+            Player.Run(int.Parse(a[a.Length - 1]));
+            ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
+            Player.SetPointer(at, false);
             Player.Step();
         }
 
@@ -184,9 +227,44 @@ namespace Host
             int hash = target.LastIndexOf('#');
             if (hash > 0 && int.TryParse(target.Substring(hash + 1), out int n)) { nth = n; target = target.Substring(0, hash); }
             var all = Roots().SelectMany(Walk).ToList();
+            if (target.StartsWith("piece ")) return PieceAt(target.Substring(6), all);
             var found = all.Where(t => PathOf(t) == target || PathOf(t).EndsWith("/" + target)).ToList();
             if (found.Count == 0) found = all.Where(t => t.GetComponent<Selectable>() != null && Label(t) == target).ToList();
             return found.Count >= nth ? found[nth - 1].gameObject : null;
+        }
+
+        // The debug panel: "option" lists the SROptions actions and values, "option Name" runs an action or shows a
+        // value, "option Name value" sets it.
+        static void Option(string arg, StringBuilder sb)
+        {
+            var a = arg.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+            var flags = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly;
+            if (a.Length == 0)
+            {
+                foreach (var m in typeof(SROptions).GetMethods(flags).Where(m => !m.IsSpecialName && m.GetParameters().Length == 0 && m.ReturnType == typeof(void)))
+                    sb.AppendLine(m.Name);
+                foreach (var p in typeof(SROptions).GetProperties(flags).Where(p => p.CanRead))
+                    sb.AppendLine(p.Name + " = " + p.GetValue(SROptions.Current));
+                return;
+            }
+            var prop = typeof(SROptions).GetProperty(a[0], flags);
+            var method = typeof(SROptions).GetMethod(a[0], flags, System.Type.EmptyTypes);
+            if (prop != null && a.Length > 1)
+                prop.SetValue(SROptions.Current, Convert.ChangeType(a[1], prop.PropertyType, System.Globalization.CultureInfo.InvariantCulture));
+            else if (method != null)
+                method.Invoke(SROptions.Current, null);
+            else if (prop == null) { sb.AppendLine("no option: " + a[0]); return; }
+            Player.Step();
+            if (prop != null) sb.AppendLine(prop.Name + " = " + prop.GetValue(SROptions.Current));
+        }
+
+        // "piece x,y": the touchable board piece on that cell (its Piece component holds the cell).
+        static GameObject PieceAt(string cell, List<Transform> all)
+        {
+            var xy = cell.Split(',');
+            var hit = all.Select(t => t.GetComponent<Piece>()).FirstOrDefault(p => p != null && p.GetComponent<PieceTouch>() != null
+                && p.x == int.Parse(xy[0]) && p.y == int.Parse(xy[1]));
+            return hit != null ? hit.gameObject : null;
         }
 
         void Tree(string path, StringBuilder sb)

@@ -74,6 +74,7 @@ public class GSoundManager : MonoBehaviour
         {
             sound = gameObject.AddComponent<AudioSource>();
         }
+        Init();
     }
 
     void Start()

@@ -813,7 +813,7 @@ public class GamePanelControl : BaseWindow
 
         TSingleton<ItemManager>.Singleton.rainbowCount = 0;
         TSingleton<ItemManager>.Singleton.useBombCount = 0;
-        TSingleton<ClientCore.Scene>.Singleton.EnterScene((int)SceneType.LOGIN, GameRecord.User.level);
+        TSingleton<ClientCore.Scene>.Singleton.EnterScene((int)SceneType.HALL, GameRecord.User.level);
     }
 
     protected override void OnHide()

@@ -1,9 +1,11 @@
 /*
  * Editor start: no BeginGame window. Loads the common bundles (tables, the Loading window, the
- * shared sounds), fills the tables and enters In, whose client then ticks the level that the
- * editor's Run starts.
+ * shared sounds), fills the tables, opens the editor scene (its EditorEntry builds the editor on
+ * the loaded piece bundle) and enters In, whose client then ticks the level that the editor's Run
+ * starts.
  */
 using ClientCore;
+using UnityEngine.SceneManagement;
 
 public class StartEditorState : BaseGameState
 {
@@ -25,6 +27,7 @@ public class StartEditorState : BaseGameState
         {
             TableDB.Singleton.LoadTables();
             bundleManager.PreLoadIcons();
+            SceneManager.LoadScene(Global.EDIROT_LEVEL_NAME);
             context.GetService<IStateService>().ChangeState(StateType.In);
         });
     }

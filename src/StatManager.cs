@@ -1,9 +1,11 @@
 /*
  * Analytics front: passes each report to every backend (AdjustStat, TelleVanStat). FirstEvent
  * reports an event only once per install (remembered in PlayerPrefs). OperateEvent reports a player
- * operation as a Normal_Operate event carrying the operation code. StatLevel writes the finished or
- * failed level's figures to the log.
+ * operation as a Normal_Operate event carrying the operation code. StatLevel sends the finished or
+ * failed level's figures to the stats server (/levelstat/<json>). A failing backend is logged and
+ * never stops the game.
  */
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -36,19 +38,28 @@ public class StatManager
         _stats.Add(telleVan);
     }
 
+    private void Each(Action<IStat> report)
+    {
+        foreach (var stat in _stats)
+        {
+            try { report(stat); }
+            catch (Exception e) { Debug.LogException(e); }
+        }
+    }
+
     public void Event(StatEvent eventType)
     {
-        foreach (var stat in _stats) stat.Event(eventType);
+        Each(stat => stat.Event(eventType));
     }
 
     public void Event(StatEvent eventType, Dictionary<StatEventParam, string> attributes)
     {
-        foreach (var stat in _stats) stat.Event(eventType, attributes);
+        Each(stat => stat.Event(eventType, attributes));
     }
 
     public void Event(StatEvent eventType, Dictionary<StatEventParam, string> attributes, int value)
     {
-        foreach (var stat in _stats) stat.Event(eventType, attributes, value);
+        Each(stat => stat.Event(eventType, attributes, value));
     }
 
     public void FirstEvent(StatEvent eventType)
@@ -81,63 +92,67 @@ public class StatManager
 
     public void CustomEvent(string eventType, Dictionary<StatEventParam, string> attributes, int value)
     {
-        foreach (var stat in _stats) stat.CustomEvent(eventType, attributes, value);
+        Each(stat => stat.CustomEvent(eventType, attributes, value));
     }
 
     public void Bonus(double coin, StatBonusSource source)
     {
-        foreach (var stat in _stats) stat.Bonus(coin, source);
+        Each(stat => stat.Bonus(coin, source));
     }
 
     public void Bonus(string item, int amount, double price, StatBonusSource source)
     {
-        foreach (var stat in _stats) stat.Bonus(item, amount, price, source);
+        Each(stat => stat.Bonus(item, amount, price, source));
     }
 
     public void Buy(string item, int amount, double price)
     {
-        foreach (var stat in _stats) stat.Buy(item, amount, price);
+        Each(stat => stat.Buy(item, amount, price));
     }
 
     public void Use(string item, int amount, double price)
     {
-        foreach (var stat in _stats) stat.Use(item, amount, price);
+        Each(stat => stat.Use(item, amount, price));
     }
 
     public void Pay(double cash, StatPaySource source, string item, int amount, double price)
     {
-        foreach (var stat in _stats) stat.Pay(cash, source, item, amount, price);
+        Each(stat => stat.Pay(cash, source, item, amount, price));
     }
 
     public void Pay(double cash, StatPaySource source, double coin)
     {
-        foreach (var stat in _stats) stat.Pay(cash, source, coin);
+        Each(stat => stat.Pay(cash, source, coin));
     }
 
     public void StartLevel(string level)
     {
-        foreach (var stat in _stats) stat.StartLevel(level);
+        Each(stat => stat.StartLevel(level));
     }
 
     public void FinishLevel(string level)
     {
-        foreach (var stat in _stats) stat.FinishLevel(level);
+        Each(stat => stat.FinishLevel(level));
     }
 
     public void FailLevel(string level)
     {
-        foreach (var stat in _stats) stat.FailLevel(level);
+        Each(stat => stat.FailLevel(level));
     }
 
     public void SetUserLevel(int level)
     {
-        foreach (var stat in _stats) stat.SetUserLevel(level);
+        Each(stat => stat.SetUserLevel(level));
     }
 
     public void StatLevel(LevelStat levelStat, bool isWin)
     {
         levelStat.version = VersionManager.instance.localVersionCode;
         levelStat.platform = Application.platform.ToString().ToLower();
-        Debug.Log((isWin ? "Level won: " : "Level lost: ") + JsonUtility.ToJson(levelStat));
+        levelStat.passed_count = isWin ? 1 : 0;
+        levelStat.failed_count = isWin ? 0 : 1;
+        levelStat.gold = ClientCore.GameRecord.User.silver;
+        levelStat.lastLeftTargetsPercent = PlayerData.instance.lastLeftTargetsPercent;
+        new BestHTTP.HTTPRequest(new Uri(ServerConfig.instance.GetUrl("levelstat") + "/" + JsonUtility.ToJson(levelStat))).Send();
     }
 }

@@ -821,7 +821,7 @@ public class UIDrama : BaseWindow
     {
 
         if (TSingleton<TableDB>.Singleton.StoryPointTable[GameRecord.User.currentPoint[0]].m_UnlockId[0] == 0 &&
-            TSingleton<TableDB>.Singleton.StoryPointExtraTable[GameRecord.User.currentPointExtra[0]].m_UnlockId[0] == 0)
+            GameRecord.User.currentPointExtra.Count > 0 && TSingleton<TableDB>.Singleton.StoryPointExtraTable[GameRecord.User.currentPointExtra[0]].m_UnlockId[0] == 0)
         {
             PlayerData.instance.IsFinishDrama = true;
             OverWaitObj.SetActive(true);

@@ -2,7 +2,8 @@
  * Gathers log output: the Log methods write to the Unity console and forward each message to one
  * optional delegate, while file helpers manage a log folder and a logzip folder under
  * persistentDataPath. CompressAllLogFiles moves the log folder into a new temporaryCachePath
- * folder, merges its non-empty files into one timestamped file, then cleans up. Six lock objects,
+ * folder, merges its non-empty files into one timestamped file, compresses that into a .log.lzma
+ * file in the logzip folder (SharpCompress's LZMA encoder), then cleans up. Six lock objects,
  * keyed by log file name, serialize the append, delete and move helpers for files directly in the
  * log folder. Singleton creates the instance lazily, it survives scene loads, and Release tears it
  * down.
@@ -153,6 +154,7 @@ namespace LogUtil
                 // Example: X.log becomes X.log.lzma beside it; FileMove below acts only if a file
                 // with that name exists.
                 string name = Path.ChangeExtension(mergedFile, "log.lzma");
+                CompressFile(mergedFile, name);
 
                 FileDelete(mergedFile);
 
@@ -237,6 +239,23 @@ namespace LogUtil
                     string destFileName = Path.Combine(destDirName, fileInfo.Name);
                     fileInfo.CopyTo(destFileName, false);
                 }
+            }
+        }
+
+        /// <summary>
+        /// Writes source as an .lzma file: the 5 LZMA property bytes, the length as 8 bytes, then the
+        /// compressed data.
+        /// </summary>
+        private static void CompressFile(string source, string dest)
+        {
+            using (FileStream input = File.OpenRead(source))
+            using (FileStream output = File.Create(dest))
+            {
+                var lzma = new SharpCompress.Compressors.LZMA.LzmaStream(new SharpCompress.Compressors.LZMA.LzmaEncoderProperties(), false, output);
+                output.Write(lzma.Properties, 0, lzma.Properties.Length);
+                output.Write(BitConverter.GetBytes(input.Length), 0, 8);
+                input.CopyTo(lzma);
+                lzma.Dispose();
             }
         }
 

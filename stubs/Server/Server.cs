@@ -1,8 +1,9 @@
 // Stand-in for the game's server, on 127.0.0.1 only. It keeps its data in one JSON file and speaks the protocol of
 // the game's requests: fields cmd, time, build, store, content, sign (MD5 of cmd+time+build+store+content+app key) in
 // the query (GET) or form body (POST) of /<cmd>; reply {"result":1,"msg":..,"content":..} or
-// {"result":0,"msg":..,"errorCode":n}. Also the rate switch (/checkRate), the stats paths (/level/<json>,
-// /event/<json>, /levelstat/<json>, /playerinfo/<json>) and the update files under /res/ (from a folder).
+// {"result":0,"msg":..,"errorCode":n}. Also the rate switch (/checkRate), the version record (/version), the stats
+// paths (/level/<json>, /event/<json>, /levelstat/<json>, /playerinfo/<json>) and the update files under /res/ (from a
+// folder: /res/Android/<resource version>/manifest.dat and the bundle files it names).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,6 +35,8 @@ namespace GameServer
             };
             public int InterstitialLevel = 20;
             public int InterstitialProb = 50;
+            public int VersionCode = 60;                            // the newest build's version code
+            public string ResourceVersion = "60";                   // the update files' folder: /res/Android/<it>/
             public bool RateEnable = true;
             public int RateUI = 1;
             public List<Stat> Stats = new List<Stat>();              // stats and player snapshots, in arrival order
@@ -137,6 +140,10 @@ namespace GameServer
                     lock (_lock) { _data.Stats.Add(stat); Save(); }
                     return "ok";
                 }
+            }
+            if (raw == "/version")
+            {
+                lock (_lock) return new JsonObject { ["versionCode"] = _data.VersionCode, ["resourceVersion"] = _data.ResourceVersion }.ToJsonString();
             }
             if (raw == "/checkRate")
             {

@@ -116,6 +116,8 @@ namespace BestHTTP
             MainLoop.Ensure();
             State = HTTPRequestStates.Queued;
             HttpRequestMessage msg;
+            // Nothing leaves this machine: only loopback addresses are contacted.
+            if (!Uri.IsLoopback) { Fail(new InvalidOperationException("not a loopback address: " + Uri.Host)); return this; }
             try { msg = BuildMessage(); }
             catch (Exception e) { Fail(e); return this; }
             State = HTTPRequestStates.Processing;

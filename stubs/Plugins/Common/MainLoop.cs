@@ -1,5 +1,5 @@
-// Stand-in support shared by the plugin stand-ins (no outside library): a hidden runner object whose
-// Update runs callbacks on the main loop after a number of frames; callbacks may be posted from other threads.
+// Stand-in support shared by the plugin stand-ins (no outside library): callbacks run on the main loop, by the
+// FrameRunner's hidden object, after a number of frames; callbacks may be posted from other threads.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -10,24 +10,19 @@ namespace StandIns
     {
         private static readonly object _lock = new object();
         private static readonly List<KeyValuePair<int, Action>> _pending = new List<KeyValuePair<int, Action>>();
-        private static Runner _runner;
         private static int _world;
 
-        // Counts the runners made: a new one means a new world (the old runner was destroyed with it).
+        // A new runner means a new world (the old runner was destroyed with it).
         public static int World
         {
             get { Ensure(); return _world; }
         }
 
-        // Creates the runner if it is gone (call on the main thread); callbacks left from an old world are dropped.
+        // Makes sure the runner ticks the callbacks (call on the main thread); callbacks left from an old world are dropped.
         public static void Ensure()
         {
-            if (_runner != null) return;
-            _world++;
-            lock (_lock) _pending.Clear();
-            var go = new GameObject("[StandIns.MainLoop]");
-            UnityEngine.Object.DontDestroyOnLoad(go);
-            _runner = go.AddComponent<Runner>();
+            if (FrameRunner.NewWorld(ref _world)) lock (_lock) _pending.Clear();
+            FrameRunner.AddTicker(Tick);
         }
 
         // Runs action in the Update of the frame after 'frames' more frames (0 = next Update).
@@ -53,11 +48,6 @@ namespace StandIns
                 try { a(); }
                 catch (Exception e) { Debug.LogException(e); }
             }
-        }
-
-        internal class Runner : MonoBehaviour
-        {
-            void Update() { Tick(); }
         }
     }
 }

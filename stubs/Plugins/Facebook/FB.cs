@@ -1,5 +1,8 @@
-// Stand-in for the Facebook SDK (Facebook.Unity): no sign-in service exists here, so FB is never initialised
-// and never logged in; login, Graph API and share calls answer on the main loop with an error result.
+// Stand-in for the Facebook SDK (Facebook.Unity): a local sign-in. The account is the file facebook.json in
+// Application.persistentDataPath: {"id":"FB100","name":"Anna","friends":[{"id":"FB200","name":"Ben"}]}.
+// With that file FB is initialised, login gives that user, "me/friends" lists the friends and a share is posted;
+// without it FB is never initialised and login, Graph API and share calls answer with an error result.
+// Every answer comes on the main loop.
 using System;
 using System.Collections.Generic;
 using StandIns;
@@ -74,11 +77,37 @@ namespace Facebook.Unity
         }
     }
 
+    // A result that carries data.
+    internal class DataResult : ILoginResult, IGraphResult, IShareResult
+    {
+        public string Error { get { return null; } }
+        public IDictionary<string, object> ResultDictionary { get; private set; }
+        public string RawResult { get; private set; }
+        public bool Cancelled { get { return false; } }
+        public AccessToken AccessToken { get; private set; }
+        public string PostId { get; private set; }
+
+        public DataResult(Dictionary<string, object> data, AccessToken token = null, string postId = null)
+        {
+            ResultDictionary = data;
+            RawResult = Facebook.MiniJSON.Json.Serialize(data);
+            AccessToken = token;
+            PostId = postId;
+        }
+    }
+
     public static class FB
     {
         private const string NotAvailable = "Facebook is not available";
 
-        public static bool IsInitialized { get; private set; }
+        // The local account (facebook.json), or null.
+        private static Dictionary<string, object> Account()
+        {
+            string file = System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "facebook.json");
+            return System.IO.File.Exists(file) ? Facebook.MiniJSON.Json.Deserialize(System.IO.File.ReadAllText(file)) as Dictionary<string, object> : null;
+        }
+
+        public static bool IsInitialized { get { return Account() != null; } }
 
         public static bool IsLoggedIn
         {
@@ -94,7 +123,12 @@ namespace Facebook.Unity
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
-            Answer<ILoginResult>(callback, new ErrorResult(NotAvailable, false));
+            var account = Account();
+            if (account == null) { Answer<ILoginResult>(callback, new ErrorResult(NotAvailable, false)); return; }
+            string id = account["id"].ToString();
+            AccessToken.CurrentAccessToken = new AccessToken("local-" + id, id, new List<string>(permissions ?? new string[0]));
+            var data = new Dictionary<string, object> { { "user_id", id }, { "access_token", AccessToken.CurrentAccessToken.TokenString } };
+            Answer<ILoginResult>(callback, new DataResult(data, AccessToken.CurrentAccessToken));
         }
 
         public static void LogOut()
@@ -102,14 +136,27 @@ namespace Facebook.Unity
             AccessToken.CurrentAccessToken = null;
         }
 
+        // Graph API: "me" and "me/friends" of the signed-in local account.
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
         {
-            Answer<IGraphResult>(callback, new ErrorResult(NotAvailable, false));
+            var account = IsLoggedIn ? Account() : null;
+            string path = query.Split('?')[0].Trim('/');
+            if (account == null || method != HttpMethod.GET || (path != "me" && path != "me/friends"))
+            {
+                Answer<IGraphResult>(callback, new ErrorResult(account == null ? NotAvailable : "unsupported query: " + query, false));
+                return;
+            }
+            var data = path == "me"
+                ? new Dictionary<string, object> { { "id", account["id"] }, { "name", account["name"] } }
+                : new Dictionary<string, object> { { "data", account.ContainsKey("friends") ? account["friends"] : new List<object>() } };
+            Answer<IGraphResult>(callback, new DataResult(data));
         }
 
         public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
         {
-            Answer<IShareResult>(callback, new ErrorResult(NotAvailable, false));
+            if (!IsLoggedIn || Account() == null) { Answer<IShareResult>(callback, new ErrorResult(NotAvailable, false)); return; }
+            string postId = AccessToken.CurrentAccessToken.UserId + "_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Answer<IShareResult>(callback, new DataResult(new Dictionary<string, object> { { "id", postId } }, null, postId));
         }
     }
 }

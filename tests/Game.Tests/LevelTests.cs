@@ -1,0 +1,241 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Issue "A level plays": enter a level from the hall, swap and match, win, run out of moves, pause and quit.
+    // Level 1 (Assets/Config/Levels/1.txt): 6 blue to clear in 10 moves; dragging piece 2,1 down and then piece 9,1 down
+    // each lines up three blue in the bottom row. Level 2 is the same board with 30 blue to clear in 1 move.
+    public class LevelTests
+    {
+        // A player in the hall; the edit changes the saved user of a first guest login before the game starts again.
+        static GameRun InHall(Action<JsonNode> edit = null)
+        {
+            var run = GameRun.Started();
+            run.Do("click Play", "run 60");
+            if (edit == null) return run;
+            string file = Path.Combine(run.Persistent, "playerprefs.json");
+            var prefs = JsonNode.Parse(File.ReadAllText(file));
+            var user = JsonNode.Parse((string)prefs["userSetting"]["s"]);
+            user["IsFinishGuide"] = 1;
+            edit(user);
+            prefs["userSetting"]["s"] = user.ToJsonString();
+            File.WriteAllText(file, prefs.ToJsonString());
+            run = GameRun.Started(persistent: run.Persistent);
+            run.Do("click Play", "run 60");
+            return run;
+        }
+
+        // From the hall through StartLevel into the level, until the goal panel is gone and touch is unlocked.
+        static string EnterLevel(GameRun run) => run.Do("click PlayLevel", "run 30", "click Start", "run 200");
+
+        static JsonNode User(GameRun run) => JsonNode.Parse((string)JsonNode.Parse(run.Prefs)["userSetting"]["s"]);
+
+        static string Base64(int n) => Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(n.ToString()));
+
+        // The colour of the piece on a cell (a piece object is named after its kind).
+        static string PieceAt(GameRun run, int x, int y)
+        {
+            object session = typeof(GameRun).GetField("_session", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(run);
+            object go = session.GetType().GetMethod("FindTarget").Invoke(null, new object[] { "piece " + x + "," + y });
+            return go == null ? null : (string)go.GetType().GetProperty("name").GetValue(go);
+        }
+
+        [Fact]
+        public void PlayFromTheHallSpendsALifeAndShowsTheLevel()
+        {
+            var run = InHall();
+            string start = run.Do("click PlayLevel", "run 30", "tree StartLevel");
+            Assert.Contains("Title \"Level 1\"", start);
+            Assert.Contains("Target1\n      Count \"6\"", start);
+            string output = run.Do("click Start", "run 200", "tree GamePanel/Top");
+            Assert.DoesNotContain("log error", output);
+            Assert.Contains("Level \"Lv:1\"", output);
+            Assert.Contains("Moves\n    Count \"10\"", output);
+            Assert.Contains("Target1\n      Count \"6\"", output);
+            Assert.Equal("blue", PieceAt(run, 2, 1));
+            Assert.Equal(Base64(4), (string)User(run)["stamina"]);
+        }
+
+        [Fact]
+        public void WithoutLivesStartOpensPhysicaAndStaysInTheHall()
+        {
+            var run = InHall(u => u["stamina"] = Base64(0));
+            string output = run.Do("click PlayLevel", "run 30", "click Start", "run 60", "tree");
+            Assert.Contains("Physica", output);
+            Assert.DoesNotContain("GamePanel", output);
+            Assert.Equal(Base64(0), (string)User(run)["stamina"]);
+        }
+
+        [Fact]
+        public void SwapThatLinesUpThreeCrushesAndSpendsAMove()
+        {
+            var run = InHall();
+            EnterLevel(run);
+            string output = run.Do("drag piece 2,1 0 -100", "run 150", "tree GamePanel/Top");
+            Assert.DoesNotContain("log error", output);
+            Assert.Contains("Moves\n    Count \"9\"", output);
+            Assert.Contains("Target1\n      Count \"3\"", output);
+            Assert.NotNull(PieceAt(run, 0, 8));   // the columns refilled from the entries
+            Assert.NotNull(PieceAt(run, 2, 8));
+        }
+
+        [Fact]
+        public void SwapThatMatchesNothingSwapsBackAndSpendsNothing()
+        {
+            var run = InHall();
+            EnterLevel(run);
+            string before = PieceAt(run, 5, 4), right = PieceAt(run, 6, 4);
+            string output = run.Do("drag piece 5,4 100 0", "run 100", "tree GamePanel/Top");
+            Assert.Contains("Moves\n    Count \"10\"", output);
+            Assert.Contains("Target1\n      Count \"6\"", output);
+            Assert.Equal(before, PieceAt(run, 5, 4));
+            Assert.Equal(right, PieceAt(run, 6, 4));
+        }
+
+        [Fact]
+        public void MeetingTheTargetShowsVictoryAndCollectReturnsToTheHallOneLevelOn()
+        {
+            var run = InHall(u => { });   // past the new-player guide, so the hall shows its panel on return
+            EnterLevel(run);
+            string output = run.Do("drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100", "run 900", "tree Popup");
+            Assert.DoesNotContain("log error", output);
+            Assert.Contains("GameVictory", output);
+            Assert.Contains("Collect [button]", output);
+            Assert.Equal(2, (int)User(run)["level"]);
+            string hall = run.Do("click Collect", "run 200", "tree HUD");
+            Assert.Contains("MainPanel", hall);
+            Assert.Contains("Level\n        Count \"2\"", hall);
+            Assert.True(int.Parse(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String((string)User(run)["silver"]))) >= 50);
+        }
+
+        [Fact]
+        public void OutOfMovesOffersFiveMovesForGold()
+        {
+            var run = InHall(u => { u["level"] = 2; u["totalFailedCount"] = 1; u["silver"] = Base64(100); });
+            EnterLevel(run);
+            string offer = run.Do("drag piece 2,1 0 -100", "run 100", "tree BuySteps");
+            Assert.DoesNotContain("log error", offer);
+            Assert.Contains("Title \"Out Of Moves\"", offer);
+            Assert.Contains("Count \"27\"", offer);
+            Assert.Contains("Price \"60\"", offer);
+            string output = run.Do("click Buy", "run 60", "tree GamePanel/Top");
+            Assert.Contains("Moves\n    Count \"5\"", output);
+            Assert.Equal(Base64(40), (string)User(run)["silver"]);
+        }
+
+        [Fact]
+        public void ClosingOutOfMovesLosesTheLevelAndOffersARetry()
+        {
+            var run = InHall(u => { u["level"] = 2; u["totalFailedCount"] = 1; });
+            EnterLevel(run);
+            string output = run.Do("drag piece 2,1 0 -100", "run 100", "click BuySteps/Close", "run 30", "click BuyBomb/Close", "run 30",
+                "tree StartLevel");
+            Assert.Contains("Title \"Level 2\"", output);
+            Assert.Equal(1, (int)User(run)["ContinuousFailLevels"]);
+            Assert.Equal(1, (int)User(run)["stuckCount"]);
+            string again = run.Do("click Retry/Play", "run 200", "tree GamePanel/Top");
+            Assert.Contains("Moves\n    Count \"1\"", again);
+            Assert.Equal(Base64(3), (string)User(run)["stamina"]);
+        }
+
+        [Fact]
+        public void QuittingFromPauseReturnsToTheHall()
+        {
+            var run = InHall();
+            EnterLevel(run);
+            string pause = run.Do("click Setting", "run 30", "tree GamePause");
+            Assert.Contains("Count \"6\"", pause);
+            string output = run.Do("click Quit", "run 200", "tree HUD");
+            Assert.Contains("MainPanel", output);
+            Assert.DoesNotContain("GamePanel", output);
+            Assert.Equal(1, (int)User(run)["ContinuousFailLevels"]);
+        }
+            [Fact]
+        public void ABombChosenInStartLevelIsPlacedOnTheBoard()
+        {
+            var run = InHall(u => u["itemZhaDanCount"] = 1);
+            string chosen = run.Do("click PlayLevel", "run 30", "click Boosters/Bomb", "run 5", "tree StartLevel/Boosters/Bomb");
+            Assert.Contains("gouImage", chosen);
+            string output = run.Do("click Start", "run 250", "tree bomb_Small");
+            Assert.DoesNotContain("log error", output);
+            Assert.Contains("bomb_Small", output);
+            Assert.Equal(0, (int)User(run)["itemZhaDanCount"]);
+        }
+
+        [Fact]
+        public void AHammerBoughtInTheLevelCrushesTheTappedPiece()
+        {
+            var run = InHall(u => u["silver"] = Base64(100));
+            EnterLevel(run);
+            string offer = run.Do("click Props/Hammer", "run 30", "tree BuyBomb");
+            Assert.Contains("Price \"60\"", offer);
+            string output = run.Do("click BuyBomb/Free/Buy", "run 30", "click piece 0,0", "run 100", "tree GamePanel/Top");
+            Assert.DoesNotContain("log error", output);
+            Assert.Contains("Moves\n    Count \"10\"", output);
+            Assert.Contains("Target1\n      Count \"5\"", output);
+            Assert.Equal(2, (int)User(run)["itemChuiziCount"]);
+            Assert.Equal(Base64(40), (string)User(run)["silver"]);
+        }
+            [Fact]
+        public void FourInALineMakesABombThatTwoTapsFire()
+        {
+            var run = InHall(u => u["level"] = 3);   // level 3: dragging piece 2,1 down lines up four blue
+            EnterLevel(run);
+            string made = run.Do("drag piece 2,1 0 -100", "run 150", "tree GamePanel/Top");
+            Assert.Contains("Target1\n      Count \"16\"", made);
+            Assert.Equal("bomb_Little", PieceAt(run, 2, 0));
+            string output = run.Do("click piece 2,0", "run 5", "click piece 2,0", "run 150", "tree GamePanel/Top");
+            Assert.DoesNotContain("log error", output);
+            Assert.Contains("Moves\n    Count \"8\"", output);
+            Assert.NotEqual("bomb_Little", PieceAt(run, 2, 0));
+        }
+
+        [Fact]
+        public void IceUnderAMatchBreaksAndADoubleLockTakesTheHitForItsPiece()
+        {
+            var run = InHall(u => u["level"] = 4);   // level 4: ice under the first blue line, a double lock on piece 8,0 of the second
+            EnterLevel(run);
+            string first = run.Do("drag piece 2,1 0 -100", "run 150", "tree GamePanel/Top");
+            Assert.Contains("Target1\n      Done", first);        // the three ice
+            Assert.Contains("Target2\n      Count \"2\"", first);  // blue
+            string second = run.Do("drag piece 9,1 0 -100", "run 150", "tree GamePanel/Top");
+            Assert.Contains("Target2\n      Done", second);
+            Assert.Equal("lock_2\n", run.Do("tree lock_2"));
+            Assert.Equal("blue", PieceAt(run, 8, 0));   // the lock lost a layer, the piece under it stays
+            Assert.Contains("GameVictory", run.Do("run 600", "tree Popup"));
+        }
+
+        [Fact]
+        public void TheLevelThreeGuideAllowsOnlyItsOwnSwap()
+        {
+            // Guide 10 (NewbieGuide.txt) is set in the hall for a player reaching level 3 and shown in the level.
+            var run = InHall(u => { u["level"] = 3; u["GuideID"] = 0; u["IsFinishGuide"] = 0; });
+            string shown = EnterLevel(run) + run.Do("tree Guide");
+            Assert.DoesNotContain("log error", shown);
+            Assert.Contains("four blue in a line make a bomb", shown);
+            Assert.Contains("Moves\n    Count \"10\"", run.Do("drag piece 5,4 100 0", "run 60", "tree GamePanel/Top"));
+            string output = run.Do("drag piece 2,1 0 -100", "run 150", "tree GamePanel/Top");
+            Assert.Contains("Moves\n    Count \"9\"", output);
+            Assert.Equal(0, (int)JsonNode.Parse(run.Prefs)["GuideId"]["i"]);
+        }
+            [Fact]
+        public void TheFirstFailureGuideGivesFiveFreeMoves()
+        {
+            var run = InHall(u => u["level"] = 2);   // never failed before: guide 100, then BuySteps with guide 101 at price 0
+            EnterLevel(run);
+            string guide = run.Do("drag piece 2,1 0 -100", "run 100", "tree Guide");
+            Assert.Contains("five more moves are on the house", guide);
+            string offer = run.Do("click Tap", "run 60", "tree Guide");
+            Assert.Contains("Price \"0\"", offer);
+            string output = run.Do("click Buy", "run 60", "tree GamePanel/Top");
+            Assert.DoesNotContain("log error", output);
+            Assert.Contains("Moves\n    Count \"5\"", output);
+            Assert.Equal(1, (int)User(run)["totalFailedCount"]);
+            Assert.Equal(Base64(0), (string)User(run)["silver"]);
+        }
+    }
+}

@@ -1,0 +1,409 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.Loader;
+using System.Text;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Issue "Windows and the meta game": lives, shop, offers, ads, daily rewards, settings, social.
+    public class MetaTests
+    {
+        // A saved player (PlayerPrefs "userSetting") with the given fields; gold, lives and stars are kept Base64 as the game saves them.
+        static GameRun InHall(object user, params (string key, object value)[] prefs)
+        {
+            var run = Started(user, prefs);
+            run.Do("click Play", "run 120");
+            return run;
+        }
+
+        // The game started on that save, at the BeginGame window.
+        static GameRun Started(object user, params (string key, object value)[] prefs)
+        {
+            var fields = JsonSerializer.SerializeToNode(user).AsObject();
+            if (fields["IsFinishGuide"] == null) fields["IsFinishGuide"] = 1; // the hall's first story and guide are done
+            foreach (var key in new[] { "silver", "stamina", "linePower" })
+                if (fields[key] != null) fields[key] = Convert.ToBase64String(Encoding.UTF8.GetBytes(fields[key].ToString()));
+            var all = new Dictionary<string, object> { ["userSetting"] = new { s = fields.ToJsonString() } };
+            foreach (var (key, value) in prefs) all[key] = value is string ? new { s = value } : (object)new { i = value };
+            string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "playerprefs.json"), JsonSerializer.Serialize(all));
+            return GameRun.Started(persistent: dir);
+        }
+
+        // A player who logged in before (not a new player).
+        static readonly (string, object) Returning = ("LastLoginDayTimeStamp", Now(86400).ToString());
+
+        static long Now(int secondsAgo = 0) => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - secondsAgo * 1000L;
+
+        static string User(GameRun run) => JsonDocument.Parse(run.Prefs).RootElement.GetProperty("userSetting").GetProperty("s").GetString();
+
+        static string Saved(GameRun run, string key)
+        {
+            var v = JsonDocument.Parse(User(run)).RootElement.GetProperty(key);
+            string s = v.ToString();
+            return key == "silver" || key == "stamina" || key == "linePower" ? Encoding.UTF8.GetString(Convert.FromBase64String(s)) : s;
+        }
+
+        // Job 22: a life comes back after GameConfig row 1's recover time and the main panel counts down to the next;
+        // at no lives "Physica" refills them for gold.
+        [Fact]
+        public void LivesRegenerateAndRefillForGold()
+        {
+            var run = InHall(new { level = 1, stamina = 0, silver = 10, staminaLastTime = Now(1800 + 30), UserLoginCount = 5 });
+            string top = run.Do("tree MainPanel/Top/Lives");
+            Assert.Contains("Count \"1\"", top);
+            Assert.Matches("Time \"29:[0-5]\\d\"", top);
+
+            run = InHall(new { level = 1, stamina = 0, silver = 10, staminaLastTime = Now(), UserLoginCount = 5 });
+            string physica = run.Do("click AddLives", "run 30", "tree Physica");
+            Assert.Contains("Count \"0\"", physica);
+            Assert.Contains("Refill [button]", physica);
+            run.Do("click Refill", "run 30");
+            Assert.Contains("Count \"5\"", run.Do("tree MainPanel/Top/Lives"));
+            Assert.Equal("5", Saved(run, "stamina"));
+            Assert.Equal("9", Saved(run, "silver"));
+        }
+
+        // Job 22: the rewarded video of "Physica" gives one life; the free box (first days, no lives) gives 30 minutes of infinite lives.
+        [Fact]
+        public void FreeLifeByVideoAndInfiniteLivesBox()
+        {
+            var run = InHall(new { level = 11, stamina = 0, staminaLastTime = Now(), UserLoginCount = 5 });
+            run.Do("click AddLives", "run 30", "click Physica/Free", "run 60");
+            Assert.Contains("Count \"1\"", run.Do("tree MainPanel/Top/Lives"));
+            Assert.Equal("1", Saved(run, "stamina"));
+
+            run = InHall(new { level = 1, stamina = 0, staminaLastTime = Now(), UserLoginCount = 1 });
+            Assert.Contains("30 minutes of infinite lives", run.Do("tree Popup"));
+            run.Do("click PhysicsBox/Get", "run 30");
+            Assert.Equal("1", Saved(run, "staminaIsInfinite"));
+            Assert.Matches("Time \"29 : 5\\d\"", run.Do("tree MainPanel/Top/Lives"));
+        }
+
+        static int AdCount(GameRun run, int adId)
+        {
+            using var prefs = JsonDocument.Parse(run.Prefs);
+            if (!prefs.RootElement.TryGetProperty("WatchAdCountList", out var list)) return 0;
+            using var ads = JsonDocument.Parse(list.GetProperty("s").GetString());
+            return ads.RootElement.GetProperty("watchAdList").EnumerateArray()
+                .Where(a => a.GetProperty("adId").GetInt32() == adId).Select(a => a.GetProperty("count").GetInt32()).LastOrDefault();
+        }
+
+        // Job 25: past level 10 the free gift box and the lucky wheel pop up in queue order; each video is shown by the ad
+        // stand-in, rewards through "GetReward" (gift box: Activity row 14) and is counted for the day; so does the random gift.
+        [Fact]
+        public void GiftBoxAndLuckyWheelByRewardedVideo()
+        {
+            var run = InHall(new { level = 11, silver = 10, stamina = 4, staminaLastTime = Now(), UserLoginCount = 5, Login = false });
+            int gold = 10;
+            if (DateTime.Now.Hour >= 8) // the free gift box comes from 08:00 to midnight
+            {
+                Assert.Contains("Count \"50\"", run.Do("tree GiftBox"));
+                run.Do("click GiftBox/Watch", "run 60");
+                Assert.Contains("Count \"50\"", run.Do("tree GetReward/GoldGroup"));
+                run.Do("click GetReward/Get", "run 60");
+                Assert.Contains("Count \"60\"", run.Do("tree MainPanel/Top/Gold"));
+                Assert.Equal(1, AdCount(run, 5));
+                gold = 60;
+            }
+
+            Assert.Contains("Slot8", run.Do("tree LuckyGuy"));
+            run.Do("click LuckyGuy/Spin", "run 220", "click GetReward/Get", "run 60");
+            Assert.Equal(1, AdCount(run, 2));
+            string user = User(run);
+            Assert.True(Saved(run, "silver") != gold.ToString() || Regex.IsMatch(user, "\"item(ZhaDan|Caihong|Chuizi|ZhaYao)Count\":1|\"stamina\":\"NQ==\""));
+
+            // the random gift a win queues: one of Activity row 16's rewards, for a video
+            run = InHall(new { level = 5, UserLoginCount = 5 }, ("ShowActivity", "{\"showList\":[13]}"));
+            Assert.Contains("Count \"1\"", run.Do("tree RandomGift/Gift"));
+            run.Do("click RandomGift/Gift/Watch", "run 30", "click RandomGift/Reward", "run 60");
+            Assert.Equal(1, AdCount(run, 10));
+            Assert.Equal("-1", Saved(run, "ShowRandomAdCount"));
+        }
+
+        // Job 25 rules: a rewarded video used up for the day is not offered; interstitials before a level are skipped
+        // once remove-ads is bought.
+        [Fact]
+        public void AdsKeepDailyCountsAndRemoveAds()
+        {
+            string used = JsonSerializer.Serialize(new { watchAdList = new[] { new { adId = 13, count = 5, timestamp = Now() } } });
+            var run = InHall(new { level = 11, stamina = 0, staminaLastTime = Now(), UserLoginCount = 5 }, ("WatchAdCountList", used));
+            run.Do("click Meta/AddLives", "run 30");
+            Assert.DoesNotContain("Free [button]", run.Do("tree Physica"));
+
+            run = InHall(new { level = 6, UserLoginCount = 5, Login = true, IsBuyRemoveAdsGift = true }, Returning);
+            run.Do("click PlayLevel", "run 30");
+            Assert.Equal("0", Saved(run, "PlayInsertAdsCount"));
+            run = InHall(new { level = 6, UserLoginCount = 5, Login = true }, Returning);
+            run.Do("click PlayLevel", "run 30");
+            Assert.Equal("1", Saved(run, "PlayInsertAdsCount"));
+        }
+
+        // Job 24: paid offers appear by their rules (beginner gift from level 11 before any payment, remove ads past level 6,
+        // the special offer past level 25, the piggy bank from level 20 with its saved gold, the gold pack for its hour) and go to the store, which
+        // answers unpaid: nothing is granted.
+        [Fact]
+        public void PaidOffersAppearByTheirRulesAndGrantNothingUnpaid()
+        {
+            var run = InHall(new { level = 5, UserLoginCount = 5 });
+            string meta = run.Do("tree MainPanel/Meta");
+            Assert.DoesNotContain("Beginner", meta);
+            Assert.DoesNotContain("RemoveAds", meta);
+
+            run = InHall(new { level = 12, UserLoginCount = 5, silver = 10 });
+            meta = run.Do("tree MainPanel/Meta");
+            Assert.Contains("Beginner [button]", meta);
+            Assert.Contains("RemoveAds [button]", meta);
+            Assert.DoesNotContain("Special", meta);
+            Assert.Contains("Price \"$ 2.99\"", run.Do("click Meta/RemoveAds", "run 30", "tree RemoveAdsGift"));
+            run.Do("click RemoveAdsGift/Buy", "run 30", "click RemoveAdsGift/Close", "run 30");
+            run.Do("click Meta/Beginner", "run 30", "click BeginnerGift/Gift/Buy", "run 30");
+            Assert.Equal("False", Saved(run, "IsBuyRemoveAdsGift"));
+            Assert.Equal("10", Saved(run, "silver"));
+            Assert.Equal("0", Saved(run, "GoldPayCount"));
+
+            string end = DateTime.Now.AddHours(30).ToString(System.Globalization.CultureInfo.GetCultureInfo("en-US"));
+            run = InHall(new { level = 26, UserLoginCount = 5, silver = 10, OpenPiggyGift = true, PiggyGoldNum = 1000, PreviousMoney = 1000,
+                PiggyCurrentPriceLevel = 3021, PiggtGiftEndTime = end });
+            Assert.Contains("Time \"2 Days\"", run.Do("tree MainPanel/Meta/Piggy"));
+            string offer = run.Do("click Meta/Special", "run 30", "tree SpecialOffer/Gift");
+            Assert.Contains("Count \"800\"", offer);
+            Assert.Contains("Price \"$ 1.99\"", offer);
+            run.Do("click SpecialOffer/Gift/Buy", "run 30");
+            string piggy = run.Do("click Meta/Piggy", "run 30", "tree PiggyGift/Panel");
+            Assert.Contains("Saved \"$1000\"", piggy);
+            Assert.Contains("Gold \"1000\"", piggy);
+            run.Do("click PiggyGift/Panel/Buy", "run 30");
+            Assert.Equal("10", Saved(run, "silver"));
+            Assert.Equal("1000", Saved(run, "PiggyGoldNum"));
+            Assert.Equal("True", Saved(run, "IsOpenSpecialPark"));
+
+            string hour = DateTime.Now.AddHours(1).ToString(System.Globalization.CultureInfo.GetCultureInfo("en-US"));
+            run = InHall(new { level = 20, UserLoginCount = 5, silver = 10, IsOpenGoldGift = true, GoldGiftTime = hour });
+            Assert.Contains("Time \"59 : 5", run.Do("tree MainPanel/Meta/GoldPack"));
+            run.Do("click Meta/GoldPack", "run 30", "click Popup/GoldPack/Buy", "run 30");
+            Assert.Equal("10", Saved(run, "silver"));
+            Assert.Equal("True", Saved(run, "IsOpenGoldGift"));
+        }
+
+        // Job 26: the daily login window (from the saved popup queue; the game's own daily check is never called) grants the
+        // day's Activity row and moves to the next day; past level 25 the gourmet machine opens for GourmetMachine row 1's
+        // cooling time and its hint comes after the gift box and the lucky wheel, in ACTIVITY_TYPE order.
+        [Fact]
+        public void DailyLoginAndGourmetMachine()
+        {
+            var run = InHall(new { level = 3, UserLoginCount = 5, OnDay = 2 }, ("ShowActivity", "{\"showList\":[2]}"));
+            Assert.Contains("Count \"1\"", run.Do("tree DailyLogin/Content/Day2"));
+            run.Do("click DailyLogin/Content/Get", "run 60");
+            Assert.Contains("Bomb", run.Do("tree DailyLogin/Reward/ItemsGroup"));
+            run.Do("click DailyLogin/Reward", "run 60");
+            Assert.Equal("1", Saved(run, "itemZhaDanCount"));
+            Assert.Equal("3", Saved(run, "OnDay"));
+
+            run = InHall(new { level = 26, UserLoginCount = 5 });
+            run.Do("click GiftBox/Close", "run 40", "click LuckyGuy/Close", "run 40"); // both come by the time of day
+            Assert.Contains("cooking machine", run.Do("tree ActiveHint"));
+            string machine = run.Do("click ActiveHint/Go", "run 60", "tree GourmetMachine/Introduce");
+            Assert.Contains("Time \"47:59:", machine);
+            Assert.Contains("Time \"47:59:", run.Do("tree MainPanel/Meta/Machine"));
+            Assert.Equal("True", Saved(run, "IsOpenMachine"));
+        }
+
+        // The game's server stand-in on a free local port, with its data file in a new folder.
+        static GameServer.Server Server(string data = null)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            string file = Path.Combine(dir, "server-data.json");
+            if (data != null) File.WriteAllText(file, data);
+            var server = new GameServer.Server(file, null);
+            server.Start();
+            return server;
+        }
+
+        // Job 27: the settings window flips sound and music (saved in the system settings) and names the player.
+        [Fact]
+        public void SettingsToggleSoundAndMusicAndNameThePlayer()
+        {
+            var run = InHall(new { level = 3, UserLoginCount = 5 });
+            string setting = run.Do("click Meta/Setting", "run 30", "tree GameSetting");
+            Assert.Contains("Sound [button]", setting);
+            run.Do("click GameSetting/Sound", "click GameSetting/Music", "click GameSetting/ChangeName", "run 30");
+            Assert.Contains("Title \"Your Name\"", run.Do("tree ComeUPName"));
+            run.Do("type ComeUPName/Input ABCDEFGHIJK", "click ComeUPName/OK");
+            Assert.Contains("Hint \"1 - 10 Char\"", run.Do("tree ComeUPName"));
+            run.Do("type ComeUPName/Input Anna", "click ComeUPName/OK", "run 30");
+            using var prefs = JsonDocument.Parse(run.Prefs);
+            Assert.Equal("Anna", prefs.RootElement.GetProperty("PlayerName").GetProperty("s").GetString());
+            string system = prefs.RootElement.GetProperty("systemSetting").GetProperty("s").GetString();
+            Assert.Contains("\"bMusicToggle\":false", system);
+            Assert.Contains("\"bEffectMusicToggle\":false", system);
+        }
+
+        // Job 27: rate us comes by its rules (more than RATE_LEVEL_DURATION levels since the last prompt, the server's
+        // switch on; its "UI" 2 is the window with a prize) and the prize is granted once (IsHaveRate keeps it from coming again).
+        [Fact]
+        public void RateUsPrizeIsGrantedOnce()
+        {
+            var server = Server("{\"RateUI\":2}");
+            try
+            {
+                var run = InHall(new { level = 9, IntRateUs = -2, stamina = 0, staminaLastTime = Now(), UserLoginCount = 1, silver = 10 },
+                    ("ServerUrl", server.Url));
+                // the switch arrives after the first show: the prompt is queued on the next show and pops after the free-lives box
+                run.Do("click Meta/Setting", "run 30");
+                System.Threading.Thread.Sleep(300); // the switch's HTTP reply
+                run.Do("run 1", "click GameSetting/Close", "run 30", "click PhysicsBox/Close", "run 40");
+                Assert.Contains("2 bombs and a rainbow", run.Do("tree RatePrize"));
+                run.Do("click RatePrize/Rate", "run 30");
+                Assert.Contains("Count \"210\"", run.Do("tree MainPanel/Top/Gold"));
+                Assert.Equal("2", Saved(run, "itemZhaDanCount"));
+                Assert.Equal("True", Saved(run, "IsHaveRate"));
+            }
+            finally { server.Stop(); }
+        }
+
+        static string UseGiftCode(GameRun run, string code)
+        {
+            string before = run.Do("tree Notice");
+            run.Do("click Meta/Setting", "run 30", "click GameSetting/GiftCode", "run 30", "type ComeUPName/Input " + code, "click ComeUPName/OK");
+            // the reply comes over HTTP: wait (wall clock) until the tip changes
+            for (int i = 0; i < 100 && run.Do("tree Notice") == before; i++) { System.Threading.Thread.Sleep(20); run.Do("run 1"); }
+            return run.Do("tree Notice/VersionTip", "click VersionTip/Close", "run 30");
+        }
+
+        // Job 28: a gift code typed into "ComeUPName" in gift mode goes to the server stand-in, which grants what it says once;
+        // with no server the request fails cleanly and says so.
+        [Fact]
+        public void GiftCodeFromTheServer()
+        {
+            var server = Server();
+            try
+            {
+                var run = InHall(new { level = 3, UserLoginCount = 5, silver = 10 }, ("ServerUrl", server.Url));
+                Assert.Contains("Content \"Gift received!\"", UseGiftCode(run, "GIFT100"));
+                Assert.Contains("Count \"110\"", run.Do("tree MainPanel/Top/Gold"));
+                Assert.Equal("110", Saved(run, "silver"));
+                Assert.Contains("has been used", UseGiftCode(run, "GIFT100"));
+                Assert.Equal("110", Saved(run, "silver"));
+            }
+            finally { server.Stop(); }
+
+            var none = InHall(new { level = 3, UserLoginCount = 5, silver = 10 }, ("ServerUrl", server.Url));
+            string tip = UseGiftCode(none, "GIFT100");
+            Assert.Matches("Content \".+\"", tip);
+            Assert.DoesNotContain("Gift received", tip);
+            Assert.Equal("10", Saved(none, "silver"));
+        }
+
+        // Runs frames until the tree shows the text (replies come over HTTP, on the wall clock).
+        static string WaitFor(GameRun run, string text)
+        {
+            string tree = "";
+            for (int i = 0; i < 150 && !tree.Contains(text); i++) { System.Threading.Thread.Sleep(20); tree = run.Do("run 2", "tree"); }
+            return tree;
+        }
+
+        // Job 30: after an update the "UpdateGame" window gives 500 gold once; a save of an old version (versionCode < 40)
+        // is recovered at the Facebook login from the start window ("RecoverPrize": the old level, gold and boosters, plus 5000 gold and a big hammer).
+        [Fact]
+        public void UpdateRewardAndRecoveredProgress()
+        {
+            var run = InHall(new { level = 3, UserLoginCount = 5, silver = 10, versionCode = 60 }, ("IsUpdateVersion", 1));
+            Assert.Contains("Thank you for the update!", run.Do("tree UpdateGame"));
+            run.Do("click UpdateGame/Get", "run 60");
+            Assert.Contains("Count \"510\"", run.Do("tree MainPanel/Top/Gold"));
+            using (var prefs = JsonDocument.Parse(run.Prefs))
+                Assert.Equal(0, prefs.RootElement.GetProperty("IsUpdateVersion").GetProperty("i").GetInt32());
+
+            var server = Server("{\"Users\":{\"TEST1\":\"{\\\"level\\\":2}\"}}");
+            try
+            {
+                run = Started(new { level = 3, UserLoginCount = 5, silver = 10, itemZhaDanCount = 2, versionCode = 30, IsFirstLoginFB = false },
+                    ("ServerUrl", server.Url));
+                run.Do("option TestLogin");
+                Assert.Contains("RecoverPrize", WaitFor(run, "RecoverPrize"));
+                run.Do("click RecoverPrize/Get", "run 60");
+                string top = WaitFor(run, "Count \"5010\"");
+                Assert.Contains("Gold\n            Count \"5010\"", top);
+                Assert.Equal("3", Saved(run, "level"));
+                Assert.Equal("2", Saved(run, "itemZhaDanCount"));
+                Assert.Equal("1", Saved(run, "itemBigHammerCount"));
+            }
+            finally { server.Stop(); }
+        }
+
+        // Job 29: the Facebook login of the settings signs in the local account (facebook.json), logs in on the server and
+        // gives 500 gold the first time; "Send lives" lists the account's friends and sends each chosen one a life;
+        // following the page (past level 15) gives 500 gold.
+        [Fact]
+        public void FacebookLoginAndSendLivesToFriends()
+        {
+            var server = Server();
+            try
+            {
+                var run = Started(new { level = 3, UserLoginCount = 5, silver = 10, versionCode = 60 }, ("ServerUrl", server.Url));
+                File.WriteAllText(Path.Combine(run.Persistent, "facebook.json"),
+                    "{\"id\":\"FB100\",\"name\":\"Anna\",\"friends\":[{\"id\":\"FB200\",\"name\":\"Ben\"},{\"id\":\"FB300\",\"name\":\"Cleo\"}]}");
+                run.Do("click Play", "run 120", "click Meta/Setting", "run 30", "click GameSetting/FBLogin");
+                Assert.Contains("Thank you for connected Facebook!", WaitFor(run, "UpdateGame"));
+                run.Do("click UpdateGame/Get", "run 30");
+                Assert.Contains("Log out", run.Do("tree GameSetting"));
+                Assert.Equal("510", Saved(run, "silver"));
+
+                run.Do("click GameSetting/Close", "run 30", "click Meta/AddLives", "run 30", "click Physica/Send", "run 40");
+                string friends = run.Do("tree FriendInteraction/Friends");
+                Assert.Contains("Name \"Ben\"", friends);
+                Assert.Contains("Name \"Cleo\"", friends);
+                run.Do("click FriendInteraction/All", "click FriendInteraction/Send");
+                Assert.Contains("Content \"Send success\"", WaitFor(run, "Send success"));
+                var lives = server.Read().Lives;
+                Assert.Equal(new[] { "FB200", "FB300" }, lives.Where(l => l.Sender == "FB100").Select(l => l.Receiver).OrderBy(r => r));
+            }
+            finally { server.Stop(); }
+
+            // past level 15: the first press follows the page, the second gives 500 gold
+            var run2 = InHall(new { level = 16, UserLoginCount = 5, silver = 10 });
+            run2.Do("click Meta/FaceBook", "run 30", "click ToFackBook/Go");
+            Assert.Contains("Text \"Receive\"", run2.Do("tree ToFackBook/Go"));
+            run2.Do("click ToFackBook/Go", "run 30", "click GetProfits/Reward", "run 90");
+            Assert.Contains("Count \"510\"", run2.Do("tree MainPanel/Top/Gold"));
+            Assert.Equal("False", Saved(run2, "IsOpenFaceBook"));
+        }
+
+        // The store stand-in of this run answers paid (tests only); its receipt validator still refuses.
+        static void StorePaid(GameRun run)
+        {
+            var session = typeof(GameRun).GetField("_session", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(run);
+            var game = AssemblyLoadContext.GetLoadContext(session.GetType().Assembly).Assemblies.First(a => a.GetName().Name == "Game");
+            game.GetType("UnityEngine.Purchasing.StandardPurchasingModule").GetField("TestPaid").SetValue(null, true);
+        }
+
+        // Job 23: the shop lists the gold packs of the Goods table; buying one goes to the store, which answers unpaid:
+        // nothing is granted. Paid without a valid receipt grants nothing either.
+        [Fact]
+        public void ShopGrantsNothingWithoutAValidPurchase()
+        {
+            var run = InHall(new { level = 1, silver = 10, UserLoginCount = 5 });
+            string shop = run.Do("click Meta/Shop", "run 30", "tree Shop/Pack3");
+            Assert.Contains("Count \"2500\"", shop);
+            Assert.Contains("Price \"$ 19.99\"", shop);
+            run.Do("click Pack3/Buy", "run 30");
+            Assert.Contains("Count \"10\"", run.Do("tree MainPanel/Top/Gold"));
+            Assert.DoesNotContain("Purchase Succeed", run.Do("tree Notice"));
+
+            StorePaid(run);
+            run.Do("click Pack3/Buy", "run 30");
+            Assert.Contains("Count \"10\"", run.Do("tree MainPanel/Top/Gold"));
+            Assert.Equal("10", Saved(run, "silver"));
+            Assert.Equal("0", Saved(run, "purchaseCount"));
+            Assert.Equal("[]", Saved(run, "BuyGoldInShop"));
+        }
+    }
+}
