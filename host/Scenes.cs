@@ -30,8 +30,9 @@ namespace Host
                     var maria = Make("Maria", null);
                     maria.SetActive(false);
                     Add(maria, "MapObject", "Animator", "NavMeshAgent", "splineMove", "navMove", "ItemList", "MariaAiTalk", "MariaAiAction");
-                    Id(maria, 1).GetComponent<ItemList>().items.Add(Make("Book", maria));
-                    maria.transform.Find("Book").gameObject.SetActive(false);
+                    var book = Make("Book", maria);
+                    book.SetActive(false);
+                    Id(maria, 1).GetComponent<ItemList>().items.Add(book);
                     maria.GetComponent<SWS.navMove>().loopType = SWS.navMove.LoopType.loop;
                     var route = maria.GetComponent<MariaAiAction>();
                     route.AllWayPointIDs = new System.Collections.Generic.List<PointID> {
@@ -65,6 +66,7 @@ namespace Host
                     ai.Tables = new[] { table };
                     break;
                 case "GameScene":
+                    Application.targetFrameRate = 30;   // the player's rate (Player.DefaultDelta): NormalPiece turns seconds into frames by it
                     var gameCam = Make("Main Camera", null, "Camera");
                     gameCam.tag = "MainCamera";
                     var lens = gameCam.GetComponent<Camera>();   // the board camera: 20 world units high, looking at the board

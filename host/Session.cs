@@ -101,6 +101,7 @@ namespace Host
         {
             var go = FindTarget(target);
             if (go == null) { sb.AppendLine("not found: " + target); return; }
+            if (!Shown(go.transform)) { sb.AppendLine("hidden: " + target); return; }
             var data = new PointerEventData(EventSystem.current) { position = ScreenPoint(go), button = PointerEventData.InputButton.Left };
             ExecuteEvents.Execute(go, data, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
@@ -201,6 +202,18 @@ namespace Host
                 .OrderBy(t => t.GetInstanceID()).ToList();
         }
 
+        // Shown: active, and not inside a window hidden by its CanvasGroup (BaseWindow.Hide sets alpha 0).
+        static bool Shown(Transform t)
+        {
+            if (!t.gameObject.activeInHierarchy) return false;
+            for (var p = t; p != null; p = p.parent)
+            {
+                var g = p.GetComponent<CanvasGroup>();
+                if (g != null && g.alpha <= 0f) return false;
+            }
+            return true;
+        }
+
         static IEnumerable<Transform> Walk(Transform t)
         {
             if (!t.gameObject.activeInHierarchy) yield break;
@@ -284,6 +297,8 @@ namespace Host
         {
             if (!t.gameObject.activeInHierarchy) return;
             sb.Append(' ', depth * 2).Append(t.name);
+            var group = t.GetComponent<CanvasGroup>();
+            if (group != null && group.alpha <= 0f) sb.Append(" [hidden]");
             var text = t.GetComponent<Text>();
             if (text != null) sb.Append(" \"").Append(text.text).Append('"');
             var input = t.GetComponent<InputField>();

@@ -40,7 +40,6 @@ namespace ClientCore
 
 		private void clearVars()
 		{
-			if (elimList.Count>1) Debug.Log("CLEARVARS " + System.Environment.StackTrace);
 			this.elimList.Clear();
 			this.specialList.Clear();
 			this.streamList.Clear();

@@ -36,6 +36,15 @@ namespace Game.Tests
             return run;
         }
 
+        // A new save folder whose PlayerPrefs file holds the given JSON text.
+        public static string SaveFolder(string prefsJson)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "playerprefs.json"), prefsJson);
+            return dir;
+        }
+
         public string Do(params string[] commands)
         {
             string output = "";

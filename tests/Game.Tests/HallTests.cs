@@ -134,13 +134,14 @@ namespace Game.Tests
             var run = Returning(u =>
             {
                 u["currentPoint"] = new JsonArray(2);
-                u["finishPoint"] = new JsonArray(1);
+                u["finishPoint"] = new JsonArray();
                 u["progressPlot"] = 1;
                 u["linePower"] = Base64(5);
             });
             string output = run.Do("click Hall/Drama", "run 20");
             Assert.Contains("Title \"Meet Sam\"", run.Do("tree Drama/Content/Missions"));
             output += run.Do("click Task1/Do", "run 90");
+            Assert.StartsWith("Drama [hidden]", run.Do("tree Popup/Drama"));
             Assert.Contains("Count \"4\"", run.Do("tree Top/LinePower"));
             Assert.Equal("Sam(Clone)\n", run.Do("tree Sam(Clone)"));
             Assert.Contains("Content \"Welcome back! The restaurant needs us.\"", run.Do("tree DialogBox"));
@@ -152,7 +153,7 @@ namespace Game.Tests
             Assert.Contains("Title \"A new counter\"", run.Do("tree Drama/Content/Missions"));
             var user = User(run);
             Assert.Equal(2, (int)user["progressPlot"]);
-            Assert.Equal("[1,2]", user["finishPoint"].ToJsonString());
+            Assert.Equal("[2]", user["finishPoint"].ToJsonString());
             Assert.Equal("[3]", user["currentPoint"].ToJsonString());
             Assert.Equal(new[] { -13f, 0f, 9f }, Position(run, "Sam(Clone)"));
             Assert.DoesNotContain("log error", output);
@@ -184,7 +185,7 @@ namespace Game.Tests
             {
                 u["level"] = 2;
                 u["currentPoint"] = new JsonArray(2);
-                u["finishPoint"] = new JsonArray(1);
+                u["finishPoint"] = new JsonArray();
                 u["progressPlot"] = 1;
                 u["linePower"] = Base64(5);
             });
@@ -234,7 +235,7 @@ namespace Game.Tests
             var run = Returning(u =>
             {
                 u["currentPoint"] = new JsonArray(3);
-                u["finishPoint"] = new JsonArray(1, 2);
+                u["finishPoint"] = new JsonArray(2);
                 u["progressPlot"] = 2;
                 u["linePower"] = Base64(5);
             });

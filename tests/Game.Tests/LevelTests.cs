@@ -11,17 +11,17 @@ namespace Game.Tests
     // each lines up three blue in the bottom row. Level 2 is the same board with 30 blue to clear in 1 move.
     public class LevelTests
     {
-        // A player in the hall; the edit changes the saved user of a first guest login before the game starts again.
+        // A player in the hall past the new-player guide; the edit changes the saved user of a first guest login before the
+        // game starts again.
         static GameRun InHall(Action<JsonNode> edit = null)
         {
             var run = GameRun.Started();
             run.Do("click Play", "run 60");
-            if (edit == null) return run;
             string file = Path.Combine(run.Persistent, "playerprefs.json");
             var prefs = JsonNode.Parse(File.ReadAllText(file));
             var user = JsonNode.Parse((string)prefs["userSetting"]["s"]);
             user["IsFinishGuide"] = 1;
-            edit(user);
+            edit?.Invoke(user);
             prefs["userSetting"]["s"] = user.ToJsonString();
             File.WriteAllText(file, prefs.ToJsonString());
             run = GameRun.Started(persistent: run.Persistent);

@@ -32,12 +32,14 @@ namespace Game.Tests
             return _server;
         }
 
-        // The game started on a new device that finds the server through its setting (PlayerPrefs "ServerUrl").
+        // The game started on a new device that finds the server through its setting (PlayerPrefs "ServerUrl"), for a
+        // player past the new-player guide (which would hide the main panel for the opening story).
         GameRun StartGame(string serverUrl)
         {
             string persistent = Path.Combine(_dir, Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(persistent);
-            File.WriteAllText(Path.Combine(persistent, "playerprefs.json"), "{\"ServerUrl\":{\"s\":\"" + serverUrl + "\"}}");
+            File.WriteAllText(Path.Combine(persistent, "playerprefs.json"),
+                "{\"IsFinishGuide\":{\"i\":1},\"ServerUrl\":{\"s\":\"" + serverUrl + "\"}}");
             return GameRun.Started(persistent: persistent);
         }
 

@@ -7,6 +7,9 @@ namespace Game.Tests
     // Issue "Build, CI and the start": the device launcher, the guest login, the editor launcher, saves and the back key.
     public class StartTests
     {
+        // A player past the new-player guide: a first launch plays the opening story instead of showing the main panel.
+        static GameRun PastGuide() => GameRun.Started(persistent: GameRun.SaveFolder("{\"IsFinishGuide\":{\"i\":1}}"));
+
         [Fact]
         public void DeviceLauncherShowsBeginGameWithPlay()
         {
@@ -21,11 +24,11 @@ namespace Game.Tests
         [Fact]
         public void PlayAsGuestShowsMainPanelAndSavesTheUser()
         {
-            var run = GameRun.Started();
+            var run = PastGuide();
             string output = run.Do("click Play", "run 120", "tree");
             Assert.DoesNotContain("log error", output);
             Assert.DoesNotContain("BeginGame", output);
-            Assert.Contains("MainPanel", output);
+            Assert.Contains("MainPanel\n", output);
             Assert.Contains("Level\n            Count \"1\"", output);
             Assert.Contains("Lives\n            Count \"5\"", output);
             Assert.Contains("userSetting", run.Prefs);
@@ -41,7 +44,7 @@ namespace Game.Tests
         [Fact]
         public void UserRecordSurvivesARestart()
         {
-            var first = GameRun.Started();
+            var first = PastGuide();
             first.Do("click Play", "run 120");
             var prefs = JsonNode.Parse(first.Prefs);
             string user = (string)prefs["userSetting"]["s"];
@@ -57,7 +60,7 @@ namespace Game.Tests
         [Fact]
         public void BackKeyInTheHallAsksToQuit()
         {
-            var run = GameRun.Started();
+            var run = PastGuide();
             run.Do("click Play", "run 120");
             string output = run.Do("key Escape", "run 5", "tree MessageBox");
             Assert.Contains("Title \"Quit\"", output);

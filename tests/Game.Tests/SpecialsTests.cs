@@ -1,0 +1,207 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Issue "A level plays", jobs 9 and 10: special pieces, their combinations, obstacles and level mechanics.
+    // Each level 5 and up (Assets/Config/Levels) sets up the shapes and pieces named in its test.
+    public class SpecialsTests
+    {
+        // A player past the guide, on the given level, inside it with touch unlocked.
+        static GameRun InLevel(int level)
+        {
+            var run = GameRun.Started();
+            run.Do("click Play", "run 60");
+            string file = Path.Combine(run.Persistent, "playerprefs.json");
+            var prefs = JsonNode.Parse(File.ReadAllText(file));
+            var user = JsonNode.Parse((string)prefs["userSetting"]["s"]);
+            user["IsFinishGuide"] = 1;
+            user["level"] = level;
+            prefs["userSetting"]["s"] = user.ToJsonString();
+            File.WriteAllText(file, prefs.ToJsonString());
+            run = GameRun.Started(persistent: run.Persistent);
+            run.Do("click Play", "run 60", "click PlayLevel", "run 30", "click Start", "run 200");
+            return run;
+        }
+
+        // The object of the touchable piece on a cell (named after its kind), or null.
+        static string PieceAt(GameRun run, int x, int y)
+        {
+            object session = typeof(GameRun).GetField("_session", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(run);
+            object go = session.GetType().GetMethod("FindTarget").Invoke(null, new object[] { "piece " + x + "," + y });
+            return go == null ? null : (string)go.GetType().GetProperty("name").GetValue(go);
+        }
+
+        // Where an object stands on the board (world x, y), found as the host finds a target.
+        static string Place(GameRun run, string target)
+        {
+            object session = typeof(GameRun).GetField("_session", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(run);
+            object go = session.GetType().GetMethod("FindTarget").Invoke(null, new object[] { target });
+            object t = go.GetType().GetProperty("transform").GetValue(go);
+            object p = t.GetType().GetProperty("position").GetValue(t);
+            return p.GetType().GetField("x").GetValue(p) + "," + p.GetType().GetField("y").GetValue(p);
+        }
+
+        // The count shown for target n of the goal panel (0 once it shows Done).
+        static int Target(GameRun run, int n)
+        {
+            var m = Regex.Match(run.Do("tree GamePanel/Top"), "Target" + n + "\n\\s+Count \"(\\d+)\"");
+            return m.Success ? int.Parse(m.Groups[1].Value) : 0;
+        }
+
+        static int Moves(GameRun run) => int.Parse(Regex.Match(run.Do("tree GamePanel/Top"), "Moves\n\\s+Count \"(\\d+)\"").Groups[1].Value);
+
+        [Fact]
+        public void ShapesMakeBombsBySizeARainbowClearsTheColourItIsSwappedWithAndAFlipDoorClosesOnTheThirdMove()
+        {
+            var run = InLevel(5);   // also an open flip door under 0,8, which closes every third move
+            Assert.Equal("flipdoor_2\n", run.Do("tree flipdoor_2"));
+            string output = run.Do("drag piece 4,3 0 100", "run 150");            // a T of seven purple
+            Assert.Equal("bomb_Large", PieceAt(run, 4, 4));
+            output += run.Do("drag piece 2,1 0 -100", "run 150");                 // five blue in a line
+            Assert.Equal("bomb_Small", PieceAt(run, 2, 0));
+            output += run.Do("drag piece 10,0 -100 0", "run 150");                // an L of five red
+            Assert.Equal("bomb_Small", PieceAt(run, 9, 0));
+            Assert.Equal("flipdoor_1\n", run.Do("tree flipdoor_1"));            // closed: the piece on it is hidden
+            Assert.Null(PieceAt(run, 0, 8));
+            int blue = Target(run, 1);
+            output += run.Do("drag piece 11,5 -100 0", "run 300");                // the rainbow with a blue piece
+            Assert.DoesNotContain("log error", output);
+            Assert.NotEqual("rainbow", PieceAt(run, 10, 5));
+            Assert.True(Target(run, 1) <= blue - 8);
+            Assert.Equal(6, Moves(run));
+        }
+
+        [Fact]
+        public void TwoBombsSwappedTogetherBothBlastAndBurstAGasFish()
+        {
+            var run = InLevel(6);   // one swap lines up four blue in row 0 and four orange in row 1: two bombs, one above the other
+            run.Do("drag piece 2,1 0 -100", "run 150");
+            Assert.Equal("bomb_Little", PieceAt(run, 2, 0));
+            Assert.Equal("bomb_Little", PieceAt(run, 2, 1));
+            Assert.Equal("gasfish\n", run.Do("tree gasfish"));   // a gas fish (3,2 at the start) fell beside them
+            string output = run.Do("drag piece 2,1 0 -100", "run 200");
+            Assert.DoesNotContain("log error", output);
+            Assert.Equal("rainbow", PieceAt(run, 2, 0));   // both gone: the rainbow above fell to the bottom
+            Assert.Equal("not found: gasfish\n", run.Do("tree gasfish"));   // the blast burst it
+            Assert.Equal(8, Moves(run));
+        }
+
+        [Fact]
+        public void ARainbowSwappedWithABombFiresTheBombAndTwoRainbowsClearTheBoardBlockersToo()
+        {
+            var run = InLevel(6);
+            run.Do("drag piece 2,1 0 -100", "run 150");
+            string output = run.Do("drag piece 2,2 0 -100", "run 300");
+            Assert.Equal("rainbow", PieceAt(run, 2, 1));      // the bomb swapped up and blew; the rainbow stays
+            Assert.Equal("bomb_Little", PieceAt(run, 2, 0));
+            int blue = Target(run, 1);
+            // one-layer blockers on 6,4 and 8,4 and a chess piece on 7,4
+            Assert.Equal("cupcake\nwifi\nchess\n", run.Do("tree cupcake", "tree wifi", "tree chess"));
+            output += run.Do("drag piece 11,8 0 -100", "run 400");
+            Assert.DoesNotContain("log error", output);
+            Assert.NotEqual("rainbow", PieceAt(run, 11, 8));
+            Assert.Equal("not found: cupcake\nnot found: wifi\nnot found: chess\n", run.Do("tree cupcake", "tree wifi", "tree chess"));
+            Assert.True(Target(run, 1) <= blue - 15);
+        }
+        [Fact]
+        public void AFishHitsAnObstacleAndFiresWithABombACrystalBallAndAConveyorChangeEachTurnAndPortsPourTheirPieces()
+        {
+            // Level 7: fish on 8,0 and 3,1; ice under 11,8 (target 1); a blue crystal ball on 10,4; a conveyor loop through
+            // 0,7 1,7 1,8 0,8; column 8 is fed by a queue holding one fish, column 11 by a tap that pours yellow.
+            var run = InLevel(7);
+            Assert.Equal("blue_crystalBall", PieceAt(run, 10, 4));
+            string carried = PieceAt(run, 0, 7), next = PieceAt(run, 1, 7);
+            string output = run.Do("drag piece 8,0 0 100", "run 250");
+            Assert.Equal(0, Target(run, 1));
+            Assert.Equal(carried, PieceAt(run, 1, 7));
+            Assert.Equal(next, PieceAt(run, 1, 8));
+            Assert.Contains("yellow_fish", Enumerable.Range(0, 9).Select(y => PieceAt(run, 8, y)));
+            Assert.Equal("yellow", PieceAt(run, 11, 8));
+            Assert.EndsWith("_crystalBall", PieceAt(run, 10, 4));
+            Assert.NotEqual("blue_crystalBall", PieceAt(run, 10, 4));
+            output += run.Do("drag piece 2,1 0 -100", "run 150");
+            Assert.Equal("bomb_Little", PieceAt(run, 2, 0));
+            Assert.Equal("yellow_fish", PieceAt(run, 3, 0));
+            output += run.Do("drag piece 3,0 -100 0", "run 200");
+            Assert.DoesNotContain("log error", output);
+            Assert.DoesNotContain(PieceAt(run, 2, 0), new[] { "bomb_Little", "yellow_fish" });
+            Assert.DoesNotContain(PieceAt(run, 3, 0), new[] { "bomb_Little", "yellow_fish" });
+            Assert.Equal(7, Moves(run));
+        }
+        [Fact]
+        public void ChocolateAMouseAHiddenBearAStreamAndAnXShapeReactToMatchesAndWhiteChocolateGrowsWhenLeftAlone()
+        {
+            // Level 8: black chocolate on 5,0 and a one-hit mouse on 1,0 beside the first match; a bear hidden under the ice
+            // on 3,0 (target 3); a stream under 2,0; white chocolate (two layers) on 11,0 beside the second match, which holds
+            // a red x-shape on 10,0; a cloud on 7,3.
+            var run = InLevel(8);
+            Assert.Equal("bear1\nnot found: E_stream#2\n", run.Do("tree bear1", "tree E_stream#2"));
+            string output = run.Do("drag piece 4,1 0 -100", "run 200");
+            Assert.Equal(0, Target(run, 1));
+            Assert.Equal(1, Target(run, 2));
+            Assert.Equal(0, Target(run, 3));                                   // the ice broke: the bear is found
+            Assert.Equal("not found: bear1\nE_stream\n", run.Do("tree bear1", "tree E_stream#2"));     // it spread along the match
+            Assert.Equal("whitechoc_1\n", run.Do("tree whitechoc_1#2"));     // not hit this turn: it spread to a neighbour
+            Assert.Equal("yun_0\n", run.Do("tree yun_0"));
+            output += run.Do("drag piece 8,1 0 -100", "run 200");           // a match beside it, with the x-shape
+            Assert.DoesNotContain("log error", output);
+            Assert.Equal("not found: whitechoc_1#3\n", run.Do("tree whitechoc_1#3"));
+            Assert.Equal("not found: yun_0\n", run.Do("tree yun_0"));       // its diagonal reached the cloud
+        }
+
+        [Fact]
+        public void BeesPopsiclesPortalsDaGongJiAHoneyPotAndATreeEachActOnTheirTurn()
+        {
+            // Level 9: a bee over piece 9,6; a hole at 11,4 bridged by a portal from 11,5 to 11,3; a one-hit honey pot on 5,0
+            // beside the match on 2-4,0 (target 1); a DaGongJi on 9-10,0-1 whose vines 3 and 4 face 11,1 and 11,0; a popsicle
+            // under 4,4, whose swap to the right would line up three orange; a one-hit yellow tree on 1,0.
+            var run = InLevel(9);
+            Assert.Equal(Place(run, "piece 9,6"), Place(run, "E_bees_budong"));
+            run.Do("drag piece 9,6 100 0", "run 60");                         // the piece under the bee does not move
+            run.Do("drag piece 4,4 100 0", "run 60");                         // a popsicle under 4,4 bars swaps to the right
+            Assert.Equal(10, Moves(run));
+            Assert.Equal("orange", PieceAt(run, 4, 4));
+            string above = PieceAt(run, 11, 5), below = PieceAt(run, 11, 3);
+            string output = run.Do("drag piece 10,2 100 0", "run 200");        // three red in column 11 under the hole
+            Assert.Equal(below, PieceAt(run, 11, 0));
+            Assert.Equal(above, PieceAt(run, 11, 1));                         // through the portal
+            Assert.Equal("not found: vine3\nnot found: vine4\nvine2\n", run.Do("tree vine3", "tree vine4", "tree vine2"));
+            Assert.NotEqual(Place(run, "piece 9,6"), Place(run, "E_bees_budong"));
+            output += run.Do("drag piece 4,1 0 -100", "run 250");
+            Assert.DoesNotContain("log error", output);
+            Assert.Equal(8, Moves(run));
+            Assert.Equal(0, Target(run, 1));
+            Assert.Equal("cake\n", run.Do("tree cake#4"));
+            int yellow = Enumerable.Range(0, 108).Count(i => PieceAt(run, i % 12, i / 12) == "yellow");
+            Assert.True(yellow >= 4);                                          // the yellow tree on 1,0, hit, dyes four pieces
+        }
+
+        [Fact]
+        public void BiscuitsAHiddenRocketCloudsACoomAStrawberryAMouseAJellyMachineAndADigitalBombEachActAfterAMove()
+        {
+            // Level 10: biscuits (1 and 2 layers) under 2,0 and 3,0 and a rocket hidden under the ice on 4,0 (target 3); clouds
+            // of one and two hits on 1,0 and 5,0 beside that match; a jelly
+            // machine on 8,6 and no chocolate; a digital bomb on 10,4 set to blow after one move.
+            var run = InLevel(10);   // and a coom over 2,1, a one-hit strawberry on 3,1, a two-hit mouse on 6,6
+            Assert.Equal("hidden2_zs\n", run.Do("tree hidden2_zs"));
+            string mouse = Place(run, "mouse");
+            Assert.Equal("not found: blackchoc\nE_coom_budong\nnot found: jam\n", run.Do("tree blackchoc", "tree E_coom_budong", "tree jam"));
+            Assert.Equal("yun_0\n", run.Do("tree yun_0#2"));
+            string output = run.Do("drag piece 4,1 0 -100", "run 200");
+            Assert.DoesNotContain("log error", output);
+            Assert.Equal(2, Target(run, 1));                                  // one biscuit gone, the other down to one layer
+            Assert.Equal(0, Target(run, 3));                                  // the ice broke: the rocket went off
+            Assert.Equal("not found: hidden2_zs\n", run.Do("tree hidden2_zs"));
+            Assert.Equal("not found: yun_0#2\n", run.Do("tree yun_0#2"));    // the one-hit cloud is gone
+            Assert.Equal("blackchoc\nnot found: E_coom_budong\njam\n", run.Do("tree blackchoc", "tree E_coom_budong", "tree jam"));
+            Assert.Contains("Title \"The bomb blew up\"", run.Do("tree BuySteps"));
+            Assert.NotEqual(mouse, Place(run, "mouse"));                       // not hit, it ran to another piece
+        }
+    }
+}
