@@ -79,6 +79,7 @@ namespace Host
                     case "click": Click(arg, sb); break;
                     case "drag": Drag(arg, sb); break;
                     case "hold": Hold(arg, sb); break;
+                    case "wheel": Wheel(arg); break;
                     case "type": Type(arg, sb); break;
                     case "key": Player.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg)); Player.Step(); break;
                     case "tree": Tree(arg, sb); break;
@@ -102,6 +103,12 @@ namespace Host
             var go = FindTarget(target);
             if (go == null) { sb.AppendLine("not found: " + target); return; }
             if (!Shown(go.transform)) { sb.AppendLine("hidden: " + target); return; }
+            Press(go);
+        }
+
+        // Pointer down, up and click on an object at its place on the screen, then one frame.
+        static void Press(GameObject go)
+        {
             var data = new PointerEventData(EventSystem.current) { position = ScreenPoint(go), button = PointerEventData.InputButton.Left };
             ExecuteEvents.Execute(go, data, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
@@ -121,11 +128,7 @@ namespace Host
                 .Where(b => b.childCount == 108).Select(b => b.GetChild(index).gameObject).Reverse()
                 .FirstOrDefault(b => b.GetComponent<Image>() != null && b.GetComponent<Image>().enabled);
             if (block == null) { sb.AppendLine("cell takes no clicks: " + arg); return; }
-            var data = new PointerEventData(EventSystem.current) { position = ScreenPoint(block), button = PointerEventData.InputButton.Left };
-            ExecuteEvents.Execute(block, data, ExecuteEvents.pointerDownHandler);
-            ExecuteEvents.Execute(block, data, ExecuteEvents.pointerUpHandler);
-            ExecuteEvents.Execute(block, data, ExecuteEvents.pointerClickHandler);
-            Player.Step();
+            Press(block);
         }
 
         void Drag(string arg, StringBuilder sb)
@@ -175,6 +178,16 @@ namespace Host
             ExecuteEvents.Execute(go, data, ExecuteEvents.pointerUpHandler);
             Player.SetPointer(at, false);
             Player.Step();
+        }
+
+        // The mouse wheel turned by "Mouse ScrollWheel" units during one frame, then N more frames with it still.
+        void Wheel(string arg)
+        {
+            var a = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            Player.SetAxis("Mouse ScrollWheel", float.Parse(a[0], System.Globalization.CultureInfo.InvariantCulture));
+            Player.Step();
+            Player.SetAxis("Mouse ScrollWheel", 0f);
+            Player.Run(a.Length > 1 ? int.Parse(a[1]) : 1);
         }
 
         void Type(string arg, StringBuilder sb)

@@ -11,7 +11,7 @@ public class AssetBundleManager
 	readonly IResources _resources;
 	private Dictionary<string, IBundle> _bundles = new Dictionary<string, IBundle>();
 	private ItemIconAtlas _atlas;
-	string[] COMMON_BUNDLE = new string[]{
+	internal static readonly string[] COMMON_BUNDLE = new string[]{
 		"config/client",
 		"config/targets",
 		"ui/prefabs/common",

@@ -9,21 +9,11 @@ using UnityEngine.SceneManagement;
 
 public class StartEditorState : BaseGameState
 {
-    static readonly string[] COMMON_BUNDLE = new string[]{
-        "config/client",
-        "config/targets",
-        "ui/prefabs/common",
-        "ui/db",
-        "piece/prefabs/element",
-        "audio/prefabs/common",
-        "effect/prefabs/common"
-    };
-
     public override void Enter()
     {
         StartGameState.CreateSoundManager();
         var bundleManager = context.GetService<AssetBundleManager>();
-        bundleManager.LoadBundles(COMMON_BUNDLE, () =>
+        bundleManager.LoadBundles(AssetBundleManager.COMMON_BUNDLE, () =>
         {
             TableDB.Singleton.LoadTables();
             bundleManager.PreLoadIcons();
