@@ -47,8 +47,10 @@ namespace Host
                     Id(Make("Counter", At(Make("CounterSlot", map), -14f, 1f, 20f), "MapItemObject", "BoxCollider"), 107);
                     Id(At(Make("Cloud", map, "MapObject"), -10f, 3f, 20f), 91);
                     // Bruno (38) with his cello and accordion, and the stage slot of his instrument (Items 169-171 of group 172)
-                    var bruno = Id(Make("Bruno", null, "MapObject", "Animator", "splineMove", "ItemList", "BrunoAI"), 38);
+                    var bruno = Id(At(Make("Bruno", null, "MapObject", "Animator", "splineMove", "ItemList", "BrunoAI"), -16f, 0f, 20f), 38);
                     bruno.GetComponent<ItemList>().items.AddRange(new[] { Make("Cello", bruno), Make("Accordion", bruno) });
+                    Add(bruno, "MeshRenderer", "AudioSource", "PlaySelfSound");   // the music ducks while he is on screen
+                    bruno.AddComponent<MapAIOnScreen>().pss = bruno.GetComponent<PlaySelfSound>();
                     Id(Make("Instrument", At(Make("StageSlot", map), -16f, 1f, 20f), "MapItemObject", "BoxCollider"), 272);
                     // the simple restaurant: diners 51 and 52, Sam (2) at the counter, one table of two seats with the paths to them
                     var ai = Make("SimpleRestaurant", null, "SimpleAIController").GetComponent<SimpleAIController>();
@@ -64,9 +66,36 @@ namespace Host
                     table.ServedPos = new Vector3(-10f, 0f, 12f);
                     table.Seats = new[] { Seat(table.gameObject, "Seat1", -9.5f), Seat(table.gameObject, "Seat2", -10.5f) };
                     ai.Tables = new[] { table };
+                    // the hot-dog stand: guests 55 and 56, Maria's stand-in (3) as vendor, two seats with the paths to and from them
+                    var stand = Make("HotdogStand", null, "HotdogAIController").GetComponent<HotdogAIController>();
+                    stand.CustomerIDs = new[] { 55, 56 };
+                    stand.WaitressID = 3;
+                    stand.MinTime = 1f;
+                    stand.MaxTime = 3f;
+                    stand.FoodPrefabs = new[] { Make("Hotdog1", stand.gameObject), Make("Hotdog2", stand.gameObject) };
+                    stand.SeatInfos = new[] { 1, 2 }.Select(n => new HotdogAIController.SeatInfo { SeatNum = n, SeatRotation = 90,
+                        GoToShopPath = Path(stand.gameObject, "Shop" + n, -47f, -3f, -41f, -1f),
+                        GoToSeatPath = Path(stand.gameObject, "Seat" + n, -41f, -1.2f, -42f - n, -1.2f),
+                        GoAwayPath = Path(stand.gameObject, "Away" + n, -42f - n, -1.2f, -47f, -3f) }).ToArray();
+                    // the restaurant's other people by the story: Sam, the dog (28), the diners 21, 26, 27 on SimpleResMove1-3, ...
+                    Make("SimpleResAi", null, "SimpleResAiProduce").GetComponent<SimpleResAiProduce>().simpleManages = new SWS.PathManager[3];
+                    // passers-by (12-15) on one path (AiMove1), a butterfly (ButterMove1) and a car on its road (CarRoad)
+                    Make("Passersby", null, "PlayerMoveAi").GetComponent<PlayerMoveAi>().PathManagers = new SWS.PathManager[1];
+                    Make("Butterfly", null, "Animator", "splineMove", "ButterflyMoveAi").GetComponent<ButterflyMoveAi>().PathManagers = new SWS.PathManager[1];
+                    // Bran (39) busks by the square from plot 100; viewers 61 and 62 come from the street to watch him
+                    var bran = Make("Busking", null, "BranAIController").GetComponent<BranAIController>();
+                    bran.BranPos = new[] { new BranAIController.PosRot { Pos = new Vector2(0f, 10f), Rotation = 180 } };
+                    bran.ViewersID = new[] { 61, 62 };
+                    bran.InstanceAndLeaveViewersPos = new[] { new Vector3(6f, 0f, 4f) };
+                    bran.MinCreateViewersTime = 2;
+                    bran.MaxCreateViewersTime = 4;
+                    bran.MinViewerWatchTime = 3;
+                    bran.MaxViewerWatchTime = 5;
+                    var car = Make("Car", null, "splineMove", "CarMoveAi").GetComponent<CarMoveAi>();
+                    car.PathName = "CarRoad";
+                    car.speed = 6;
                     break;
                 case "GameScene":
-                    Application.targetFrameRate = 30;   // the player's rate (Player.DefaultDelta): NormalPiece turns seconds into frames by it
                     var gameCam = Make("Main Camera", null, "Camera");
                     gameCam.tag = "MainCamera";
                     var lens = gameCam.GetComponent<Camera>();   // the board camera: 20 world units high, looking at the board
@@ -110,6 +139,14 @@ namespace Host
             var path = Make(name, table, "PathManager").GetComponent<SWS.PathManager>();
             path.waypoints = new[] { At(Make("Waypoint 0", path.gameObject), x, 0f, 10.5f).transform, At(Make("Waypoint 1", path.gameObject), x, 0f, 11.5f).transform };
             return new SeatInfo { EntrySeatPath = path, SeatRotationY = 180, isEmpty = true };
+        }
+
+        // A two-point path on the ground, from (x0, z0) to (x1, z1).
+        static SWS.PathManager Path(GameObject parent, string name, float x0, float z0, float x1, float z1)
+        {
+            var path = Make(name, parent, "PathManager").GetComponent<SWS.PathManager>();
+            path.waypoints = new[] { At(Make("Waypoint 0", path.gameObject), x0, 0f, z0).transform, At(Make("Waypoint 1", path.gameObject), x1, 0f, z1).transform };
+            return path;
         }
 
         static GameObject At(GameObject go, float x, float y, float z)

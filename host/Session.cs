@@ -25,6 +25,7 @@ namespace Host
             Player.DataPath = dataPath;
             Player.PersistentDataPath = persistentPath;
             Player.LogWriter = verbose ? Console.Error : null;
+            Application.targetFrameRate = (int)Math.Round(1 / Player.DefaultDelta);   // the player's frame rate (NormalPiece counts frames by it)
             // The editor's Resources folder holds only its widgets, and the editor reads piece prefabs only for their
             // sprites: there a missing prefab is null, as in Unity.
             AssetFiles.BlankWhenMissing = p => !p.Replace('\\', '/').Contains("UI/") && !p.Contains("Prefabs/MapEditor/")

@@ -214,6 +214,7 @@ public abstract class LoginBase {
         //destroy loading panel
         UIManager.instance.DestroyWindow("BeginGame", true);
         PlayerPrefs.SetInt("LoadedCg", 1);
+        TSingleton<Scene>.Singleton.Init(2);
         CutsceneManager.instance.Play("FirstStart");
     }
 }

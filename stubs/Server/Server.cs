@@ -196,6 +196,8 @@ namespace GameServer
                     Save();
                     return Ok("", new JsonObject { ["sender_list"] = senders });
                 }
+                case "takelife":
+                    return Ok("taken");   // the life was handed over with the check
                 case "enablegiftcode":
                     return Ok(_data.GiftCodeEnabled ? "true" : "false");
                 case "usegiftcode":

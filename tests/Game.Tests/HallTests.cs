@@ -269,5 +269,261 @@ namespace Game.Tests
             Assert.True(reached && acted, $"reached {reached}, acted {acted}");
             Assert.DoesNotContain("log error", output);
         }
+    
+
+        // The map camera's lens size (how far it is zoomed out).
+        static float Zoom(GameRun run)
+        {
+            object session = typeof(GameRun).GetField("_session", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(run);
+            object go = session.GetType().GetMethod("FindTarget").Invoke(null, new object[] { "SceneCamera" });
+            var camType = go.GetType().Assembly.GetType("UnityEngine.Camera");
+            object cam = go.GetType().GetMethods().First(m => m.Name == "GetComponent" && !m.IsGenericMethod && m.GetParameters()[0].ParameterType == typeof(Type)).Invoke(go, new object[] { camType });
+            return (float)camType.GetProperty("orthographicSize").GetValue(cam);
+        }
+
+        [Fact]
+        public void TheWheelZoomsTheMapCameraWithinItsLimitsAndTheMapEdgesFollowTheZoom()
+        {
+            var run = Returning(u => { });
+            Assert.Equal(4.8f, Zoom(run), 3);
+            string output = run.Do("wheel 0.02 30");
+            float zoomed = Zoom(run);
+            Assert.True(zoomed > 4.9f && zoomed < 6.9f, "size " + zoomed);
+            output += run.Do("wheel 1 300");
+            Assert.Equal(7f, Zoom(run), 3);
+            output += run.Do("drag SceneCamera 200000 0", "run 30");
+            Assert.Equal(-35f + 7f * 1080f / 1920f, Position(run, "SceneCamera")[0], 2);
+            output += run.Do("wheel -1 300");
+            Assert.Equal(3.8f, Zoom(run), 3);
+            Assert.DoesNotContain("log error", output);
+        }
+    
+
+        // The opening film: a first Facebook login (no save on the server) with the pref CanPlayCG 1 plays "FirstStart" in
+        // the hall; its stop item shows "AfterUI" while CgLooding loads the hall again, then the login goes on to the hall.
+        [Fact]
+        public void TheOpeningFilmPlaysOnTheFirstLaunchToItsEnd()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            var server = new GameServer.Server(Path.Combine(dir, "server-data.json"), null);
+            server.Start();
+            try
+            {
+                File.WriteAllText(Path.Combine(dir, "playerprefs.json"), new JsonObject {
+                    ["ServerUrl"] = new JsonObject { ["s"] = server.Url }, ["CanPlayCG"] = new JsonObject { ["i"] = 1 } }.ToJsonString());
+                var run = GameRun.Started(persistent: dir);
+                string output = run.Do("option TestLogin"), film = "";
+                for (int i = 0; i < 150 && film == ""; i++)
+                {
+                    System.Threading.Thread.Sleep(20);
+                    output += run.Do("run 2");
+                    if (!run.Do("tree FirstStart").StartsWith("not found")) film = run.Do("tree SceneCamera");
+                }
+                Assert.Equal("SceneCamera\n", film);
+                output += run.Do("run 60");
+                Assert.Equal(-14f, Position(run, "SceneCamera")[0], 2);
+                string after = "";
+                for (int i = 0; i < 60 && !after.Contains("Some time later"); i++) { output += run.Do("run 2"); after = run.Do("tree AfterUI"); }
+                Assert.Contains("Text \"Some time later...\"", after);
+                string reward = "";
+                for (int i = 0; i < 150 && !reward.Contains("Get [button]"); i++)
+                {
+                    System.Threading.Thread.Sleep(20);
+                    output += run.Do("run 2");
+                    reward = run.Do("tree UpdateGame");
+                }
+                Assert.StartsWith("AfterUI [hidden]", run.Do("tree AfterUI"));
+                output += run.Do("click UpdateGame/Get", "run 60");
+                Assert.Contains("Drama [button]", run.Do("tree MainPanel"));
+                Assert.Equal(1, (int)JsonNode.Parse(run.Prefs)["LoadedCg"]["i"]);
+                Assert.DoesNotContain("log error", output);
+            }
+            finally { server.Stop(); }
+        }
+    
+
+        // Passers-by walk their path one at a time and leave at its end (the next one then sets out); the idle guests sit in
+        // their places from plot 14; a butterfly flies its path after 5 s; a car drives its road.
+        [Fact]
+        public void PassersByButterfliesAndCarsGoAboutTheirPaths()
+        {
+            var run = Returning(u => u["progressPlot"] = 14);
+            Assert.Equal(-43.673f, Position(run, "Connery(Clone)")[0], 3);
+            float car = Position(run, "Car")[0];
+            bool walked = false, next = false, flew = false;
+            string output = "";
+            for (int i = 0; i < 40 && !(next && flew); i++)
+            {
+                output += run.Do("run 10");
+                var walkers = Enumerable.Range(1, 4).Where(n => !run.Do($"tree Walker{n}(Clone)").StartsWith("not found")).ToList();
+                Assert.True(walkers.Count <= 1, "walkers " + walkers.Count);
+                if (walkers.Count == 1)
+                {
+                    float[] w = Position(run, $"Walker{walkers[0]}(Clone)");
+                    next |= walked && w[2] == 2f && w[0] < -25f;
+                    walked |= w[2] > 4f && w[0] == -20f;
+                }
+                float[] b = Position(run, "Butterfly");
+                flew |= b[0] > -8f && b[0] < -4f;
+            }
+            Assert.True(walked && next && flew, $"walked {walked}, next {next}, flew {flew}");
+            Assert.True(Position(run, "Car")[0] > car + 5f);
+            Assert.DoesNotContain("log error", output);
+        }
+    
+
+        // The music volume the sound library was last given.
+        static float MusicVolume(GameRun run)
+        {
+            object session = typeof(GameRun).GetField("_session", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(run);
+            var type = System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(session.GetType().Assembly).Assemblies
+                .Select(a => a.GetType("ClientCore.SoundManager")).First(t => t != null);
+            object sound = type.GetProperty("Instance").GetValue(null);
+            return (float)type.GetField("musicVolume").GetValue(sound);
+        }
+
+        // Bruno by his stage carries the on-screen check: the music is lowered while the map camera sees him and raised
+        // again when the camera leaves him.
+        [Fact]
+        public void TheMusicDucksWhileAHallCharacterIsOnScreen()
+        {
+            var run = Returning(u => { });
+            Assert.Equal(0.2f, MusicVolume(run), 3);
+            string output = run.Do("drag SceneCamera 200000 0", "run 10");
+            Assert.Equal(1f, MusicVolume(run), 3);
+            output += run.Do("drag SceneCamera -3700 0", "run 10");
+            Assert.Equal(0.2f, MusicVolume(run), 3);
+            Assert.DoesNotContain("log error", output);
+        }
+    
+
+        // From plot 100 Bran plays his guitar at his place; viewers come from the street, stand by him, watch a
+        // while and walk back, and go.
+        [Fact]
+        public void BranBusksAndHisViewersComeWatchAndGo()
+        {
+            var run = Returning(u => u["progressPlot"] = 100);
+            Assert.Equal(new[] { 0f, 0f, 10f }, Position(run, "Bran(Clone)"));
+            Assert.Equal("Guitar\n", run.Do("tree Bran(Clone)/Guitar"));
+            Assert.Equal("not found: Bran(Clone)/Guitar bag\n", run.Do("tree Bran(Clone)/Guitar bag"));
+            bool watched = false, left = false;
+            string output = "";
+            for (int i = 0; i < 60 && !left; i++)
+            {
+                output += run.Do("run 10");
+                foreach (var viewer in new[] { "Viewer1(Clone)", "Viewer2(Clone)" })
+                {
+                    bool there = !run.Do("tree " + viewer).StartsWith("not found");
+                    if (there && !watched)
+                    {
+                        float[] v = Position(run, viewer);
+                        watched = Math.Abs(v[2] - 12f) < 0.2f && Math.Abs(Math.Abs(v[0]) - 1f) < 0.2f;
+                    }
+                    left |= watched && !there;
+                }
+            }
+            Assert.True(watched && left, $"watched {watched}, left {left}");
+            Assert.DoesNotContain("log error", output);
+        }
+    
+
+        // Bruno plays the instrument the player chose (the cello) at the stage and every 30 s rests 10 s with it put down.
+        [Fact]
+        public void BrunoPlaysHisChosenInstrumentAndRestsBetweenTunes()
+        {
+            var run = Returning(u =>
+            {
+                u["LargeMapData"] = new JsonArray(170);
+                u["BrunoInstrumentType"] = 170;
+            });
+            Assert.Equal(new[] { 36.929f, 0f, 13.27f }, Position(run, "Bruno"));
+            Assert.Equal("Cello\n", run.Do("tree Bruno/Cello"));
+            Assert.Equal("not found: Bruno/Accordion\n", run.Do("tree Bruno/Accordion"));
+            int rest = -1, back = -1;
+            string output = "";
+            for (int i = 0; i < 80 && back < 0; i++)
+            {
+                output += run.Do("run 15");
+                bool playing = !run.Do("tree Bruno/Cello").StartsWith("not found");
+                if (!playing && rest < 0) rest = i;
+                if (playing && rest >= 0) back = i;
+            }
+            Assert.InRange(rest, 50, 62);
+            Assert.InRange(back - rest, 19, 21);
+            Assert.DoesNotContain("log error", output);
+        }
+    
+
+        // From plot 14 the hot-dog stand runs: guests come to the stand, queue, order from Maria, walk to a seat, are
+        // served (the hot dog shows at the seat while they eat), then leave.
+        [Fact]
+        public void HotDogGuestsQueueOrderEatAndLeave()
+        {
+            var run = Returning(u => u["progressPlot"] = 14);
+            bool queued = false, ate = false, left = false;
+            string seated = null, output = "";
+            for (int i = 0; i < 120 && !left; i++)
+            {
+                output += run.Do("run 15");
+                ate |= seated != null && new[] { "Hotdog1(Clone)", "Hotdog2(Clone)" }.Any(f => !run.Do("tree " + f).StartsWith("not found"));
+                foreach (var guest in new[] { "HotdogGuest1(Clone)", "HotdogGuest2(Clone)" })
+                {
+                    if (run.Do("tree " + guest).StartsWith("not found"))
+                    {
+                        left |= ate && guest == seated;
+                        continue;
+                    }
+                    float[] g = Position(run, guest);
+                    queued |= Math.Abs(g[2] + 0.37f) < 0.01f;
+                    if (queued && seated == null && Math.Abs(g[2] + 1.2f) < 0.01f && (Math.Abs(g[0] + 43f) < 0.01f || Math.Abs(g[0] + 44f) < 0.01f))
+                        seated = guest;
+                }
+            }
+            Assert.True(queued && seated != null && ate && left, $"queued {queued}, seated {seated}, ate {ate}, left {left}");
+            Assert.DoesNotContain("log error", output);
+        }
+    
+
+        // In the French-restaurant part of the story (plot 121-133) the dog walks or runs between its places there, sits or
+        // sleeps a while (30-60 s) at each, then goes on to the other.
+        [Fact]
+        public void TheDogGoesBetweenItsPlacesAndRestsAtEach()
+        {
+            var run = Returning(u => u["progressPlot"] = 125);
+            var reached = new System.Collections.Generic.List<float>();
+            string output = "";
+            for (int i = 0; i < 200 && reached.Count < 2; i++)
+            {
+                output += run.Do("run 15");
+                float[] d = Position(run, "Malamute(Clone)");
+                if (d[2] == 6f && (d[0] == 30f || d[0] == 33f) && (reached.Count == 0 || reached[^1] != d[0])) reached.Add(d[0]);
+            }
+            Assert.Equal(2, reached.Count);
+            // left aside: the game's own faults on this long run (two restaurant scripts register a Sam with id 2; a group
+            // of diners arriving while the only table is taken finds no table)
+            Assert.DoesNotContain("log error", string.Join("\n", output.Split('\n').Where(l => !l.Contains("instanceId") && !l.Contains("ArgumentOutOfRange"))));
+        }
+    
+
+        // Late in the story (plot 171) Lily cleans by the French restaurant: every 10 s she takes out her rag for 10 s.
+        [Fact]
+        public void LilyCleansByTheFrenchRestaurant()
+        {
+            var run = Returning(u => u["progressPlot"] = 171);
+            Assert.Equal(new[] { 24.25f, 0f, 7.2f }, Position(run, "Lily(Clone)"));
+            int rag = -1, away = -1;
+            string output = "";
+            for (int i = 0; i < 80 && away < 0; i++)
+            {
+                output += run.Do("run 15");
+                bool cleaning = !run.Do("tree Lily(Clone)/Rag").StartsWith("not found");
+                if (cleaning && rag < 0) rag = i;
+                if (!cleaning && rag >= 0) away = i;
+            }
+            Assert.True(rag >= 0);
+            Assert.InRange(away - rag, 19, 21);
+            Assert.DoesNotContain("log error", string.Join("\n", output.Split('\n').Where(l => !l.Contains("instanceId") && !l.Contains("ArgumentOutOfRange"))));
+        }
     }
 }

@@ -13,7 +13,7 @@ namespace Game.Tests
     {
         // A player in the hall past the new-player guide; the edit changes the saved user of a first guest login before the
         // game starts again.
-        static GameRun InHall(Action<JsonNode> edit = null)
+        internal static GameRun InHall(Action<JsonNode> edit = null)
         {
             var run = GameRun.Started();
             run.Do("click Play", "run 60");
@@ -30,14 +30,14 @@ namespace Game.Tests
         }
 
         // From the hall through StartLevel into the level, until the goal panel is gone and touch is unlocked.
-        static string EnterLevel(GameRun run) => run.Do("click PlayLevel", "run 30", "click Start", "run 200");
+        internal static string EnterLevel(GameRun run) => run.Do("click PlayLevel", "run 30", "click Start", "run 200");
 
         static JsonNode User(GameRun run) => JsonNode.Parse((string)JsonNode.Parse(run.Prefs)["userSetting"]["s"]);
 
         static string Base64(int n) => Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(n.ToString()));
 
         // The colour of the piece on a cell (a piece object is named after its kind).
-        static string PieceAt(GameRun run, int x, int y)
+        internal static string PieceAt(GameRun run, int x, int y)
         {
             object session = typeof(GameRun).GetField("_session", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(run);
             object go = session.GetType().GetMethod("FindTarget").Invoke(null, new object[] { "piece " + x + "," + y });

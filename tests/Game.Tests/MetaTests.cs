@@ -405,5 +405,101 @@ namespace Game.Tests
             Assert.Equal("0", Saved(run, "purchaseCount"));
             Assert.Equal("[]", Saved(run, "BuyGoldInShop"));
         }
+
+        // Level 1 won (the two drags of LevelTests' level 1), until the victory window waits for the player.
+        static GameRun WonLevelOne()
+        {
+            var run = InHall(new { level = 1, stamina = 5, silver = 10, staminaLastTime = Now(), UserLoginCount = 5, DiminiRank = 1 });
+            run.Do("click PlayLevel", "run 30", "click Start", "run 200", "drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100", "run 900");
+            return run;
+        }
+
+        // Job 25: the victory window's video doubles the level reward (counted for the day); the interstitial due on the way
+        // back to the hall (DiminiRank 1: every return) is held back for two minutes after a video, and shown otherwise.
+        [Fact]
+        public void VictoryVideoDoublesTheRewardAndHoldsBackTheInterstitial()
+        {
+            var run = WonLevelOne();
+            string victory = run.Do("tree GameVictory");
+            Assert.Contains("Video [button]", victory);
+            int reward = int.Parse(Regex.Match(victory, "Reward\n\\s+Count \"(\\d+)\"").Groups[1].Value);
+            run.Do("click GameVictory/Video", "run 300");
+            Assert.True(int.Parse(Saved(run, "silver")) - 10 >= 2 * reward);
+            Assert.Equal("1", Saved(run, "ShowDoubleBonousCount"));
+            Assert.Equal(1, AdCount(run, 1));
+            Assert.Equal("0", Saved(run, "PlayInsertAdsCount"));
+
+            run = WonLevelOne();
+            run.Do("click GameVictory/Collect", "run 300");
+            Assert.Equal("1", Saved(run, "PlayInsertAdsCount"));
+            Assert.Equal("0", Saved(run, "ShowDoubleBonousCount"));
+        }
+
+        // Job 25: in a level the panel's video gives Activity row 15's gold, and with no hammer the hammer offer's video
+        // gives one use of it; each is counted for the day.
+        [Fact]
+        public void LevelVideosGiveGoldAndAHammer()
+        {
+            var run = InHall(new { level = 1, stamina = 5, silver = 10, staminaLastTime = Now(), UserLoginCount = 5 });
+            run.Do("click PlayLevel", "run 30", "click Start", "run 200", "click GamePanel/Video", "run 30");
+            Assert.Contains("Gold \"30\"", run.Do("tree GetProfits"));
+            run.Do("click GetProfits/Reward", "run 90");
+            Assert.Equal("40", Saved(run, "silver"));
+            Assert.Equal(1, AdCount(run, 7));
+
+            Assert.Contains("Watch [button]", run.Do("click Props/Hammer", "run 30", "tree BuyBomb/Free"));
+            string top = run.Do("click BuyBomb/Free/Watch", "run 30", "click piece 0,0", "run 100", "tree GamePanel/Top");
+            Assert.Contains("Target1\n      Count \"5\"", top);
+            Assert.Equal("40", Saved(run, "silver"));
+            Assert.Equal(1, AdCount(run, 9));
+        }
+
+        // Job 26: a gourmet festival under way (one win of two for the first gift) shows beside the level start and again
+        // after the next win, which fills the first layer and grants Activity row 10 through "GetReward".
+        [Fact]
+        public void GourmetFestivalGrantsItsFirstGiftAtTwoWins()
+        {
+            string end = DateTime.Now.AddHours(30).ToString(System.Globalization.CultureInfo.GetCultureInfo("en-US"));
+            var run = InHall(new { level = 1, stamina = 5, silver = 10, staminaLastTime = Now(), UserLoginCount = 5,
+                IsFoodActiveOpen = true, IsFirstFood = false, foodTime = end, ThroughCount = 1 });
+            Assert.Matches("Time \"29:5\\d:\\d\\d\"", run.Do("click PlayLevel", "run 60", "tree Popup/Gourmetfestival"));
+            string won = run.Do("click Start", "run 200", "drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100", "run 900", "tree Popup/Gourmetfestival");
+            Assert.Contains("Layer1", won);
+            run.Do("click GameVictory/Collect", "run 200");
+            int gold = int.Parse(Regex.Match(run.Do("tree GameVictory/Gold"), "Count \"(\\d+)\"").Groups[1].Value);
+            Assert.Contains("Count \"100\"", run.Do("tree GetReward/GoldGroup"));
+            run.Do("click GetReward/Get", "run 300");
+            Assert.Equal((gold + 100).ToString(), Saved(run, "silver"));
+            Assert.Equal("2", Saved(run, "ThroughCount"));
+        }
+
+        // Job 29: a life a friend sent (waiting on the server) shows in the news of the story window's Trends tab once
+        // signed in to Facebook; accepting it tells the server and adds the life.
+        [Fact]
+        public void ALifeFromAFriendIsReceivedInTheNews()
+        {
+            var server = Server("{\"Lives\":[{\"Kind\":\"give\",\"Sender\":\"FB200\",\"Receiver\":\"FB100\"}]}");
+            try
+            {
+                var run = Started(new { level = 3, UserLoginCount = 5, silver = 10, stamina = 3, staminaLastTime = Now(), versionCode = 60,
+                    currentPoint = new[] { 2 }, progressPlot = 1 },
+                    ("ServerUrl", server.Url));
+                File.WriteAllText(Path.Combine(run.Persistent, "facebook.json"),
+                    "{\"id\":\"FB100\",\"name\":\"Anna\",\"friends\":[{\"id\":\"FB200\",\"name\":\"Ben\"}]}");
+                run.Do("click Play", "run 120", "click Meta/Setting", "run 30", "click GameSetting/FBLogin");
+                WaitFor(run, "UpdateGame");
+                string output = run.Do("click UpdateGame/Get", "run 30", "click GameSetting/Close", "run 30", "click Hall/Drama", "run 60", "click Tabs/Bottom/Trends");
+                string news = WaitFor(run, "has send you one life");
+                Assert.Contains("Name \"Ben\"", news);
+                Assert.Empty(server.Read().Lives);
+                output += run.Do("click NewsList/Scroll/Content/Row(Clone)/Take");
+                for (int i = 0; i < 150 && Saved(run, "stamina") != "4"; i++) { System.Threading.Thread.Sleep(20); output += run.Do("run 2"); }
+                Assert.Equal("4", Saved(run, "stamina"));
+                Assert.DoesNotContain("has send you one life", run.Do("tree Drama"));
+                Assert.Contains("Name \"Ben\"", run.Do("click Trends/Friends", "run 5", "tree Drama/Content/Trends/FriendsList"));
+                Assert.DoesNotContain("log error", output);
+            }
+            finally { server.Stop(); }
+        }
     }
 }

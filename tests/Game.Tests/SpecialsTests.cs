@@ -15,27 +15,12 @@ namespace Game.Tests
         // A player past the guide, on the given level, inside it with touch unlocked.
         static GameRun InLevel(int level)
         {
-            var run = GameRun.Started();
-            run.Do("click Play", "run 60");
-            string file = Path.Combine(run.Persistent, "playerprefs.json");
-            var prefs = JsonNode.Parse(File.ReadAllText(file));
-            var user = JsonNode.Parse((string)prefs["userSetting"]["s"]);
-            user["IsFinishGuide"] = 1;
-            user["level"] = level;
-            prefs["userSetting"]["s"] = user.ToJsonString();
-            File.WriteAllText(file, prefs.ToJsonString());
-            run = GameRun.Started(persistent: run.Persistent);
-            run.Do("click Play", "run 60", "click PlayLevel", "run 30", "click Start", "run 200");
+            var run = LevelTests.InHall(user => user["level"] = level);
+            LevelTests.EnterLevel(run);
             return run;
         }
 
-        // The object of the touchable piece on a cell (named after its kind), or null.
-        static string PieceAt(GameRun run, int x, int y)
-        {
-            object session = typeof(GameRun).GetField("_session", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(run);
-            object go = session.GetType().GetMethod("FindTarget").Invoke(null, new object[] { "piece " + x + "," + y });
-            return go == null ? null : (string)go.GetType().GetProperty("name").GetValue(go);
-        }
+        static string PieceAt(GameRun run, int x, int y) => LevelTests.PieceAt(run, x, y);
 
         // Where an object stands on the board (world x, y), found as the host finds a target.
         static string Place(GameRun run, string target)

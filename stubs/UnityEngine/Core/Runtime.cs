@@ -305,7 +305,7 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => button == 0 && s_MouseUp;
         public static float GetAxis(string name) => s_Axes.TryGetValue(name, out var v) ? v : 0f;
         public static Vector3 mousePosition => new Vector3(s_Pos.x, s_Pos.y, 0);
-        public static bool touchSupported => true;
+        public static bool touchSupported => false;    // the host is a desktop player: a mouse (pointer) and its wheel (axis "Mouse ScrollWheel")
         public static bool multiTouchEnabled { get; set; } = true;
         public static int touchCount => s_MouseHeld || s_MouseUp ? 1 : 0;
         public static Touch GetTouch(int index)

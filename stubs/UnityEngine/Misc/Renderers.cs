@@ -24,6 +24,25 @@ namespace UnityEngine
         public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
         public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
         public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+
+        // OnBecameVisible/OnBecameInvisible to the object's scripts when its position enters/leaves the view of an enabled camera.
+        private bool m_Seen;
+        private static Camera[] s_Cameras = new Camera[0];
+        private static int s_CamerasFrame = -1;
+        internal override void OnEngineUpdate()
+        {
+            if (s_CamerasFrame != Time.frameCount) { s_Cameras = Object.FindObjectsOfType<Camera>(); s_CamerasFrame = Time.frameCount; }
+            bool seen = false;
+            foreach (Camera c in s_Cameras)
+            {
+                if (!m_Enabled || c == null || !c.isActiveAndEnabled) continue;
+                Vector3 v = c.WorldToViewportPoint(transform.position);
+                seen |= v.z >= c.nearClipPlane && v.x >= 0f && v.x <= 1f && v.y >= 0f && v.y <= 1f;
+            }
+            if (seen == m_Seen) return;
+            m_Seen = seen;
+            gameObject.SendMessage(seen ? "OnBecameVisible" : "OnBecameInvisible", SendMessageOptions.DontRequireReceiver);
+        }
     }
 
     public sealed class SpriteRenderer : Renderer
