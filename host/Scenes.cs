@@ -24,7 +24,6 @@ namespace Host
                     var cam = Make("SceneCamera", null, "Camera", "AudioListener", "MapCamera", "MouseClick");
                     cam.tag = "SceneCamera";
                     cam.GetComponent<Camera>().orthographic = true;
-                    Make("MapObjectManager", null, "MapObjectManager");
                     Make("FilmInvolvedAICtrl", null, "FilmInvolvedAICtrl");
                     // Maria (1): her routine walks the waypoints of the RandomAction rows (1, 2) and does their actions
                     var maria = Make("Maria", null);
@@ -94,6 +93,9 @@ namespace Host
                     var car = Make("Car", null, "splineMove", "CarMoveAi").GetComponent<CarMoveAi>();
                     car.PathName = "CarRoad";
                     car.speed = 6;
+                    // made last: its Start finds the scene's map objects, which register in their own Start (after the level,
+                    // when it preloads the map at once, Maria must be there)
+                    Make("MapObjectManager", null, "MapObjectManager");
                     break;
                 case "GameScene":
                     var gameCam = Make("Main Camera", null, "Camera");

@@ -24,8 +24,18 @@ namespace Game.Tests
             var host = alc.LoadFromAssemblyPath(Path.Combine(Bin, "host.dll"));
             var type = host.GetType("Host.Session");
             _session = Activator.CreateInstance(type, mode, Path.Combine(Root, "Assets"), Persistent, TextWriter.Null, false);
+            Seed(alc.LoadFromAssemblyName(new AssemblyName("Game")));
             _execute = type.GetMethod("Execute");
             type.GetMethod("Start").Invoke(_session, null);
+        }
+
+        // The game's own unseeded System.Random (ClientCore.Global.Srand, behind the board's refills) gets a fixed seed, so
+        // that a run repeats as the engine's frames and UnityEngine.Random already make it.
+        static void Seed(Assembly game)
+        {
+            var srand = (Random)game.GetType("ClientCore.Global").GetField("Srand").GetValue(null);
+            var impl = typeof(Random).GetField("_impl", BindingFlags.NonPublic | BindingFlags.Instance);
+            impl.SetValue(srand, impl.GetValue(new Random(0)));
         }
 
         // Starts the game and runs it until the launcher's start job is done.
