@@ -17,7 +17,7 @@ namespace Host
             }
             string root = Session.FindRoot(AppContext.BaseDirectory) ?? Session.FindRoot(Directory.GetCurrentDirectory());
             string persistent = Environment.GetEnvironmentVariable("GAME_PERSISTENT_PATH") ?? Path.Combine(root, ".persistent");
-            var session = new Session(mode, Path.Combine(root, "Assets"), persistent, Console.Out, Array.IndexOf(args, "-v") >= 0);
+            var session = new Session(mode, Path.Combine(root, "Assets"), persistent, Array.IndexOf(args, "-v") >= 0);
             UnityEngine.Player.IsDebugBuild = Array.IndexOf(args, "--release") < 0;
             session.Start();
 

@@ -13,13 +13,11 @@ namespace Host
     public class Session
     {
         readonly string _mode;
-        readonly TextWriter _out;
         int _errorsShown;
 
-        public Session(string mode, string dataPath, string persistentPath, TextWriter output, bool verbose)
+        public Session(string mode, string dataPath, string persistentPath, bool verbose)
         {
             _mode = mode;
-            _out = output;
             Directory.CreateDirectory(persistentPath);
             Player.Reset();
             Player.DataPath = dataPath;

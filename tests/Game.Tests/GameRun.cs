@@ -23,7 +23,7 @@ namespace Game.Tests
             var alc = new Isolated();
             var host = alc.LoadFromAssemblyPath(Path.Combine(Bin, "host.dll"));
             var type = host.GetType("Host.Session");
-            _session = Activator.CreateInstance(type, mode, Path.Combine(Root, "Assets"), Persistent, TextWriter.Null, false);
+            _session = Activator.CreateInstance(type, mode, Path.Combine(Root, "Assets"), Persistent, false);
             Seed(alc.LoadFromAssemblyName(new AssemblyName("Game")));
             _execute = type.GetMethod("Execute");
             type.GetMethod("Start").Invoke(_session, null);
