@@ -1459,6 +1459,7 @@ public class MainPanelControl : BaseWindow
             GameRecord.User.ShowDoubleBonousCount = 0;
             GameRecord.User.IsShowDoubleBonous = true;
             GameRecord.User.IsShowFreeStaminAd = true;
+            PlayerData.instance.NewDailyLogin = 1;
             GameRecord.Singleton.SaveUser(true);
         }
     }
@@ -1688,6 +1689,7 @@ public class MainPanelControl : BaseWindow
         }
         this.CheckGourmetMachine();
         this.CheckPhysicsBoxGift();
+        this.DailyCheck();
         if (GameRecord.User.level > 15 && GameRecord.User.IsOpenFaceBook)
         {
             this.facebookButton.SetActive(true);

@@ -29,7 +29,8 @@ namespace ClientCore
 		public override void createPiece()
 		{
 			base.createPiece();
-			this.blh = this.m_piece.GetComponent<SpriteList>();
+			// Null-safe like BasePiece.createPiece: Shield makes its object after this base constructor runs.
+			if (this.m_piece != null) this.blh = this.m_piece.GetComponent<SpriteList>();
 		}
 
 		/// <summary>

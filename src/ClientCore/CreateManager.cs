@@ -537,7 +537,8 @@ namespace ClientCore
                     {
                         LeanTweenAlpha(grid.topPiece.getGameObject().GetComponentInChildren<SpriteRenderer>().gameObject, delayTime, 1);
                     }
-                    if (gm.m_grids[i, j].middlePiece != null && gm.m_grids[i, j].middlePiece.getGameObject() != null && gm.m_grids[i, j].middlePiece.getGameObject().GetComponentInChildren<SpriteRenderer>().gameObject != null)
+                    // (true): a moving cell's GridObstacleMask is inactive outside demo mode, yet a middle piece.
+                    if (gm.m_grids[i, j].middlePiece != null && gm.m_grids[i, j].middlePiece.getGameObject() != null && gm.m_grids[i, j].middlePiece.getGameObject().GetComponentInChildren<SpriteRenderer>(true).gameObject != null)
                     {
                         SpriteRenderer[] sps = grid.middlePiece.getGameObject().GetComponentsInChildren<SpriteRenderer>();
                         for (int m = 0; m < sps.Length; m++)

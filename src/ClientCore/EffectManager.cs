@@ -278,6 +278,10 @@ namespace ClientCore
 					});
 				}).setEase(LeanTweenType.easeInQuad);
 			}
+			else
+			{
+				action.Invoke();
+			}
 		}
 
 		public static void playBombStartEffect(Vector3 position, int count, Action action, bool isColoring)

@@ -1023,10 +1023,7 @@ namespace ClientCore
 
         public void initWeeklyMatch()
         {
-            if (this.level.m_TargetType != TARGET_TYPE.WEEKLY)
-            {
-                this.weeklyMatch = new WeeklyMatchBase();
-            }
+            this.weeklyMatch = new WeeklyMatchBase();
         }
 
         public static GridManager Instance()

@@ -68,7 +68,7 @@ namespace Game.Tests
             {
                 string output = run.Do(
                     "click 上层", "click UIPiece(Clone)#76", "cell 1 1",            // lock_1 (layer 0), the only top obstacle
-                    "click 底层", "click UIPiece(Clone)#76", "cell 4 4",            // ice_1 (layer 3)
+                    "click 下层", "click UIPiece(Clone)#76", "cell 4 4",            // ice_1 (layer 2, the bottom)
                     "click 中层", "click UIPiece(Clone)#9", "cell 2 2", "cell 3 3",  // blue
                     "click 清", "cell 2 2",
                     "click 开关", "cell 5 5",
@@ -79,7 +79,7 @@ namespace Game.Tests
                 var level = Saved(Levels, "9102");
                 Assert.Equal('0', level.GetProperty("grid").GetString()[5 * 12 + 5]);
                 Assert.Equal(121, Piece(level, 0, 1, 1));
-                Assert.Equal(101, Piece(level, 3, 4, 4));
+                Assert.Equal(101, Piece(level, 2, 4, 4));
                 Assert.Equal(1, Piece(level, 1, 3, 3));
                 Assert.Equal(2, Piece(level, 1, 2, 2));
                 Assert.Equal(2, Piece(level, 1, 11, 8));

@@ -22,6 +22,7 @@ namespace Game.Tests
             user["GuideID"] = 0;
             edit(user);
             prefs["userSetting"]["s"] = user.ToJsonString();
+            prefs["IsGetReward"] = new JsonObject { ["i"] = 0 };   // today's login reward was taken
             editPrefs?.Invoke(prefs);
             File.WriteAllText(file, prefs.ToJsonString());
             var run = GameRun.Started(persistent: first.Persistent);

@@ -237,5 +237,80 @@ namespace Game.Tests
             Assert.Equal(1, (int)User(run)["totalFailedCount"]);
             Assert.Equal(Base64(0), (string)User(run)["silver"]);
         }
+
+        // Levels 17-20 are above the ad level, where StartLevel offers its free-moves variant: Retry/Play starts the level.
+        static string EnterLevelAboveTen(GameRun run) => run.Do("click PlayLevel", "run 30", "click Retry/Play", "run 200");
+
+        [Fact]
+        public void AWeeklyLevelPlayedFirstShowsItsGoalAndPlays()
+        {
+            // Level 19: leveltype "weekly" of weekly type 1 (one fish of energy to gather), an ice road under 0..2,0.
+            var run = InHall(u => u["level"] = 19);
+            string shown = EnterLevelAboveTen(run) + run.Do("tree GamePanel/Top");
+            Assert.DoesNotContain("log error", shown);
+            Assert.Contains("Level \"Lv:19\"", shown);
+            Assert.Contains("Target1\n      Count \"1\"", shown);
+            string output = run.Do("drag piece 2,1 0 -100", "run 150", "tree GamePanel/Top");
+            Assert.DoesNotContain("log error", output);
+            Assert.Contains("Moves\n    Count \"9\"", output);
+            Assert.Equal("ice_3\n", run.Do("tree ice_3"));   // the road takes no hits
+        }
+
+        [Fact]
+        public void ZsPocketsOpenBesideAMatchAndTheFourCellGridSurvivesItsFishBatch()
+        {
+            // Level 17: a 2x2 zs4grid on 3..4,0..1 (a batch of fish on every fifth hit), pockets on 6,1 (jf) and 1,0 (add5).
+            var run = InHall(u => u["level"] = 17);
+            EnterLevelAboveTen(run);
+            string first = run.Do("drag piece 6,2 -100 0", "run 200", "tree GamePanel/Top");   // an L of blue: four hits
+            Assert.Contains("Target1\n      Count \"15\"", first);
+            Assert.Equal("not found: zs_yuansu_jf\n", run.Do("tree zs_yuansu_jf"));
+            string output = run.Do("drag piece 1,1 100 0", "run 300", "tree GamePanel/Top");   // three green: the fifth hit
+            Assert.DoesNotContain("log error", output);
+            Assert.Contains("Moves\n    Count \"8\"", output);
+            Assert.Equal("not found: zs_yuansu_add5\n", run.Do("tree zs_yuansu_add5"));
+            Assert.Equal("zs4grid\n", run.Do("tree zs4grid"));
+        }
+
+        [Fact]
+        public void ABossLevelCountsTheBossTargetsAndIsWon()
+        {
+            // Level 18: leveltype "boss", target_boss {boss, hp, target: 6 blue}; a gift on 11,8 and a firework on 10,8.
+            var run = InHall(u => u["level"] = 18);
+            string shown = EnterLevelAboveTen(run) + run.Do("tree GamePanel/Top");
+            Assert.DoesNotContain("log error", shown);
+            Assert.Contains("Target1\n      Count \"6\"", shown);
+            Assert.Equal("zs_yuansu_gift\n", run.Do("tree zs_yuansu_gift"));
+            Assert.Equal("zs_yuansu_pz\n", run.Do("tree zs_yuansu_pz"));
+            string output = run.Do("drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100", "run 900", "tree Popup");
+            Assert.DoesNotContain("log error", output);
+            Assert.Contains("GameVictory", output);
+            Assert.Equal(19, (int)User(run)["level"]);
+        }
+
+        [Fact]
+        public void AfterTenIdleSecondsAMoveIsHintedAndAMoveClearsTheHint()
+        {
+            var run = InHall(u => u["level"] = 18);
+            EnterLevelAboveTen(run);
+            Assert.Equal("not found: E_MoveTiShi\n", run.Do("tree E_MoveTiShi"));
+            Assert.Equal("E_MoveTiShi\n", run.Do("run 320", "tree E_MoveTiShi"));
+            Assert.Equal("not found: E_MoveTiShi\n", run.Do("drag piece 2,1 0 -100", "run 150", "tree E_MoveTiShi"));
+        }
+
+        [Fact]
+        public void ABoardWithoutAMoveIsShuffledAndWhenStillStuckOffersAFreeRetry()
+        {
+            // Level 20: six cells, two each of three colours, no entries: no shuffle can line up three.
+            var run = InHall(u => u["level"] = 20);
+            string output = run.Do("click PlayLevel", "run 30", "click Retry/Play", "run 120", "tree Notice", "run 80", "tree Popup");
+            Assert.DoesNotContain("log error", output);
+            Assert.Contains("Text \"Refresh！\"", output);
+            Assert.Contains("Tip \"Sorry, this situation gets stuck, please try again for FREE\"", output);
+            Assert.Equal(Base64(4), (string)User(run)["stamina"]);
+            string again = run.Do("click NoTarget/Retry", "run 200", "tree GamePanel/Top");
+            Assert.Contains("Level \"Lv:20\"", again);
+            Assert.Equal(Base64(4), (string)User(run)["stamina"]);   // the retry is free
+        }
     }
 }

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.Loader;
 using System.Text;
 using System.Text.Json;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -26,6 +27,7 @@ namespace Game.Tests
         {
             var fields = JsonSerializer.SerializeToNode(user).AsObject();
             if (fields["IsFinishGuide"] == null) fields["IsFinishGuide"] = 1; // the hall's first story and guide are done
+            if (fields["DailyLoginData"] == null) fields["DailyLoginData"] = new JsonArray(DateTime.Now.Day); // today's login reward is taken
             foreach (var key in new[] { "silver", "stamina", "linePower" })
                 if (fields[key] != null) fields[key] = Convert.ToBase64String(Encoding.UTF8.GetBytes(fields[key].ToString()));
             var all = new Dictionary<string, object> { ["userSetting"] = new { s = fields.ToJsonString() } };
@@ -192,19 +194,29 @@ namespace Game.Tests
             Assert.Equal("True", Saved(run, "IsOpenGoldGift"));
         }
 
-        // Job 26: the daily login window (from the saved popup queue; the game's own daily check is never called) grants the
-        // day's Activity row and moves to the next day; past level 25 the gourmet machine opens for GourmetMachine row 1's
-        // cooling time and its hint comes after the gift box and the lucky wheel, in ACTIVITY_TYPE order.
+        // Job 26: on a new day the daily login window comes by itself (the day after the last reward: the next day's Activity
+        // row, here day 2's bomb) and moves to the next day; after a missed day it starts again at day 1. Past level 25 the
+        // gourmet machine opens for GourmetMachine row 1's cooling time and its hint comes after the gift box and the lucky
+        // wheel, in ACTIVITY_TYPE order.
         [Fact]
         public void DailyLoginAndGourmetMachine()
         {
-            var run = InHall(new { level = 3, UserLoginCount = 5, OnDay = 2 }, ("ShowActivity", "{\"showList\":[2]}"));
+            var yesterday = DateTime.Now.AddDays(-1);
+            var run = InHall(new { level = 3, UserLoginCount = 5, OnDay = 2, DailyLoginData = new[] { yesterday.Day }, LastDayTime = yesterday.ToString() });
             Assert.Contains("Count \"1\"", run.Do("tree DailyLogin/Content/Day2"));
             run.Do("click DailyLogin/Content/Get", "run 60");
             Assert.Contains("Bomb", run.Do("tree DailyLogin/Reward/ItemsGroup"));
             run.Do("click DailyLogin/Reward", "run 60");
             Assert.Equal("1", Saved(run, "itemZhaDanCount"));
             Assert.Equal("3", Saved(run, "OnDay"));
+            Assert.StartsWith("DailyLogin [hidden]", run.Do("click PlayLevel", "run 30", "click StartLevel/Close", "run 60", "tree Popup/DailyLogin"));
+
+            var missed = yesterday.AddDays(-1);
+            run = InHall(new { level = 3, UserLoginCount = 5, silver = 10, OnDay = 3, DailyLoginData = new[] { missed.AddDays(-1).Day, missed.Day },
+                LastDayTime = missed.ToString() });
+            run.Do("click DailyLogin/Content/Get", "run 60", "click DailyLogin/Reward", "run 60");
+            Assert.Equal("110", Saved(run, "silver"));
+            Assert.Equal("2", Saved(run, "OnDay"));
 
             run = InHall(new { level = 26, UserLoginCount = 5 });
             run.Do("click GiftBox/Close", "run 40", "click LuckyGuy/Close", "run 40"); // both come by the time of day
@@ -340,7 +352,8 @@ namespace Game.Tests
         }
 
         // Job 29: the Facebook login of the settings signs in the local account (facebook.json), logs in on the server and
-        // gives 500 gold the first time; "Send lives" lists the account's friends and sends each chosen one a life;
+        // gives 500 gold the first time; "Send lives" lists the account's friends and sends each chosen one a life; the
+        // sign-in lasts over a new start;
         // following the page (past level 15) gives 500 gold.
         [Fact]
         public void FacebookLoginAndSendLivesToFriends()
@@ -365,6 +378,12 @@ namespace Game.Tests
                 Assert.Contains("Content \"Send success\"", WaitFor(run, "Send success"));
                 var lives = server.Read().Lives;
                 Assert.Equal(new[] { "FB200", "FB300" }, lives.Where(l => l.Sender == "FB100").Select(l => l.Receiver).OrderBy(r => r));
+
+                // signed in before: the next start signs in by itself, and the friends are there
+                run = GameRun.Started(persistent: run.Persistent);
+                Assert.Contains("AddLives", WaitFor(run, "AddLives"));
+                run.Do("click Meta/AddLives", "run 30", "click Physica/Send", "run 40");
+                Assert.Contains("Name \"Cleo\"", run.Do("tree FriendInteraction/Friends"));
             }
             finally { server.Stop(); }
 
@@ -378,11 +397,13 @@ namespace Game.Tests
         }
 
         // The store stand-in of this run answers paid (tests only); its receipt validator still refuses.
-        static void StorePaid(GameRun run)
+        static void StorePaid(GameRun run) => RunType(run, "Game", "UnityEngine.Purchasing.StandardPurchasingModule").GetField("TestPaid").SetValue(null, true);
+
+        // A type of the run's own load context.
+        static Type RunType(GameRun run, string assembly, string type)
         {
             var session = typeof(GameRun).GetField("_session", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(run);
-            var game = AssemblyLoadContext.GetLoadContext(session.GetType().Assembly).Assemblies.First(a => a.GetName().Name == "Game");
-            game.GetType("UnityEngine.Purchasing.StandardPurchasingModule").GetField("TestPaid").SetValue(null, true);
+            return AssemblyLoadContext.GetLoadContext(session.GetType().Assembly).Assemblies.First(a => a.GetName().Name == assembly).GetType(type);
         }
 
         // Job 23: the shop lists the gold packs of the Goods table; buying one goes to the store, which answers unpaid:
@@ -433,6 +454,53 @@ namespace Game.Tests
             run.Do("click GameVictory/Collect", "run 300");
             Assert.Equal("1", Saved(run, "PlayInsertAdsCount"));
             Assert.Equal("0", Saved(run, "ShowDoubleBonousCount"));
+        }
+
+        // The run's data folder set to a copy of Assets (links to its files, in the test's own temp folder) with a level 11
+        // that is a copy of level 10.
+        static void WithLevel11(GameRun run)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Mirror(Path.Combine(GameRun.Root, "Assets"), dir);
+            foreach (var kind in new[] { "Levels", "Targets" })
+            {
+                string level11 = Path.Combine(dir, "Config", kind, "11.txt");
+                File.Delete(level11); // a link to the shipped level 11, if there is one
+                File.Copy(Path.Combine(dir, "Config", kind, "10.txt"), level11);
+            }
+            RunType(run, "UnityEngine", "UnityEngine.Player").GetProperty("DataPath").SetValue(null, dir);
+        }
+
+        static void Mirror(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (var d in Directory.GetDirectories(from)) Mirror(d, Path.Combine(to, Path.GetFileName(d)));
+            foreach (var f in Directory.GetFiles(from)) File.CreateSymbolicLink(Path.Combine(to, Path.GetFileName(f)), f);
+        }
+
+        // Job 25: past level 10 the level start offers a video for two more moves (Ad row 11): the level starts with them,
+        // and without spending a life. With that video used up for the day, the free booster video (Ad row 12, opened with
+        // each half-day's lucky wheel) is offered instead, and the booster is used at the level start.
+        [Fact]
+        public void LevelStartVideosGiveMovesOrABooster()
+        {
+            var run = InHall(new { level = 11, stamina = 5, staminaLastTime = Now(), UserLoginCount = 5 });
+            WithLevel11(run);
+            Assert.Contains("Count \"5\"", run.Do("click PlayLevel", "run 30", "tree StartLevel/Retry/Free/Ad"));
+            string top = run.Do("click StartLevel/Retry/Free/AddStep", "run 200", "tree GamePanel/Top");
+            Assert.Contains("Moves\n    Count \"12\"", top);
+            Assert.Equal("5", Saved(run, "stamina"));
+            Assert.Equal(1, AdCount(run, 11));
+
+            string used = JsonSerializer.Serialize(new { watchAdList = new[] { new { adId = 11, count = 5, timestamp = Now() } } });
+            run = InHall(new { level = 11, stamina = 5, staminaLastTime = Now(), UserLoginCount = 5 }, ("WatchAdCountList", used));
+            WithLevel11(run);
+            Assert.DoesNotContain("Retry", run.Do("click PlayLevel", "run 30", "tree StartLevel"));
+            Assert.Contains("Chosen", run.Do("click StartLevel/FreeProp", "run 60", "tree StartLevel/FreeProp"));
+            Assert.Equal("True", Saved(run, "IsGetStartProp"));
+            run.Do("click StartLevel/Start", "run 200");
+            Assert.Equal("False", Saved(run, "IsGetStartProp"));
+            Assert.Equal(1, AdCount(run, 12));
         }
 
         // Job 25: in a level the panel's video gives Activity row 15's gold, and with no hammer the hammer offer's video

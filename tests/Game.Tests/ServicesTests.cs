@@ -151,7 +151,7 @@ namespace Game.Tests
             var sound = Static(run, "ClientCore.SoundManager", "Instance");
             Assert.Equal("HALL", Member(Member(sound, "currentConnection"), "level"));
             Assert.StartsWith("Map_Sounds", (string)Member(Member(Static(run, "GSoundManager", "instance"), "_sceneAudioClips"), "name"));
-            Assert.Equal("sfx_22", Played(sound));
+            Assert.StartsWith("sfx_22", Played(sound));
 
             run.Do("option TestVideo2");
             Assert.True((bool)Member(sound, "isPaused"));

@@ -16,7 +16,8 @@ namespace Game.Tests
         static GameRun InLevel(int level)
         {
             var run = LevelTests.InHall(user => user["level"] = level);
-            LevelTests.EnterLevel(run);
+            if (level > 10) run.Do("click PlayLevel", "run 30", "click Retry/Play", "run 200");   // above the ad level
+            else LevelTests.EnterLevel(run);
             return run;
         }
 
@@ -187,6 +188,98 @@ namespace Game.Tests
             Assert.Equal("blackchoc\nnot found: E_coom_budong\njam\n", run.Do("tree blackchoc", "tree E_coom_budong", "tree jam"));
             Assert.Contains("Title \"The bomb blew up\"", run.Do("tree BuySteps"));
             Assert.NotEqual(mouse, Place(run, "mouse"));                       // not hit, it ran to another piece
+        }
+
+        [Fact]
+        public void AWrappedPieceBlastsTwiceAndWithABombClearsThreeRowsAndThreeColumns()
+        {
+            // Level 11: red wrapped pieces (effect E_wrapped) on 10,8 over two red on 8,7 and 9,7, on 2,0 under the blue that
+            // lines up four blue in row 0, and on 7,4 beside a rainbow on 6,4.
+            var run = InLevel(11);
+            Assert.Equal("E_wrapped\nnot found: E_wrapped#4\n", run.Do("tree E_wrapped#3", "tree E_wrapped#4"));
+            string output = run.Do("drag piece 10,8 0 -100", "run 15");
+            Assert.Equal("red", PieceAt(run, 10, 7));                          // the first blast: it stays, armed
+            Assert.Equal("E_wrapped_armed\n", run.Do("tree E_wrapped_armed"));
+            output += run.Do("run 200");
+            Assert.Equal("not found: E_wrapped_armed\nnot found: E_wrapped#3\n", run.Do("tree E_wrapped_armed", "tree E_wrapped#3"));
+            output += run.Do("drag piece 2,1 0 -100", "run 150");
+            Assert.Equal("bomb_Little", PieceAt(run, 2, 0));                   // the wrapped piece went up to 2,1
+            output += run.Do("drag piece 2,0 0 100", "run 300");
+            Assert.DoesNotContain("log error", output);
+            Assert.Equal("rainbow", PieceAt(run, 6, 1));                       // rows 0-2 went: the rainbow fell three
+            Assert.Equal("not found: E_wrapped#2\n", run.Do("tree E_wrapped#2"));
+            Assert.Equal(7, Moves(run));
+        }
+
+        [Fact]
+        public void ARainbowSwappedWithAWrappedPieceWrapsEveryPieceOfItsColourAndBlastsThem()
+        {
+            var run = InLevel(11);
+            int red = Target(run, 1);
+            string output = run.Do("drag piece 6,4 100 0", "run 150");
+            Assert.Equal("E_wrapped\n", run.Do("tree E_wrapped#20"));       // every red piece on the board
+            output += run.Do("run 300");
+            Assert.DoesNotContain("log error", output);
+            Assert.Equal("not found: E_wrapped\n", run.Do("tree E_wrapped"));
+            Assert.True(Target(run, 1) <= red - 15);
+        }
+
+        [Fact]
+        public void TwoFishFlyWithTheirLoadsABombFiresAnXShapeAndACrystalBallWithIt()
+        {
+            // Level 12: a striped fish (vertical) on 0,8 beside a wrapped fish on 1,8; row 0 lines up four orange under a blue
+            // crystal ball on 9,0 and four blue under a red x-shape on 2,0 (each special goes up one as its bomb is made).
+            var run = InLevel(12);
+            string output = run.Do("drag piece 0,8 100 0", "run 250");
+            Assert.DoesNotContain("yellow_fish", new[] { PieceAt(run, 0, 8), PieceAt(run, 1, 8) });
+            Assert.Equal(9, Moves(run));
+            run = InLevel(12);
+            output += run.Do("drag piece 9,1 0 -100", "run 150");
+            Assert.Equal("bomb_Little", PieceAt(run, 9, 0));
+            Assert.EndsWith("_crystalBall", PieceAt(run, 9, 1));
+            output += run.Do("drag piece 9,0 0 100", "run 200");
+            Assert.Equal("red_digitalBomb", PieceAt(run, 9, 0));            // both went: the digital bomb from 9,3 fell
+            output += run.Do("drag piece 2,1 0 -100", "run 150");
+            Assert.Equal("bomb_Little", PieceAt(run, 2, 0));
+            int both = Target(run, 1) + Target(run, 2);
+            output += run.Do("drag piece 2,0 0 100", "run 300");
+            Assert.DoesNotContain("log error", output);
+            Assert.True(Target(run, 1) + Target(run, 2) <= both - 8);         // its row, its column and its diagonals
+            Assert.Equal(6, Moves(run));
+        }
+
+        [Fact]
+        public void ARainbowTurnsThePiecesOfAnXShapesColourIntoXShapesAndClearsTheColourOfADigitalBombOrACrystalBall()
+        {
+            // Level 12: rainbows on 8,5 8,3 8,7 beside a red x-shape, a red digital bomb and a blue crystal ball, and on 2,8.
+            foreach (var (y, n) in new[] { (5, 1), (3, 1), (7, 2) })
+            {
+                var run = InLevel(12);
+                int before = Target(run, n);
+                string output = run.Do("drag piece 8," + y + " 100 0", "run 400");
+                Assert.DoesNotContain("log error", output);
+                Assert.True(Target(run, n) <= before - 12, "rainbow on 8," + y);
+                Assert.Equal(9, Moves(run));
+            }
+            var last = InLevel(12);
+            string fish = last.Do("drag piece 2,8 -100 0", "run 300");           // the rainbow on 2,8 with the wrapped fish
+            Assert.DoesNotContain("log error", fish);
+            Assert.Equal("rainbow", PieceAt(last, 1, 8));                      // the fish flew, the rainbow stays
+            Assert.NotEqual("yellow_fish", PieceAt(last, 2, 8));
+        }
+
+        [Fact]
+        public void AColoringPieceMatchedTurnsTheBoardsPiecesOfAnotherColourIntoItsOwnAndGoes()
+        {
+            // Level 12: a red coloring piece ("bigboom_red") on 5,4 over 5,3, beside two red on 3,3 and 4,3.
+            var run = InLevel(12);
+            Func<int> red = () => Enumerable.Range(0, 108).Count(i => PieceAt(run, i % 12, i / 12) == "red");
+            int before = red();
+            string output = run.Do("drag piece 5,4 0 -100", "run 500");
+            Assert.DoesNotContain("log error", output);
+            Assert.Equal("not found: bigboom_red\n", run.Do("tree bigboom_red"));
+            Assert.True(red() >= before + 12);
+            Assert.Equal(9, Moves(run));
         }
     }
 }

@@ -61,7 +61,7 @@ namespace Game.Tests
         public void BackKeyInTheHallAsksToQuit()
         {
             var run = PastGuide();
-            run.Do("click Play", "run 120");
+            run.Do("click Play", "run 120", "click DailyLogin/Content/Get", "run 60", "click DailyLogin/Reward", "run 60");
             string output = run.Do("key Escape", "run 5", "tree MessageBox");
             Assert.Contains("Title \"Quit\"", output);
             Assert.DoesNotContain("log error", output);

@@ -1,7 +1,8 @@
 // Stand-in for the Facebook SDK (Facebook.Unity): a local sign-in. The account is the file facebook.json in
 // Application.persistentDataPath: {"id":"FB100","name":"Anna","friends":[{"id":"FB200","name":"Ben"}]}.
 // With that file FB is initialised, login gives that user, "me/friends" lists the friends and a share is posted;
-// without it FB is never initialised and login, Graph API and share calls answer with an error result.
+// without it FB is never initialised and login, Graph API and share calls answer with an error result. A sign-in is
+// kept (facebook-token.txt) over a new start until LogOut, as the SDK keeps its access token.
 // Every answer comes on the main loop.
 using System;
 using System.Collections.Generic;
@@ -109,9 +110,19 @@ namespace Facebook.Unity
 
         public static bool IsInitialized { get { return Account() != null; } }
 
+        // The SDK keeps the access token on the device, so a sign-in lasts over a new start until LogOut: here the file
+        // facebook-token.txt beside the account, holding the granted permissions.
+        private static string TokenFile { get { return System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, "facebook-token.txt"); } }
+
         public static bool IsLoggedIn
         {
-            get { return AccessToken.CurrentAccessToken != null; }
+            get
+            {
+                var account = AccessToken.CurrentAccessToken == null && System.IO.File.Exists(TokenFile) ? Account() : null;
+                if (account != null)
+                    AccessToken.CurrentAccessToken = new AccessToken("local-" + account["id"], account["id"].ToString(), System.IO.File.ReadAllText(TokenFile).Split(','));
+                return AccessToken.CurrentAccessToken != null;
+            }
         }
 
         private static void Answer<T>(FacebookDelegate<T> callback, T result) where T : IResult
@@ -127,6 +138,7 @@ namespace Facebook.Unity
             if (account == null) { Answer<ILoginResult>(callback, new ErrorResult(NotAvailable, false)); return; }
             string id = account["id"].ToString();
             AccessToken.CurrentAccessToken = new AccessToken("local-" + id, id, new List<string>(permissions ?? new string[0]));
+            System.IO.File.WriteAllText(TokenFile, string.Join(",", AccessToken.CurrentAccessToken.Permissions));
             var data = new Dictionary<string, object> { { "user_id", id }, { "access_token", AccessToken.CurrentAccessToken.TokenString } };
             Answer<ILoginResult>(callback, new DataResult(data, AccessToken.CurrentAccessToken));
         }
@@ -134,6 +146,7 @@ namespace Facebook.Unity
         public static void LogOut()
         {
             AccessToken.CurrentAccessToken = null;
+            System.IO.File.Delete(TokenFile);
         }
 
         // Graph API: "me" and "me/friends" of the signed-in local account.

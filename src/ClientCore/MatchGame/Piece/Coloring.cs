@@ -67,7 +67,7 @@ namespace ClientCore.MatchGame.Piece {
                     // Waits 12 frames per affected cell plus 30, so 10 cells means 150 frames
                     // before the piece finishes.
                     FrameScheduler.Instance().add(((list.Count * 12) + 30), delegate() {
-                        onCrush(origin);
+                        base.onCrush(origin);
                         isCrushing = true;
                         GridManager.Instance().dropLock = false;
                         GridManager manager1 = GridManager.Instance();

@@ -49,7 +49,9 @@ namespace ClientCore.MatchGame.Piece
 
         private void createEffect()
         {
-            Debug.LogError("create wrapped effect");
+            effect = EffectManager.initEffectByName(PieceCreater.checkPieceEffectNeedChange(fixed_type, 0));
+            effect.transform.position = getGameObject().transform.position;
+            effect.transform.SetParent(getGameObject().transform);
         }
 
         public override void createPiece()

@@ -49,6 +49,9 @@ namespace ClientCore.MatchGame.Piece {
         {
             if (hp > 0)
             {
+                m_piece = TSingleton<PrefabPoolManager>.Singleton.SpawnObject("zs_yuansu_pz", PREFAB_TYPE.PIECE, 1);
+                setPosition(x, y);
+                refreshComponent();
             }
         }
 

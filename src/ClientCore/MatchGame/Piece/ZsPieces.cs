@@ -52,8 +52,9 @@ namespace ClientCore.MatchGame.Piece
                 BasePiece fishPiece = PieceCreater.createPieceByConfigName(GridManager.Instance().pieceControl.getRandomType() + "_fish", x,y);
                 ((Fish)fishPiece).hitEffect = PIECE_EFFCT_TYPE.FISH_HIT_COLOR;
                 fishPiece.isHoldGrid = true;
-                // Each fish is crushed at once with origin "Special", and isHoldGrid is set before
-                // that crush.
+                fishPiece.noEffect = true;
+                // Each fish is crushed at once with origin "Special", and isHoldGrid and noEffect are set
+                // before that crush (as the rocket and cloud fish): without noEffect it hits this grid again.
                 fishPiece.onCrush("Special");
             }
         }
