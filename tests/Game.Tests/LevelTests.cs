@@ -29,8 +29,18 @@ namespace Game.Tests
             return run;
         }
 
-        // From the hall through StartLevel into the level, until the goal panel is gone and touch is unlocked.
-        internal static string EnterLevel(GameRun run) => run.Do("click PlayLevel", "run 30", "click Start", "run 200");
+        // From the hall through StartLevel into the level, until the goal panel is gone and touch is unlocked. Above level 10
+        // (the ad level) StartLevel offers its free-moves variant, whose Retry/Play starts the level as Start does.
+        internal static string EnterLevel(GameRun run, int level = 1) =>
+            run.Do("click PlayLevel", "run 30", level > 10 ? "click Retry/Play" : "click Start", "run 200");
+
+        // A player in the hall at that level, entered into it.
+        internal static GameRun InLevel(int level)
+        {
+            var run = InHall(user => user["level"] = level);
+            EnterLevel(run, level);
+            return run;
+        }
 
         static JsonNode User(GameRun run) => JsonNode.Parse((string)JsonNode.Parse(run.Prefs)["userSetting"]["s"]);
 
@@ -238,15 +248,12 @@ namespace Game.Tests
             Assert.Equal(Base64(0), (string)User(run)["silver"]);
         }
 
-        // Levels 17-20 are above the ad level, where StartLevel offers its free-moves variant: Retry/Play starts the level.
-        static string EnterLevelAboveTen(GameRun run) => run.Do("click PlayLevel", "run 30", "click Retry/Play", "run 200");
-
         [Fact]
         public void AWeeklyLevelPlayedFirstShowsItsGoalAndPlays()
         {
             // Level 19: leveltype "weekly" of weekly type 1 (one fish of energy to gather), an ice road under 0..2,0.
             var run = InHall(u => u["level"] = 19);
-            string shown = EnterLevelAboveTen(run) + run.Do("tree GamePanel/Top");
+            string shown = EnterLevel(run, 19) + run.Do("tree GamePanel/Top");
             Assert.DoesNotContain("log error", shown);
             Assert.Contains("Level \"Lv:19\"", shown);
             Assert.Contains("Target1\n      Count \"1\"", shown);
@@ -261,7 +268,7 @@ namespace Game.Tests
         {
             // Level 17: a 2x2 zs4grid on 3..4,0..1 (a batch of fish on every fifth hit), pockets on 6,1 (jf) and 1,0 (add5).
             var run = InHall(u => u["level"] = 17);
-            EnterLevelAboveTen(run);
+            EnterLevel(run, 17);
             string first = run.Do("drag piece 6,2 -100 0", "run 200", "tree GamePanel/Top");   // an L of blue: four hits
             Assert.Contains("Target1\n      Count \"15\"", first);
             Assert.Equal("not found: zs_yuansu_jf\n", run.Do("tree zs_yuansu_jf"));
@@ -277,7 +284,7 @@ namespace Game.Tests
         {
             // Level 18: leveltype "boss", target_boss {boss, hp, target: 6 blue}; a gift on 11,8 and a firework on 10,8.
             var run = InHall(u => u["level"] = 18);
-            string shown = EnterLevelAboveTen(run) + run.Do("tree GamePanel/Top");
+            string shown = EnterLevel(run, 18) + run.Do("tree GamePanel/Top");
             Assert.DoesNotContain("log error", shown);
             Assert.Contains("Target1\n      Count \"6\"", shown);
             Assert.Equal("zs_yuansu_gift\n", run.Do("tree zs_yuansu_gift"));
@@ -292,7 +299,7 @@ namespace Game.Tests
         public void AfterTenIdleSecondsAMoveIsHintedAndAMoveClearsTheHint()
         {
             var run = InHall(u => u["level"] = 18);
-            EnterLevelAboveTen(run);
+            EnterLevel(run, 18);
             Assert.Equal("not found: E_MoveTiShi\n", run.Do("tree E_MoveTiShi"));
             Assert.Equal("E_MoveTiShi\n", run.Do("run 320", "tree E_MoveTiShi"));
             Assert.Equal("not found: E_MoveTiShi\n", run.Do("drag piece 2,1 0 -100", "run 150", "tree E_MoveTiShi"));

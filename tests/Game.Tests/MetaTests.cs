@@ -397,13 +397,11 @@ namespace Game.Tests
         }
 
         // The store stand-in of this run answers paid (tests only); its receipt validator still refuses.
-        static void StorePaid(GameRun run) => RunType(run, "Game", "UnityEngine.Purchasing.StandardPurchasingModule").GetField("TestPaid").SetValue(null, true);
-
-        // A type of the run's own load context.
-        static Type RunType(GameRun run, string assembly, string type)
+        static void StorePaid(GameRun run)
         {
             var session = typeof(GameRun).GetField("_session", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(run);
-            return AssemblyLoadContext.GetLoadContext(session.GetType().Assembly).Assemblies.First(a => a.GetName().Name == assembly).GetType(type);
+            var game = AssemblyLoadContext.GetLoadContext(session.GetType().Assembly).Assemblies.First(a => a.GetName().Name == "Game");
+            game.GetType("UnityEngine.Purchasing.StandardPurchasingModule").GetField("TestPaid").SetValue(null, true);
         }
 
         // Job 23: the shop lists the gold packs of the Goods table; buying one goes to the store, which answers unpaid:
@@ -456,28 +454,6 @@ namespace Game.Tests
             Assert.Equal("0", Saved(run, "ShowDoubleBonousCount"));
         }
 
-        // The run's data folder set to a copy of Assets (links to its files, in the test's own temp folder) with a level 11
-        // that is a copy of level 10.
-        static void WithLevel11(GameRun run)
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-            Mirror(Path.Combine(GameRun.Root, "Assets"), dir);
-            foreach (var kind in new[] { "Levels", "Targets" })
-            {
-                string level11 = Path.Combine(dir, "Config", kind, "11.txt");
-                File.Delete(level11); // a link to the shipped level 11, if there is one
-                File.Copy(Path.Combine(dir, "Config", kind, "10.txt"), level11);
-            }
-            RunType(run, "UnityEngine", "UnityEngine.Player").GetProperty("DataPath").SetValue(null, dir);
-        }
-
-        static void Mirror(string from, string to)
-        {
-            Directory.CreateDirectory(to);
-            foreach (var d in Directory.GetDirectories(from)) Mirror(d, Path.Combine(to, Path.GetFileName(d)));
-            foreach (var f in Directory.GetFiles(from)) File.CreateSymbolicLink(Path.Combine(to, Path.GetFileName(f)), f);
-        }
-
         // Job 25: past level 10 the level start offers a video for two more moves (Ad row 11): the level starts with them,
         // and without spending a life. With that video used up for the day, the free booster video (Ad row 12, opened with
         // each half-day's lucky wheel) is offered instead, and the booster is used at the level start.
@@ -485,7 +461,6 @@ namespace Game.Tests
         public void LevelStartVideosGiveMovesOrABooster()
         {
             var run = InHall(new { level = 11, stamina = 5, staminaLastTime = Now(), UserLoginCount = 5 });
-            WithLevel11(run);
             Assert.Contains("Count \"5\"", run.Do("click PlayLevel", "run 30", "tree StartLevel/Retry/Free/Ad"));
             string top = run.Do("click StartLevel/Retry/Free/AddStep", "run 200", "tree GamePanel/Top");
             Assert.Contains("Moves\n    Count \"12\"", top);
@@ -494,7 +469,6 @@ namespace Game.Tests
 
             string used = JsonSerializer.Serialize(new { watchAdList = new[] { new { adId = 11, count = 5, timestamp = Now() } } });
             run = InHall(new { level = 11, stamina = 5, staminaLastTime = Now(), UserLoginCount = 5 }, ("WatchAdCountList", used));
-            WithLevel11(run);
             Assert.DoesNotContain("Retry", run.Do("click PlayLevel", "run 30", "tree StartLevel"));
             Assert.Contains("Chosen", run.Do("click StartLevel/FreeProp", "run 60", "tree StartLevel/FreeProp"));
             Assert.Equal("True", Saved(run, "IsGetStartProp"));

@@ -7,17 +7,8 @@ namespace Game.Tests
     // Issue "A level plays", job 10: the obstacle families and mechanics no other level holds (levels 13-15).
     public class ObstacleTests
     {
-        // A player past the guide, on the given level, inside it with touch unlocked. Above level 10 StartLevel may show
-        // its "Retry" face (the free-moves video offer), whose Play starts the level as Start does.
-        static GameRun InLevel(int level)
-        {
-            var run = LevelTests.InHall(user => user["level"] = level);
-            run.Do("click PlayLevel", "run 30");
-            string play = run.Do("click Retry/Play");
-            if (play.Contains("hidden") || play.Contains("not found")) run.Do("click Start");
-            run.Do("run 200");
-            return run;
-        }
+        // A player past the guide, on the given level, inside it with touch unlocked.
+        static GameRun InLevel(int level) => LevelTests.InLevel(level);
 
         static string PieceAt(GameRun run, int x, int y) => LevelTests.PieceAt(run, x, y);
 

@@ -13,13 +13,7 @@ namespace Game.Tests
     public class SpecialsTests
     {
         // A player past the guide, on the given level, inside it with touch unlocked.
-        static GameRun InLevel(int level)
-        {
-            var run = LevelTests.InHall(user => user["level"] = level);
-            if (level > 10) run.Do("click PlayLevel", "run 30", "click Retry/Play", "run 200");   // above the ad level
-            else LevelTests.EnterLevel(run);
-            return run;
-        }
+        static GameRun InLevel(int level) => LevelTests.InLevel(level);
 
         static string PieceAt(GameRun run, int x, int y) => LevelTests.PieceAt(run, x, y);
 
