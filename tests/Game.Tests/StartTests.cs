@@ -22,16 +22,26 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PlayAsGuestShowsMainPanelAndSavesTheUser()
+        public void NewPlayerPlaysTheFirstStoryThenTheGuideLeadsToPlay()
         {
-            var run = PastGuide();
-            string output = run.Do("click Play", "run 120", "tree");
-            Assert.DoesNotContain("log error", output);
-            Assert.DoesNotContain("BeginGame", output);
+            var run = GameRun.Started();
+            string output = run.Do("click Play", "run 200", "tree Notice");
+            Assert.Contains("MainPanel [hidden]", run.Do("tree HUD"));
+            Assert.Contains("Welcome to our little restaurant!", output);
+            output = run.Do("click Continue", "run 20", "click Continue", "run 60", "tree HUD", "click NewbieGuide/Tap", "run 30", "tree Guide");
             Assert.Contains("MainPanel\n", output);
-            Assert.Contains("Level\n            Count \"1\"", output);
-            Assert.Contains("Lives\n            Count \"5\"", output);
+            Assert.Contains("Level\n        Count \"1\"", output);
+            Assert.Contains("Tap Play to start your first level.", output);
+            output += run.Do("click PlayLevel", "run 30", "tree StartLevel/Title");
+            Assert.Contains("Title \"Level 1\"", output);
+            Assert.DoesNotContain("log error", output);
             Assert.Contains("userSetting", run.Prefs);
+
+            var second = GameRun.Started(persistent: run.Persistent);
+            output = second.Do("click Play", "run 200", "tree HUD", "click Hall/Drama", "run 60", "tree Drama/Content/Missions");
+            Assert.Contains("MainPanel\n", output);
+            Assert.Contains("Title \"Meet Sam\"", output);
+            Assert.DoesNotContain("log error", output);
         }
     
         [Fact]
