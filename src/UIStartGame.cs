@@ -112,7 +112,7 @@ public class UIStartGame : BaseWindow
 
     public GameObject chooseFreeProp;
 
-    private int _chooseCount = 2; //0关闭；1选择开始游戏，去关卡 ；2关闭 ；3购买
+    private int _chooseCount = 0; //0关闭；1选择开始游戏，去关卡 ；2关闭 ；3购买
 
     private IDisposable _levelChangeEvent;
 

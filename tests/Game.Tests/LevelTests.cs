@@ -308,9 +308,9 @@ namespace Game.Tests
         [Fact]
         public void ABoardWithoutAMoveIsShuffledAndWhenStillStuckOffersAFreeRetry()
         {
-            // Level 20: six cells, two each of three colours, no entries: no shuffle can line up three.
+            // Level 20: seven cells and no entries; the rainbow swapped with red clears the red and leaves no line to make.
             var run = InHall(u => u["level"] = 20);
-            string output = run.Do("click PlayLevel", "run 30", "click Retry/Play", "run 120", "tree Notice", "run 80", "tree Popup");
+            string output = run.Do("click PlayLevel", "run 30", "click Retry/Play", "run 120", "drag piece 1,0 100 0", "run 60", "tree Notice", "run 80", "tree Popup");
             Assert.DoesNotContain("log error", output);
             Assert.Contains("Text \"Refresh！\"", output);
             Assert.Contains("Tip \"Sorry, this situation gets stuck, please try again for FREE\"", output);
