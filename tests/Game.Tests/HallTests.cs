@@ -161,6 +161,37 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TwoStoryTasksAreListedAndOneWithoutStarsOffersALevelToEarnThem()
+        {
+            var run = Returning(u =>
+            {
+                u["currentPoint"] = new JsonArray(2, 3);
+                u["progressPlot"] = 1;
+            });
+            string tasks = run.Do("click Hall/Drama", "run 20", "tree Drama/Content/Missions");
+            Assert.Contains("Title \"Meet Sam\"", tasks);
+            Assert.Contains("Title \"A new counter\"", tasks);
+            string output = run.Do("click Task1/Do", "run 20", "tree ClickGold", "click ClickGold/Click", "run 30", "tree StartLevel/Title");
+            Assert.Contains("Not enough stars!", output);
+            Assert.Contains("Title \"Level 1\"", output);
+            Assert.DoesNotContain("log error", output);
+        }
+
+        [Fact]
+        public void BuyingAnItemWithoutEnoughGoldShowsTheNotice()
+        {
+            var run = Returning(u =>
+            {
+                u["LargeMapData"] = new JsonArray(8);
+                u["HaveBuyID"] = new JsonArray(7, 8);
+            });
+            string output = run.Do("hold CounterSlot/CounterB 40", "click Item3", "click Buy", "run 10", "tree TiShiFanKui");
+            Assert.Contains("Text \"Purchase Failed,insufficient balance!\"", output);
+            Assert.DoesNotContain("log error", output);
+            Assert.Equal("[8]", User(run)["LargeMapData"].ToJsonString());
+        }
+
+        [Fact]
         public void ChoosingBrunosInstrumentPlaysItsCutscene()
         {
             var run = Returning(u =>

@@ -138,6 +138,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OutOfMovesWithTooLittleGoldOpensTheShopAndItsCloseOffersARetry()
+        {
+            var run = InHall(u => { u["level"] = 2; u["totalFailedCount"] = 1; });
+            EnterLevel(run);
+            string output = run.Do("drag piece 2,1 0 -100", "run 100", "click Buy", "run 30", "tree Notice", "tree Shop/Gold");
+            Assert.Contains("Text \"Purchase Failed,insufficient balance!\"", output);
+            Assert.Contains("Count \"0\"", output);
+            output += run.Do("click Shop/Close", "run 60", "tree StartLevel/Title");
+            Assert.Contains("Title \"Level 2\"", output);
+            Assert.DoesNotContain("log error", output);
+        }
+
+        [Fact]
+        public void TheBoosterGuideGivesBombsAndLeadsThroughStartLevel()
+        {
+            // Guides 22-24 for a player reaching level 10: NewBooster's Get, then StartLevel's Bomb and Start.
+            var run = InHall(u => { u["level"] = 10; u["GuideID"] = 0; u["IsFinishGuide"] = 0; });
+            string output = run.Do("tree NewBooster", "click Get", "run 30", "click NewbieGuide/Bomb", "run 10", "tree Guide");
+            Assert.Contains("Text \"Tap Play: the bomb waits on the board.\"", output);
+            output += run.Do("click NewbieGuide/Start", "run 200", "tree bomb_Small");
+            Assert.EndsWith("bomb_Small\n", output);
+            Assert.DoesNotContain("log error", output);
+        }
+
+        [Fact]
         public void ClosingOutOfMovesLosesTheLevelAndOffersARetry()
         {
             var run = InHall(u => { u["level"] = 2; u["totalFailedCount"] = 1; });
@@ -219,14 +244,16 @@ namespace Game.Tests
             Assert.Contains("GameVictory", run.Do("run 600", "tree Popup"));
         }
 
-        [Fact]
-        public void TheLevelThreeGuideAllowsOnlyItsOwnSwap()
+        [Theory]
+        [InlineData(3, "four blue in a line make a bomb")]
+        [InlineData(4, "the ice under them breaks")]
+        public void TheLevelGuideAllowsOnlyItsOwnSwap(int level, string text)
         {
-            // Guide 10 (NewbieGuide.txt) is set in the hall for a player reaching level 3 and shown in the level.
-            var run = InHall(u => { u["level"] = 3; u["GuideID"] = 0; u["IsFinishGuide"] = 0; });
+            // Guides 10 and 13 (NewbieGuide.txt) are set in the hall for a player reaching levels 3 and 4 and shown in the level.
+            var run = InHall(u => { u["level"] = level; u["GuideID"] = 0; u["IsFinishGuide"] = 0; });
             string shown = EnterLevel(run) + run.Do("tree Guide");
             Assert.DoesNotContain("log error", shown);
-            Assert.Contains("four blue in a line make a bomb", shown);
+            Assert.Contains(text, shown);
             Assert.Contains("Moves\n    Count \"10\"", run.Do("drag piece 5,4 100 0", "run 60", "tree GamePanel/Top"));
             string output = run.Do("drag piece 2,1 0 -100", "run 150", "tree GamePanel/Top");
             Assert.Contains("Moves\n    Count \"9\"", output);
@@ -318,6 +345,17 @@ namespace Game.Tests
             string again = run.Do("click NoTarget/Retry", "run 200", "tree GamePanel/Top");
             Assert.Contains("Level \"Lv:20\"", again);
             Assert.Equal(Base64(4), (string)User(run)["stamina"]);   // the retry is free
+        }
+
+        [Fact]
+        public void WinningTheLastShippedLevelLeavesNoLevelToPlay()
+        {
+            var run = InHall(u => u["level"] = 20);
+            EnterLevel(run, 20);
+            string output = run.Do("drag piece 1,0 -100 0", "run 900", "click Collect", "run 200", "click PlayLevel", "run 30", "tree NoLevel");
+            Assert.Equal(21, (int)User(run)["level"]);
+            Assert.Contains("Title \"No More Levels\"", output);
+            Assert.DoesNotContain("log error", output);
         }
     }
 }
