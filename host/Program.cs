@@ -50,9 +50,10 @@ namespace Host
                     lines.RemoveAt(0);
                     Console.Out.WriteLine("> " + line);
                 }
-                if (line.Trim() == "quit") break;
                 Console.Out.Write(session.Execute(line));
+                if (UnityEngine.Player.QuitRequested) break;   // the game quit (Application.Quit, or the quit command)
             }
+            if (!UnityEngine.Player.QuitRequested) session.Execute("quit");
             return 0;
         }
     }

@@ -85,6 +85,7 @@ namespace Host
                     case "cell": Cell(arg, sb); break;
                     case "option": Option(arg, sb); break;
                     case "pause": Player.Pause(arg != "off"); Player.Step(); break;
+                    case "quit": if (!Player.QuitRequested) Player.Quit(); break;
                     default: sb.AppendLine("unknown command: " + parts[0]); break;
                 }
             }
@@ -94,6 +95,7 @@ namespace Host
             }
             for (; _errorsShown < Player.Errors.Count; _errorsShown++)
                 sb.AppendLine("log error: " + Player.Errors[_errorsShown]);
+            if (Player.QuitRequested) sb.AppendLine("the game has quit");
             return sb.ToString();
         }
 

@@ -37,6 +37,7 @@ namespace UnityEngine
         public static void Step() => Step(DefaultDelta);
         public static void Step(float dt)
         {
+            if (QuitRequested) return;   // the player has quit: no more frames
             Time.Advance(dt);
             Input.BeginFrame();
             Engine.Frame();

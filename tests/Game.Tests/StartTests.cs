@@ -68,13 +68,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BackKeyInTheHallAsksToQuit()
+        public void BackKeyInTheHallAsksToQuitAndSureQuitsTheGameAsItSaves()
         {
             var run = PastGuide();
             run.Do("click Play", "run 120", "click DailyLogin/Content/Get", "run 60", "click DailyLogin/Reward", "run 60");
             string output = run.Do("key Escape", "run 5", "tree MessageBox");
             Assert.Contains("Title \"Quit\"", output);
+            output += run.Do("click Continue", "run 30", "key Escape", "run 5");
+            Assert.DoesNotContain("the game has quit", output);
+            Assert.Null(JsonNode.Parse(run.Prefs)["systemSetting"]);
+            output += run.Do("click Sure");
+            Assert.EndsWith("the game has quit\n", output);
             Assert.DoesNotContain("log error", output);
+            var system = JsonNode.Parse((string)JsonNode.Parse(run.Prefs)["systemSetting"]["s"]);
+            Assert.True((int)system["lastOnEndTime"] > 0);   // InGameState.OnApplicationQuit saved
         }
 
         [Fact]

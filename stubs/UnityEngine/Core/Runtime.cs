@@ -240,7 +240,7 @@ namespace UnityEngine
         public static string identifier => "com.Company.ProductName";
         public static int targetFrameRate { get; set; } = -1;
         public static NetworkReachability internetReachability => Player.Reachability;
-        public static void Quit() { Player.QuitRequested = true; }
+        public static void Quit() { if (!Player.QuitRequested) Player.Quit(); }   // OnApplicationQuit to the live scripts; the player stops
         public static void OpenURL(string url) { Player.OpenedUrls.Add(url); }
         [Obsolete] public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
         [Obsolete] public static void LoadLevel(int index) => SceneManagement.SceneManager.LoadScene(index);
