@@ -139,7 +139,7 @@ public class UIGameVictory : BaseWindow
         {
             if (PiggyGiftManager.instance.JudgeTime())//判断游戏时间
             {
-                if (GameRecord.User.PiggyEndTime == null || (DateTime.Now - DateTime.Parse(GameRecord.User.PiggyEndTime)).TotalSeconds > 0)
+                if (string.IsNullOrEmpty(GameRecord.User.PiggyEndTime) || (DateTime.Now - DateTime.Parse(GameRecord.User.PiggyEndTime)).TotalSeconds > 0)
                 {
                     cunQianGuan.SetActive(true);
                     currentMoney = GameRecord.User.PiggyGoldNum = TSingleton<TableDB>.Singleton.GoodsTable[GameRecord.User.PiggyCurrentPriceLevel].m_Send;

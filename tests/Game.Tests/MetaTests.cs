@@ -194,6 +194,22 @@ namespace Game.Tests
             Assert.Equal("True", Saved(run, "IsOpenGoldGift"));
         }
 
+        // Job 24: the win that takes the player to level 20 shows its reward and opens the piggy bank with its first
+        // deposit; the piggy window then counts up to the banked gold. (Level 19, weekly, cannot be won yet: the boss level
+        // 18 is won with the debug panel's level set to 19.)
+        [Fact]
+        public void TheWinToLevel20OpensThePiggyBank()
+        {
+            var run = InHall(new { level = 18, stamina = 5, staminaLastTime = Now(), UserLoginCount = 5 });
+            string victory = run.Do("click PlayLevel", "run 30", "click Retry/Play", "run 200", "option level 19",
+                "drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100", "run 900", "tree GameVictory");
+            Assert.Matches("Reward\n\\s+Count \"\\d+\"", victory);
+            Assert.Contains("cunQianGuanText \"$200\"", victory);
+            run.Do("click GameVictory/Collect", "run 300");
+            string saved = run.Do("click Meta/Piggy", "run 200", "tree PiggyGift/Panel/Saved");
+            Assert.Equal("Saved \"$" + Saved(run, "PiggyGoldNum") + "\"\n", saved);
+        }
+
         // Job 26: on a new day the daily login window comes by itself (the day after the last reward: the next day's Activity
         // row, here day 2's bomb) and moves to the next day; after a missed day it starts again at day 1. Past level 25 the
         // gourmet machine opens for GourmetMachine row 1's cooling time and its hint comes after the gift box and the lucky

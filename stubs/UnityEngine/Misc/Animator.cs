@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine's Animator (plays a controller asset: plain JSON with parameters and states), AnimatorStateInfo,
-// StateMachineBehaviour, the legacy Animation component and the related enums. No pose is computed; states, their timing
-// and the behaviour callbacks run with the frames.
+// StateMachineBehaviour, the legacy Animation component and the related enums. No pose is computed; states, their timing,
+// the clips' animation events and the behaviour callbacks run with the frames.
 using System;
 using System.Collections.Generic;
 using System.Text.Json;
@@ -52,6 +52,7 @@ namespace UnityEngine
             public bool loop;
             public readonly Dictionary<string, float> when = new Dictionary<string, float>();
             public readonly List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+            public readonly List<KeyValuePair<float, string>> events = new List<KeyValuePair<float, string>>();   // clip events: time, function
         }
 
         [SerializeField] private RuntimeAnimatorController m_Controller;
@@ -85,8 +86,8 @@ namespace UnityEngine
             return unchecked((int)~crc);
         }
 
-        // Reads the controller file: parameters with their defaults, states with tag, length, "when" conditions, "next" and
-        // behaviour type names (one instance each per Animator).
+        // Reads the controller file: parameters with their defaults, states with tag, length, "when" conditions, "next",
+        // behaviour type names (one instance each per Animator) and the clip's animation events ({"time", "function"}).
         private void Parse()
         {
             m_Parsed = m_Controller;
@@ -117,6 +118,9 @@ namespace UnityEngine
                             if (t == null) { Debug.LogError("StateMachineBehaviour type not found: " + b.GetString()); continue; }
                             st.behaviours.Add((StateMachineBehaviour)ScriptableObject.CreateInstance(t));
                         }
+                    if (s.TryGetProperty("events", out v))
+                        foreach (JsonElement ev in v.EnumerateArray())
+                            st.events.Add(new KeyValuePair<float, string>(ev.GetProperty("time").GetSingle(), ev.GetProperty("function").GetString()));
                     if (first == null) first = st;
                     if (s.TryGetProperty("default", out v) && v.GetBoolean()) def = st;
                     m_States.Add(st);
@@ -190,13 +194,18 @@ namespace UnityEngine
 
         internal override void OnEngineUpdate() { Update(Time.deltaTime); }
 
-        // Advances the current state by dt; enters a state whose conditions now hold, or the "next" state once the current one
-        // has played its length.
+        // Advances the current state by dt and sends the animation events passed to the animator's object (as Unity's
+        // SendMessage); enters a state whose conditions now hold, or the "next" state once the current one has played its length.
         public void Update(float deltaTime)
         {
             Touch();
             if (!m_Running || m_Current == null) return;
+            State current = m_Current;
+            float before = m_TimeInState;
             m_TimeInState += deltaTime * m_Speed;
+            foreach (var ev in current.events)
+                if ((ev.Key > before || before == 0f) && ev.Key <= m_TimeInState) gameObject.SendMessage(ev.Value);
+            if (m_Current != current || !m_Running) return;
             State target = m_States.Find(s => s != m_Current && Holds(s));
             if (target != null)
             {
