@@ -479,6 +479,7 @@ public class GamePanelControl : BaseWindow
         }
         else
         {
+            UpdateVideoButton();
             var hammerMax = TSingleton<TableDB>.Singleton.AdTable[(int)PositionType.AddItemBtn].maxCount;       //最大出现次数
             if (GameRecord.User.ShowTryDaoju < hammerMax &&
                 GridManager.Instance().getLevelConfig().getIntLevelName() >= TSingleton<TableDB>.Singleton.AdTable[(int)PositionType.AddItemBtn].adLevel &&

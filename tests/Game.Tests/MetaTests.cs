@@ -493,8 +493,8 @@ namespace Game.Tests
             Assert.Equal(1, AdCount(run, 12));
         }
 
-        // Job 25: in a level the panel's video gives Activity row 15's gold, and with no hammer the hammer offer's video
-        // gives one use of it; each is counted for the day.
+        // Job 25: in a level the panel's video gives Activity row 15's gold (then goes for its cooldown), and with no hammer
+        // the hammer offer's video gives one use of it; each is counted for the day.
         [Fact]
         public void LevelVideosGiveGoldAndAHammer()
         {
@@ -504,6 +504,7 @@ namespace Game.Tests
             run.Do("click GetProfits/Reward", "run 90");
             Assert.Equal("40", Saved(run, "silver"));
             Assert.Equal(1, AdCount(run, 7));
+            Assert.Equal("not found: GamePanel/Video\n", run.Do("tree GamePanel/Video"));   // cooling down
 
             Assert.Contains("Watch [button]", run.Do("click Props/Hammer", "run 30", "tree BuyBomb/Free"));
             string top = run.Do("click BuyBomb/Free/Watch", "run 30", "click piece 0,0", "run 100", "tree GamePanel/Top");
