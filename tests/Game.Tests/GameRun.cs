@@ -24,15 +24,17 @@ namespace Game.Tests
             var host = alc.LoadFromAssemblyPath(Path.Combine(Bin, "host.dll"));
             var type = host.GetType("Host.Session");
             _session = Activator.CreateInstance(type, mode, Path.Combine(Root, "Assets"), Persistent, false);
-            Seed(alc.LoadFromAssemblyName(new AssemblyName("Game")));
+            Seed(alc);
             _execute = type.GetMethod("Execute");
             type.GetMethod("Start").Invoke(_session, null);
         }
 
-        // The game's own unseeded System.Random (ClientCore.Global.Srand, behind the board's refills) gets a fixed seed, so
-        // that a run repeats as the engine's frames and UnityEngine.Random already make it.
-        static void Seed(Assembly game)
+        // UnityEngine.Random and the game's own unseeded System.Random (ClientCore.Global.Srand, behind the board's refills)
+        // get a fixed seed, so that a run repeats as the engine's frames already make it.
+        static void Seed(AssemblyLoadContext alc)
         {
+            alc.LoadFromAssemblyName(new AssemblyName("UnityEngine")).GetType("UnityEngine.Random").GetMethod("InitState").Invoke(null, new object[] { 0 });
+            var game = alc.LoadFromAssemblyName(new AssemblyName("Game"));
             var srand = (Random)game.GetType("ClientCore.Global").GetField("Srand").GetValue(null);
             var impl = typeof(Random).GetField("_impl", BindingFlags.NonPublic | BindingFlags.Instance);
             impl.SetValue(srand, impl.GetValue(new Random(0)));

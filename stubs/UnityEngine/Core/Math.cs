@@ -343,8 +343,9 @@ namespace UnityEngine
 
     public static class Random
     {
-        static System.Random rng = new System.Random(0);
-        internal static void Reset() { rng = new System.Random(0); }
+        // Seeded anew at each start, as the engine does; InitState sets a seed.
+        static System.Random rng = new System.Random();
+        internal static void Reset() { rng = new System.Random(); }
         public static void InitState(int seed) { rng = new System.Random(seed); }
         public static int seed { set { InitState(value); } }
         public static float value => (float)(rng.Next(0, 0x1000001) / (double)0x1000000);
