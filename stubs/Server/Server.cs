@@ -27,7 +27,7 @@ namespace GameServer
         {
             public string AppKey = "YOUR_APP_KEY";                  // the signing key the game's requests use
             public Dictionary<string, string> Users = new Dictionary<string, string>();     // loginId -> saved record
-            public List<Life> Lives = new List<Life>();             // lives sent / asked for, until checked
+            public List<Life> Lives = new List<Life>();             // lives sent (until taken) and asked for (until checked)
             public bool GiftCodeEnabled = true;
             public Dictionary<string, Gift> GiftCodes = new Dictionary<string, Gift>
             {
@@ -192,12 +192,22 @@ namespace GameServer
                     string kind = cmd == "checkgivelife" ? "give" : "request", me = (string)content["fbId"];
                     var senders = new JsonArray();
                     foreach (var l in _data.Lives.FindAll(l => l.Kind == kind && l.Receiver == me)) senders.Add(l.Sender);
-                    _data.Lives.RemoveAll(l => l.Kind == kind && l.Receiver == me);
-                    Save();
+                    if (kind == "request")   // a request is handed over with the check; a life stays until it is taken
+                    {
+                        _data.Lives.RemoveAll(l => l.Kind == kind && l.Receiver == me);
+                        Save();
+                    }
                     return Ok("", new JsonObject { ["sender_list"] = senders });
                 }
                 case "takelife":
-                    return Ok("taken");   // the life was handed over with the check
+                {
+                    string sender = (string)content["sender_id"], me = (string)content["receiver_list"][0]["id"];
+                    int i = _data.Lives.FindIndex(l => l.Kind == "give" && l.Sender == sender && l.Receiver == me);
+                    if (i < 0) return Fail(3001, "No life to take");
+                    _data.Lives.RemoveAt(i);
+                    Save();
+                    return Ok("taken");
+                }
                 case "enablegiftcode":
                     return Ok(_data.GiftCodeEnabled ? "true" : "false");
                 case "usegiftcode":

@@ -533,7 +533,7 @@ namespace Game.Tests
         }
 
         // Job 29: a life a friend sent (waiting on the server) shows in the news of the story window's Trends tab once
-        // signed in to Facebook; accepting it tells the server and adds the life.
+        // signed in to Facebook; accepting it takes it from the server and adds the life.
         [Fact]
         public void ALifeFromAFriendIsReceivedInTheNews()
         {
@@ -550,10 +550,11 @@ namespace Game.Tests
                 string output = run.Do("click UpdateGame/Get", "run 30", "click GameSetting/Close", "run 30", "click Hall/Drama", "run 60", "click Tabs/Bottom/Trends");
                 string news = WaitFor(run, "has send you one life");
                 Assert.Contains("Name \"Ben\"", news);
-                Assert.Empty(server.Read().Lives);
+                Assert.Single(server.Read().Lives);
                 output += run.Do("click NewsList/Scroll/Content/Row(Clone)/Take");
                 for (int i = 0; i < 150 && Saved(run, "stamina") != "4"; i++) { System.Threading.Thread.Sleep(20); output += run.Do("run 2"); }
                 Assert.Equal("4", Saved(run, "stamina"));
+                Assert.Empty(server.Read().Lives);
                 Assert.DoesNotContain("has send you one life", run.Do("tree Drama"));
                 Assert.Contains("Name \"Ben\"", run.Do("click Trends/Friends", "run 5", "tree Drama/Content/Trends/FriendsList"));
                 Assert.DoesNotContain("log error", output);
