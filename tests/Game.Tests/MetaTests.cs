@@ -194,6 +194,22 @@ namespace Game.Tests
             Assert.Equal("True", Saved(run, "IsOpenGoldGift"));
         }
 
+        // Job 24: the win that takes the player to level 20 shows its reward and opens the piggy bank with its first
+        // deposit; the piggy window then counts up to the banked gold. (Level 19, weekly, cannot be won yet: the boss level
+        // 18 is won with the debug panel's level set to 19.)
+        [Fact]
+        public void TheWinToLevel20OpensThePiggyBank()
+        {
+            var run = InHall(new { level = 18, stamina = 5, staminaLastTime = Now(), UserLoginCount = 5 });
+            string victory = run.Do("click PlayLevel", "run 30", "click Retry/Play", "run 200", "option level 19",
+                "drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100", "run 900", "tree GameVictory");
+            Assert.Matches("Reward\n\\s+Count \"\\d+\"", victory);
+            Assert.Contains("cunQianGuanText \"$200\"", victory);
+            run.Do("click GameVictory/Collect", "run 300");
+            string saved = run.Do("click Meta/Piggy", "run 200", "tree PiggyGift/Panel/Saved");
+            Assert.Equal("Saved \"$" + Saved(run, "PiggyGoldNum") + "\"\n", saved);
+        }
+
         // Job 26: on a new day the daily login window comes by itself (the day after the last reward: the next day's Activity
         // row, here day 2's bomb) and moves to the next day; after a missed day it starts again at day 1. Past level 25 the
         // gourmet machine opens for GourmetMachine row 1's cooling time and its hint comes after the gift box and the lucky
@@ -477,8 +493,8 @@ namespace Game.Tests
             Assert.Equal(1, AdCount(run, 12));
         }
 
-        // Job 25: in a level the panel's video gives Activity row 15's gold, and with no hammer the hammer offer's video
-        // gives one use of it; each is counted for the day.
+        // Job 25: in a level the panel's video gives Activity row 15's gold (then goes for its cooldown), and with no hammer
+        // the hammer offer's video gives one use of it; each is counted for the day.
         [Fact]
         public void LevelVideosGiveGoldAndAHammer()
         {
@@ -488,6 +504,7 @@ namespace Game.Tests
             run.Do("click GetProfits/Reward", "run 90");
             Assert.Equal("40", Saved(run, "silver"));
             Assert.Equal(1, AdCount(run, 7));
+            Assert.Equal("not found: GamePanel/Video\n", run.Do("tree GamePanel/Video"));   // cooling down
 
             Assert.Contains("Watch [button]", run.Do("click Props/Hammer", "run 30", "tree BuyBomb/Free"));
             string top = run.Do("click BuyBomb/Free/Watch", "run 30", "click piece 0,0", "run 100", "tree GamePanel/Top");
@@ -516,7 +533,7 @@ namespace Game.Tests
         }
 
         // Job 29: a life a friend sent (waiting on the server) shows in the news of the story window's Trends tab once
-        // signed in to Facebook; accepting it tells the server and adds the life.
+        // signed in to Facebook; accepting it takes it from the server and adds the life.
         [Fact]
         public void ALifeFromAFriendIsReceivedInTheNews()
         {
@@ -533,10 +550,11 @@ namespace Game.Tests
                 string output = run.Do("click UpdateGame/Get", "run 30", "click GameSetting/Close", "run 30", "click Hall/Drama", "run 60", "click Tabs/Bottom/Trends");
                 string news = WaitFor(run, "has send you one life");
                 Assert.Contains("Name \"Ben\"", news);
-                Assert.Empty(server.Read().Lives);
+                Assert.Single(server.Read().Lives);
                 output += run.Do("click NewsList/Scroll/Content/Row(Clone)/Take");
                 for (int i = 0; i < 150 && Saved(run, "stamina") != "4"; i++) { System.Threading.Thread.Sleep(20); output += run.Do("run 2"); }
                 Assert.Equal("4", Saved(run, "stamina"));
+                Assert.Empty(server.Read().Lives);
                 Assert.DoesNotContain("has send you one life", run.Do("tree Drama"));
                 Assert.Contains("Name \"Ben\"", run.Do("click Trends/Friends", "run 5", "tree Drama/Content/Trends/FriendsList"));
                 Assert.DoesNotContain("log error", output);
