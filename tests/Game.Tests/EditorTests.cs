@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     // Issue "The level editor": open it, paint, level mechanics, targets and settings, save, load and run.
-    // Levels are saved under numbers no shipped level uses (91xx) and deleted after each test.
+    // Levels are saved under numbers no shipped level uses (91xx; 9001 and 4101, which have table rows, are run) and deleted after each test.
     public class EditorTests
     {
         static readonly string Levels = Path.Combine(GameRun.Root, "Assets", "Config", "Levels");
@@ -92,31 +92,57 @@ namespace Game.Tests
             });
         }
 
+        // The README's level: blue on 0,0 1,0 2,1 beside green on 2,0, a move left on 5..7,0..1, black chocolate elsewhere;
+        // the target `count` blue in `moves` moves.
+        static string[] Board(string count, string moves) => new[] { "click 中层",
+            "click UIPiece(Clone)#10", "cell 2 0", "cell 5 0", "cell 6 0", "cell 7 1", "click UIPiece(Clone)#11", "cell 7 0",
+            "click UIPiece(Clone)#9", "cell 0 0", "cell 1 0", "cell 2 1", "click 添加当前选择元素", "type 数量： " + count,
+            "click UIPiece(Clone)#77", "click 填充当前", "type 步数 " + moves, "type 1星 100", "click 保存" };
+
         [Fact]
         public void SaveListLoadAndRunTheLevel()
         {
-            WithLevel("9103", run =>
+            WithLevel("9001", run =>
             {
-                Assert.DoesNotContain("log error", run.Do("click 中层", "click UIPiece(Clone)#9", "cell 0 0", "type 步数 25", "type 1星 100", "click 保存"));
-                var level = Saved(Levels, "9103");
-                Assert.Equal(25, level.GetProperty("step").GetInt32());
+                Assert.DoesNotContain("log error", run.Do(Board("3", "5")));
+                var level = Saved(Levels, "9001");
+                Assert.Equal(5, level.GetProperty("step").GetInt32());
                 Assert.Equal("100,0,0,0", string.Join(",", level.GetProperty("star").EnumerateArray()));
-                Assert.Equal(1, Piece(level, 1, 0, 0));
-                var target = Saved(Targets, "9103");
+                Assert.Equal(1, Piece(level, 1, 2, 1));
+                Assert.Equal(211, Piece(level, 1, 3, 0));
+                var target = Saved(Targets, "9001");
                 Assert.Equal("common", target.GetProperty("leveltype").GetString());
                 Assert.Equal(1, Piece(target, 1, 0, 0));
 
+                // a shipped level loads from the list and saves back byte for byte
                 var again = GameRun.Started("editor");
                 string list = again.Do("click 读取", "tree");
-                Assert.Contains("Text \"9103\"", list);
-                string loaded = again.Do("click 9103", "click 关闭", "tree");
+                Assert.Contains("Text \"9001\"", list);
+                string[] shipped = { File.ReadAllText(Path.Combine(Levels, "10.txt")), File.ReadAllText(Path.Combine(Targets, "10.txt")) };
+                Assert.DoesNotContain("log error", again.Do("click 10", "click 保存"));
+                string[] saved = { File.ReadAllText(Path.Combine(Levels, "10.txt")), File.ReadAllText(Path.Combine(Targets, "10.txt")) };
+                File.WriteAllText(Path.Combine(Levels, "10.txt"), shipped[0]);
+                File.WriteAllText(Path.Combine(Targets, "10.txt"), shipped[1]);
+                Assert.Equal(shipped, saved);
+
+                string loaded = again.Do("click 9001", "click 关闭", "tree");
                 Assert.DoesNotContain("log error", loaded);
-                Assert.Contains("当前关卡:9103", loaded);
-                Assert.Matches("\\[input \"25\"\\]\\n *Title \"步数\"", loaded);
+                Assert.Contains("当前关卡:9001", loaded);
+                Assert.Matches("\\[input \"5\"\\]\\n *Title \"步数\"", loaded);
 
                 string ran = again.Do("click 运行", "run 200", "tree GamePanel/Top");
-                Assert.Contains("Level \"Lv:9103\"", ran);
-                Assert.Contains("Count \"25\"", ran);
+                Assert.Contains("Level \"Lv:9001\"", ran);
+                Assert.Contains("Count \"5\"", ran);
+                string won = again.Do("drag piece 2,1 0 -100", "run 900", "tree Popup");   // three blue: the target is met
+                Assert.DoesNotContain("log error", ran + won);
+                Assert.Contains("GameVictory", won);
+            });
+            // 4101: six blue in one move; the move leaves three (a new player's first loss shows guide 100 first)
+            WithLevel("4101", run =>
+            {
+                string lost = run.Do(Board("6", "1").Concat(new[] { "click 运行", "run 200", "drag piece 2,1 0 -100", "run 900", "click Tap", "run 60", "tree Popup" }).ToArray());
+                Assert.DoesNotContain("log error", lost);
+                Assert.Contains("Out Of Moves", lost);
             });
         }
 
