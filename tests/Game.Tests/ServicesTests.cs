@@ -141,8 +141,8 @@ namespace Game.Tests
             return string.Join(",", played.Cast<object>().Select(p => (string)Member(p, "name")));
         }
 
-        // Job 31: the hall loads its sound set and music, a button click plays its SoundFile row's clip, and an ad
-        // pauses the sound until it closes.
+        // Job 31: the hall loads its sound set and music, a button click plays its SoundFile row's clip (also after a
+        // level), and an ad pauses the sound until it closes.
         [Fact]
         public void HallPlaysItsSoundsAndAnAdPausesThem()
         {
@@ -157,6 +157,13 @@ namespace Game.Tests
             Assert.True((bool)Member(sound, "isPaused"));
             Assert.DoesNotContain("log error", run.Do("run 200"));
             Assert.False((bool)Member(sound, "isPaused"));
+
+            // Back in the hall after a won level, a button plays its clip again.
+            LevelTests.EnterLevel(run);
+            run.Do("drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100", "run 900", "click Collect", "run 300");
+            ((System.Collections.IList)Member(sound, "playedSFX")).Clear();
+            run.Do("click Setting");
+            Assert.StartsWith("sfx_22", Played(sound));
         }
 
         // Job 31: music and sound switched off in an earlier session stay off from the start.

@@ -69,9 +69,9 @@ namespace ClientCore
             Instance.sfx.Remove(clipName);
         }
 
+        // As the library's: the effects' playing objects go (loops stop); the effects saved with SaveSFX stay.
         public static void DeleteSFX()
         {
-            Instance.sfx.Clear();
             Instance.loopingSFX.Clear();
         }
 
