@@ -45,26 +45,24 @@ namespace Host
                     var map = Make("Map", null);
                     Id(Make("Counter", At(Make("CounterSlot", map), -14f, 1f, 20f), "MapItemObject", "BoxCollider"), 107);
                     Id(At(Make("Cloud", map, "MapObject"), -10f, 3f, 20f), 91);
-                    // Bruno (38) with his cello and accordion, and the stage slot of his instrument (Items 169-171 of group 172)
-                    var bruno = Id(At(Make("Bruno", null, "MapObject", "Animator", "splineMove", "ItemList", "BrunoAI"), -16f, 0f, 20f), 38);
-                    bruno.GetComponent<ItemList>().items.AddRange(new[] { Make("Cello", bruno), Make("Accordion", bruno) });
-                    Add(bruno, "MeshRenderer", "AudioSource", "PlaySelfSound");   // the music ducks while he is on screen
-                    bruno.AddComponent<MapAIOnScreen>().pss = bruno.GetComponent<PlaySelfSound>();
+                    // the stage slot of Bruno's instrument (Items 169-171 of group 172); SimpleResAiProduce brings Bruno (38) at plot 155+
                     Id(Make("Instrument", At(Make("StageSlot", map), -16f, 1f, 20f), "MapItemObject", "BoxCollider"), 272);
-                    // the simple restaurant: diners 51 and 52, Sam (2) at the counter, one table of two seats with the paths to them
+                    // the simple restaurant: diners 51 and 52, its own Sam at the counter (4; Sam 2 is SimpleResAiProduce's), and a
+                    // free two-seat table for each group of them (a group takes a table with no one at it), with the seats' paths
                     var ai = Make("SimpleRestaurant", null, "SimpleAIController").GetComponent<SimpleAIController>();
                     ai.CustomerIDs = new[] { 51, 52 };
-                    ai.WaitressID = 2;
+                    ai.WaitressID = 4;
                     ai.FoodPrefabs = new GameObject[0];
                     ai.MinTime = 1f;
                     ai.MaxTime = 3f;
                     ai.AICreatePos = new[] { new Vector3(-20f, 0f, 6f) };
                     ai.EntryLinePos = new Vector3(-14f, 0f, 10f);
                     ai.TakeFoodPos = new Vector3(-12f, 0f, 14f);
-                    var table = Make("Table1", ai.gameObject, "TableInfo").GetComponent<TableInfo>();
-                    table.ServedPos = new Vector3(-10f, 0f, 12f);
-                    table.Seats = new[] { Seat(table.gameObject, "Seat1", -9.5f), Seat(table.gameObject, "Seat2", -10.5f) };
-                    ai.Tables = new[] { table };
+                    ai.Tables = new[] { -10f, -15f }.Select((x, n) => {
+                        var table = Make("Table" + (n + 1), ai.gameObject, "TableInfo").GetComponent<TableInfo>();
+                        table.ServedPos = new Vector3(x, 0f, 12f);
+                        table.Seats = new[] { Seat(table.gameObject, "Seat1", x + 0.5f), Seat(table.gameObject, "Seat2", x - 0.5f) };
+                        return table; }).ToArray();
                     // the hot-dog stand: guests 55 and 56, Maria's stand-in (3) as vendor, two seats with the paths to and from them
                     var stand = Make("HotdogStand", null, "HotdogAIController").GetComponent<HotdogAIController>();
                     stand.CustomerIDs = new[] { 55, 56 };

@@ -10,6 +10,9 @@ namespace Game.Tests
     // Issue "The hall": the map, its items, story tasks and cutscenes, profits and the hall guide.
     public class HallTests
     {
+        // What the last returning player's start and login logged.
+        static string Entered;
+
         // A returning player: a first guest login saves the user, the edit changes the saved user, then the game starts again
         // and the player logs in.
         static GameRun Returning(Action<JsonNode> edit, Action<JsonNode> editPrefs = null)
@@ -26,7 +29,7 @@ namespace Game.Tests
             editPrefs?.Invoke(prefs);
             File.WriteAllText(file, prefs.ToJsonString());
             var run = GameRun.Started(persistent: first.Persistent);
-            run.Do("run 30", "click Play", "run 60");
+            Entered = run.Do("run 30", "click Play", "run 60");
             return run;
         }
 
@@ -168,11 +171,12 @@ namespace Game.Tests
                 u["LargeMapData"] = new JsonArray(169);
                 u["HaveBuyID"] = new JsonArray(169);
                 u["silver"] = Base64(500);
+                u["progressPlot"] = 155;
             });
             string output = run.Do("hold StageSlot/Piano 40", "click Item2", "click Buy", "run 20");
             Assert.Equal("PlayCello\n", run.Do("tree PlayCello"));
             Assert.Contains("BlackBar", run.Do("tree Loading"));
-            Assert.Equal(new[] { 36.929f, 0f, 13.27f }, Position(run, "Bruno"));
+            Assert.Equal(new[] { 36.929f, 0f, 13.27f }, Position(run, "Bruno(Clone)"));
             output += run.Do("run 90");
             Assert.Contains("Count \"350\"", run.Do("tree Top/Gold"));
             Assert.Equal("[170]", User(run)["LargeMapData"].ToJsonString());
@@ -208,7 +212,8 @@ namespace Game.Tests
         [Fact]
         public void SimpleRestaurantCustomersQueueOrderAreServedEatAndLeave()
         {
-            var run = Returning(u => u["progressPlot"] = 14);
+            var run = Returning(u => u["progressPlot"] = 24);
+            Assert.DoesNotContain("log error", Entered);   // the story's Sam (2) and the restaurant's own (4)
             bool queued = false, seated = false, served = false, left = false;
             string output = "";
             for (int i = 0; i < 120 && !left; i++)
@@ -219,10 +224,10 @@ namespace Game.Tests
                     left = seated;
                     continue;
                 }
-                float[] c = Position(run, "Customer1(Clone)"), sam = Position(run, "Sam(Clone)");
+                float[] c = Position(run, "Customer1(Clone)"), sam = Position(run, "SimpleResSam(Clone)");
                 queued |= c[2] == 11.1f || c[2] == 10.4f;
-                seated |= queued && c[2] == 11.5f && (c[0] == -9.5f || c[0] == -10.5f);
-                served |= seated && sam[0] == -10f && sam[2] == 12f;
+                seated |= queued && c[2] == 11.5f && new[] { -9.5f, -10.5f, -14.5f, -15.5f }.Contains(c[0]);
+                served |= seated && sam[2] == 12f && Math.Abs(sam[0] - c[0]) == 0.5f;   // at the table's ServedPos
             }
             Assert.True(queued && seated && served && left, $"queued {queued}, seated {seated}, served {served}, left {left}");
             Assert.DoesNotContain("log error", output);
@@ -384,17 +389,18 @@ namespace Game.Tests
             return (float)type.GetField("musicVolume").GetValue(sound);
         }
 
-        // Bruno by his stage carries the on-screen check: the music is lowered while the map camera sees him and raised
-        // again when the camera leaves him.
+        // Bruno by his stage (from plot 155) carries the on-screen check: the music is lowered while the map camera sees him
+        // and raised again when the camera leaves him.
         [Fact]
         public void TheMusicDucksWhileAHallCharacterIsOnScreen()
         {
-            var run = Returning(u => { });
-            Assert.Equal(0.2f, MusicVolume(run), 3);
-            string output = run.Do("drag SceneCamera 200000 0", "run 10");
+            var run = Returning(u => u["progressPlot"] = 155);
+            Assert.DoesNotContain("instanceId重复38", Entered);   // one Bruno, the story's
             Assert.Equal(1f, MusicVolume(run), 3);
-            output += run.Do("drag SceneCamera -3700 0", "run 10");
+            string output = run.Do("drag SceneCamera -10480 0", "run 10");
             Assert.Equal(0.2f, MusicVolume(run), 3);
+            output += run.Do("drag SceneCamera 10480 0", "run 10");
+            Assert.Equal(1f, MusicVolume(run), 3);
             Assert.DoesNotContain("log error", output);
         }
     
@@ -437,16 +443,17 @@ namespace Game.Tests
             {
                 u["LargeMapData"] = new JsonArray(170);
                 u["BrunoInstrumentType"] = 170;
+                u["progressPlot"] = 155;
             });
-            Assert.Equal(new[] { 36.929f, 0f, 13.27f }, Position(run, "Bruno"));
-            Assert.Equal("Cello\n", run.Do("tree Bruno/Cello"));
-            Assert.Equal("not found: Bruno/Accordion\n", run.Do("tree Bruno/Accordion"));
+            Assert.Equal(new[] { 36.929f, 0f, 13.27f }, Position(run, "Bruno(Clone)"));
+            Assert.Equal("Cello\n", run.Do("tree Bruno(Clone)/Cello"));
+            Assert.Equal("not found: Bruno(Clone)/Accordion\n", run.Do("tree Bruno(Clone)/Accordion"));
             int rest = -1, back = -1;
             string output = "";
             for (int i = 0; i < 80 && back < 0; i++)
             {
                 output += run.Do("run 15");
-                bool playing = !run.Do("tree Bruno/Cello").StartsWith("not found");
+                bool playing = !run.Do("tree Bruno(Clone)/Cello").StartsWith("not found");
                 if (!playing && rest < 0) rest = i;
                 if (playing && rest >= 0) back = i;
             }
@@ -494,16 +501,14 @@ namespace Game.Tests
             var run = Returning(u => u["progressPlot"] = 125);
             var reached = new System.Collections.Generic.List<float>();
             string output = "";
-            for (int i = 0; i < 200 && reached.Count < 2; i++)
+            for (int i = 0; i < 300 && reached.Count < 2; i++)
             {
                 output += run.Do("run 15");
                 float[] d = Position(run, "Malamute(Clone)");
                 if (d[2] == 6f && (d[0] == 30f || d[0] == 33f) && (reached.Count == 0 || reached[^1] != d[0])) reached.Add(d[0]);
             }
             Assert.Equal(2, reached.Count);
-            // left aside: the game's own faults on this long run (two restaurant scripts register a Sam with id 2; a group
-            // of diners arriving while the only table is taken finds no table)
-            Assert.DoesNotContain("log error", string.Join("\n", output.Split('\n').Where(l => !l.Contains("instanceId") && !l.Contains("ArgumentOutOfRange"))));
+            Assert.DoesNotContain("log error", output);   // the restaurant's diners come and go all along
         }
     
 
@@ -524,7 +529,7 @@ namespace Game.Tests
             }
             Assert.True(rag >= 0);
             Assert.InRange(away - rag, 19, 21);
-            Assert.DoesNotContain("log error", string.Join("\n", output.Split('\n').Where(l => !l.Contains("instanceId") && !l.Contains("ArgumentOutOfRange"))));
+            Assert.DoesNotContain("log error", output);
         }
     }
 }
