@@ -83,7 +83,7 @@ namespace Host
                     case "key": Player.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), arg)); Player.Step(); break;
                     case "tree": Tree(arg, sb); break;
                     case "cell": Cell(arg, sb); break;
-                    case "option": Option(arg, sb); break;
+                    case "option": if (Debug.isDebugBuild) Option(arg, sb); else sb.AppendLine("no debug panel: the game starts it in debug builds only"); break;
                     case "pause": Player.Pause(arg != "off"); Player.Step(); break;
                     default: sb.AppendLine("unknown command: " + parts[0]); break;
                 }

@@ -244,7 +244,8 @@ namespace Game.Tests
         }
 
         // Job 35: a release build reads the version record from the server, downloads the manifest and the bundles
-        // it lacks with progress text, then offers Play; the newer version on the server brings the update notice.
+        // it lacks with progress text, then offers Play; the newer version on the server brings the update notice. It
+        // has no debug panel.
         [Fact]
         public void ReleaseBuildDownloadsTheBundlesAndSeesTheNewVersion()
         {
@@ -275,6 +276,7 @@ namespace Game.Tests
             tree = run.Do("click Play", "run 120", "tree");
             Assert.Contains("VersionTip", tree);
             Assert.Contains("Title \"New Version\"", tree);
+            Assert.DoesNotContain("Add10000Gold", run.Do("option"));   // no debug panel
         }
     }
 }
