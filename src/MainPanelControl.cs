@@ -1688,6 +1688,7 @@ public class MainPanelControl : BaseWindow
             this.CheckLuckGuy();
         }
         this.CheckGourmetMachine();
+        this.CheckJuiceActivity();
         this.CheckPhysicsBoxGift();
         this.DailyCheck();
         if (GameRecord.User.level > 15 && GameRecord.User.IsOpenFaceBook)

@@ -515,6 +515,18 @@ namespace Game.Tests
             Assert.Equal("2", Saved(run, "ThroughCount"));
         }
 
+        // Job 26: from level 40 the juice festival opens in the hall for an hour; under way, the level panel's juice button
+        // shows its window with Activity row 13's gold.
+        [Fact]
+        public void JuiceFestivalOpensAndShowsItsRewardInALevel()
+        {
+            Assert.Equal("True", Saved(InHall(new { level = 40, UserLoginCount = 5, LastJuiceTime = "" }), "IsJuiceActiveOpen"));
+            string end = DateTime.Now.AddHours(1).ToString(System.Globalization.CultureInfo.GetCultureInfo("en-US"));
+            var run = InHall(new { level = 1, stamina = 5, UserLoginCount = 5, IsJuiceActiveOpen = true, LastJuiceTime = end });
+            run.Do("click PlayLevel", "run 30", "click Start", "run 200", "click GamePanel/Juice", "run 30");
+            Assert.Contains("Count \"300\"", run.Do("tree JuiceFestival/Gold"));
+        }
+
         // Job 29: a life a friend sent (waiting on the server) shows in the news of the story window's Trends tab once
         // signed in to Facebook; accepting it tells the server and adds the life.
         [Fact]
