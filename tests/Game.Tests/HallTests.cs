@@ -228,10 +228,11 @@ namespace Game.Tests
             Assert.DoesNotContain("log error", output);
         }
 
-        // The last story of the chapter rewards a map item chosen for free in the hold bar; the story list then has no task
-        // left (and no extra stories yet), which must not break the Drama window.
+        // The last story of day 1 rewards a map item chosen for free in the hold bar; the next story begins day 2 with the
+        // new-day card and has the player name the dog. The story list then has no task left (and no extra stories yet),
+        // which must not break the Drama window.
         [Fact]
-        public void LastStoryRewardsAnItemAndLeavesTheStoryListEmpty()
+        public void LastStoriesRewardAnItemThenANewDayNamesTheDogAndLeaveTheStoryListEmpty()
         {
             var run = Returning(u =>
             {
@@ -244,9 +245,15 @@ namespace Game.Tests
             Assert.Contains("Name \"Counter B\"", run.Do("tree HoldBar"));
             output += run.Do("click Item2", "run 5", "click Buy", "run 60");
             Assert.Equal("CounterB\n", run.Do("tree CounterSlot/CounterB"));
-            Assert.DoesNotContain("Title", run.Do("tree Drama/Content/Missions"));
             Assert.Equal("[8]", User(run)["LargeMapData"].ToJsonString());
             Assert.Contains("Count \"3\"", run.Do("tree Top/LinePower"));
+            output += run.Do("click Task1/Do", "run 40");
+            Assert.Contains("Text \"A new day\"", run.Do("tree Notice/NewDayUI"));
+            output += run.Do("run 200", "click Continue", "run 30", "type ComeUPDogName/Input Rex", "click ComeUPDogName/OK", "run 90");
+            Assert.Contains("Content \"Rex, welcome", run.Do("tree DialogBox"));
+            output += run.Do("click Continue", "run 60");
+            Assert.DoesNotContain("Title", run.Do("tree Drama/Content/Missions"));
+            Assert.Equal("Rex", (string)User(run)["DogName"]);
             Assert.DoesNotContain("log error", output);
         }
 
