@@ -102,7 +102,23 @@ namespace Host
             var go = FindTarget(target);
             if (go == null) { sb.AppendLine("not found: " + target); return; }
             if (!Shown(go.transform)) { sb.AppendLine("hidden: " + target); return; }
+            var mask = MaskOver(go);
+            if (mask != null) { sb.AppendLine("covered by the popup mask: " + target); go = mask; }
             Press(go);
+        }
+
+        // Unity's raycast gives a tap to the topmost graphic: while the popups' full-screen shaded mask (UIBackgroundMask,
+        // Mask layer) is shown, it takes the taps on the layers drawn under it (HUD, Effect).
+        static GameObject MaskOver(GameObject go)
+        {
+            foreach (var mask in UnityEngine.Object.FindObjectsOfType<UIBackgroundMask>())
+            {
+                var layer = mask.transform.parent;
+                if (layer == null || !Shown(mask.transform) || !mask.GetComponent<CanvasGroup>().blocksRaycasts) continue;
+                for (var t = go.transform; t.parent != null; t = t.parent)
+                    if (t.parent == layer.parent && t.GetSiblingIndex() < layer.GetSiblingIndex()) return mask.gameObject;
+            }
+            return null;
         }
 
         // Pointer down, up and click on an object at its place on the screen, then one frame.

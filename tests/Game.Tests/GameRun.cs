@@ -62,6 +62,23 @@ namespace Game.Tests
             return output;
         }
 
+        // Closes the popups up (the hall's queue: gift box, lucky wheel, offers; the daily login takes its reward) one by one
+        // as a player does, the popup mask keeping the main panel from taps until then.
+        public string CloseQueuedPopups()
+        {
+            string output = "";
+            for (int i = 0; i < 10; i++)
+            {
+                string popups = Do("tree Popup");
+                var open = System.Text.RegularExpressions.Regex.Match(popups, @"^  (\w+)\n(    .*\n)*?    Close \[button\]",
+                    System.Text.RegularExpressions.RegexOptions.Multiline);
+                if (popups.Contains("\n  DailyLogin\n")) output += Do("click DailyLogin/Content/Get", "run 60", "click DailyLogin/Reward", "run 60");
+                else if (open.Success) output += Do("click Popup/" + open.Groups[1].Value + "/Close", "run 40");
+                else break;
+            }
+            return output;
+        }
+
         public string Prefs => File.ReadAllText(Path.Combine(Persistent, "playerprefs.json"));
 
         static string FindRoot([System.Runtime.CompilerServices.CallerFilePath] string source = "")

@@ -23,6 +23,7 @@ namespace Game.Tests
             user["IsFinishGuide"] = 1;
             edit?.Invoke(user);
             prefs["userSetting"]["s"] = user.ToJsonString();
+            prefs["IsGetReward"] = new JsonObject { ["i"] = 0 };   // today's login reward was taken
             File.WriteAllText(file, prefs.ToJsonString());
             run = GameRun.Started(persistent: run.Persistent);
             run.Do("click Play", "run 60");
@@ -32,7 +33,7 @@ namespace Game.Tests
         // From the hall through StartLevel into the level, until the goal panel is gone and touch is unlocked. Above level 10
         // (the ad level) StartLevel offers its free-moves variant, whose Retry/Play starts the level as Start does.
         internal static string EnterLevel(GameRun run, int level = 1) =>
-            run.Do("click PlayLevel", "run 30", level > 10 ? "click Retry/Play" : "click Start", "run 200");
+            run.CloseQueuedPopups() + run.Do("click PlayLevel", "run 30", level > 10 ? "click Retry/Play" : "click Start", "run 200");
 
         // A player in the hall at that level, entered into it.
         internal static GameRun InLevel(int level)
@@ -74,7 +75,7 @@ namespace Game.Tests
         public void WithoutLivesStartOpensPhysicaAndStaysInTheHall()
         {
             var run = InHall(u => u["stamina"] = Base64(0));
-            string output = run.Do("click PlayLevel", "run 30", "click Start", "run 60", "tree");
+            string output = run.CloseQueuedPopups() + run.Do("click PlayLevel", "run 30", "click Start", "run 60", "tree");
             Assert.Contains("Physica", output);
             Assert.DoesNotContain("GamePanel", output);
             Assert.Equal(Base64(0), (string)User(run)["stamina"]);
@@ -310,7 +311,7 @@ namespace Game.Tests
         {
             // Level 20: seven cells and no entries; the rainbow swapped with red clears the red and leaves no line to make.
             var run = InHall(u => u["level"] = 20);
-            string output = run.Do("click PlayLevel", "run 30", "click Retry/Play", "run 120", "drag piece 1,0 100 0", "run 60", "tree Notice", "run 80", "tree Popup");
+            string output = run.CloseQueuedPopups() + run.Do("click PlayLevel", "run 30", "click Retry/Play", "run 120", "drag piece 1,0 100 0", "run 60", "tree Notice", "run 80", "tree Popup");
             Assert.DoesNotContain("log error", output);
             Assert.Contains("Text \"Refresh！\"", output);
             Assert.Contains("Tip \"Sorry, this situation gets stuck, please try again for FREE\"", output);

@@ -77,6 +77,7 @@ namespace Game.Tests
         public void FreeLifeByVideoAndInfiniteLivesBox()
         {
             var run = InHall(new { level = 11, stamina = 0, staminaLastTime = Now(), UserLoginCount = 5 });
+            run.CloseQueuedPopups();
             run.Do("click AddLives", "run 30", "click Physica/Free", "run 60");
             Assert.Contains("Count \"1\"", run.Do("tree MainPanel/Top/Lives"));
             Assert.Equal("1", Saved(run, "stamina"));
@@ -163,6 +164,7 @@ namespace Game.Tests
             Assert.Contains("Beginner [button]", meta);
             Assert.Contains("RemoveAds [button]", meta);
             Assert.DoesNotContain("Special", meta);
+            run.CloseQueuedPopups();
             Assert.Contains("Price \"$ 2.99\"", run.Do("click Meta/RemoveAds", "run 30", "tree RemoveAdsGift"));
             run.Do("click RemoveAdsGift/Buy", "run 30", "click RemoveAdsGift/Close", "run 30");
             run.Do("click Meta/Beginner", "run 30", "click BeginnerGift/Gift/Buy", "run 30");
@@ -173,11 +175,12 @@ namespace Game.Tests
             string end = DateTime.Now.AddHours(30).ToString(System.Globalization.CultureInfo.GetCultureInfo("en-US"));
             run = InHall(new { level = 26, UserLoginCount = 5, silver = 10, OpenPiggyGift = true, PiggyGoldNum = 1000, PreviousMoney = 1000,
                 PiggyCurrentPriceLevel = 3021, PiggtGiftEndTime = end });
+            run.CloseQueuedPopups();
             Assert.Contains("Time \"2 Days\"", run.Do("tree MainPanel/Meta/Piggy"));
             string offer = run.Do("click Meta/Special", "run 30", "tree SpecialOffer/Gift");
             Assert.Contains("Count \"800\"", offer);
             Assert.Contains("Price \"$ 1.99\"", offer);
-            run.Do("click SpecialOffer/Gift/Buy", "run 30");
+            run.Do("click SpecialOffer/Gift/Buy", "run 30", "click SpecialOffer/Close", "run 30");
             string piggy = run.Do("click Meta/Piggy", "run 30", "tree PiggyGift/Panel");
             Assert.Contains("Saved \"$1000\"", piggy);
             Assert.Contains("Gold \"1000\"", piggy);
@@ -188,6 +191,7 @@ namespace Game.Tests
 
             string hour = DateTime.Now.AddHours(1).ToString(System.Globalization.CultureInfo.GetCultureInfo("en-US"));
             run = InHall(new { level = 20, UserLoginCount = 5, silver = 10, IsOpenGoldGift = true, GoldGiftTime = hour });
+            run.CloseQueuedPopups();
             Assert.Contains("Time \"59 : 5", run.Do("tree MainPanel/Meta/GoldPack"));
             run.Do("click Meta/GoldPack", "run 30", "click Popup/GoldPack/Buy", "run 30");
             Assert.Equal("10", Saved(run, "silver"));
@@ -268,10 +272,11 @@ namespace Game.Tests
             {
                 var run = InHall(new { level = 9, IntRateUs = -2, stamina = 0, staminaLastTime = Now(), UserLoginCount = 1, silver = 10 },
                     ("ServerUrl", server.Url));
-                // the switch arrives after the first show: the prompt is queued on the next show and pops after the free-lives box
-                run.Do("click Meta/Setting", "run 30");
+                // the switch arrives after the first show (the free-lives box): the prompt is queued on the next show and pops
+                // when a window next hands on to the queue (here the story window's Close)
+                run.Do("click PhysicsBox/Close", "run 40", "click Meta/Setting", "run 30");
                 System.Threading.Thread.Sleep(300); // the switch's HTTP reply
-                run.Do("run 1", "click GameSetting/Close", "run 30", "click PhysicsBox/Close", "run 40");
+                run.Do("run 1", "click GameSetting/Close", "run 40", "click Hall/Drama", "run 30", "click Drama/Close", "run 40");
                 Assert.Contains("2 bombs and a rainbow", run.Do("tree RatePrize"));
                 run.Do("click RatePrize/Rate", "run 30");
                 Assert.Contains("Count \"210\"", run.Do("tree MainPanel/Top/Gold"));
@@ -461,6 +466,7 @@ namespace Game.Tests
         public void LevelStartVideosGiveMovesOrABooster()
         {
             var run = InHall(new { level = 11, stamina = 5, staminaLastTime = Now(), UserLoginCount = 5 });
+            run.CloseQueuedPopups();
             Assert.Contains("Count \"5\"", run.Do("click PlayLevel", "run 30", "tree StartLevel/Retry/Free/Ad"));
             string top = run.Do("click StartLevel/Retry/Free/AddStep", "run 200", "tree GamePanel/Top");
             Assert.Contains("Moves\n    Count \"12\"", top);
@@ -469,6 +475,7 @@ namespace Game.Tests
 
             string used = JsonSerializer.Serialize(new { watchAdList = new[] { new { adId = 11, count = 5, timestamp = Now() } } });
             run = InHall(new { level = 11, stamina = 5, staminaLastTime = Now(), UserLoginCount = 5 }, ("WatchAdCountList", used));
+            run.CloseQueuedPopups();
             Assert.DoesNotContain("Retry", run.Do("click PlayLevel", "run 30", "tree StartLevel"));
             Assert.Contains("Chosen", run.Do("click StartLevel/FreeProp", "run 60", "tree StartLevel/FreeProp"));
             Assert.Equal("True", Saved(run, "IsGetStartProp"));

@@ -109,17 +109,18 @@ namespace Game.Tests
         {
             var run = StartGame(StartServer().Url);
             run.Do("click Play", "run 120");
+            run.CloseQueuedPopups();   // the day's login reward: 100 gold
             string[] useCode = { "click Setting", "run 30", "click GiftCode", "run 60", "type Input GIFT100", "click OK" };
             run.Do(useCode);
             string tree = WaitFor(run, "Content \"Gift received!\"");
             Assert.Contains("VersionTip\n        Title \"Tip\"\n        Gift\n        Content \"Gift received!\"", tree);
-            Assert.Contains("Gold\n            Count \"100\"", tree);
+            Assert.Contains("Gold\n            Count \"200\"", tree);
 
             run.Do("click VersionTip/Close", "run 60");
             run.Do(useCode);
             tree = WaitFor(run, "Content \"This gift code has been used\"");
             Assert.Contains("Content \"This gift code has been used\"", tree);
-            Assert.Contains("Gold\n            Count \"100\"", tree);
+            Assert.Contains("Gold\n            Count \"200\"", tree);
         }
 
         // The server refuses a request whose signature does not match (the game's app key differs): the login
@@ -181,7 +182,9 @@ namespace Game.Tests
         {
             var server = StartServer();
             var run = StartGame(server.Url);
-            run.Do("click Play", "run 120", "click PlayLevel", "run 60", "click Start", "run 200");
+            run.Do("click Play", "run 120");
+            run.CloseQueuedPopups();
+            run.Do("click PlayLevel", "run 60", "click Start", "run 200");
             for (int i = 0; i < 100 && !server.Read().Stats.Any(st => st.Path == "level"); i++)
                 Thread.Sleep(20);
             var stats = server.Read().Stats;

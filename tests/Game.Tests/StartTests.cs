@@ -38,7 +38,7 @@ namespace Game.Tests
             Assert.Contains("userSetting", run.Prefs);
 
             var second = GameRun.Started(persistent: run.Persistent);
-            output = second.Do("click Play", "run 200", "tree HUD", "click Hall/Drama", "run 60", "tree Drama/Content/Missions");
+            output = second.Do("click Play", "run 200", "tree HUD") + second.CloseQueuedPopups() + second.Do("click Hall/Drama", "run 60", "tree Drama/Content/Missions");
             Assert.Contains("MainPanel\n", output);
             Assert.Contains("Title \"Meet Sam\"", output);
             Assert.DoesNotContain("log error", output);
