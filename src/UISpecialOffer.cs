@@ -133,6 +133,7 @@ public class UISpecialOffer : BaseWindow
     protected override void OnShow(object[] param)
     {
         base.OnShow(param);
+        _chooseCount = 0;
         UISpecialOffer.ShowCount++;
         SetGoodsID();
         InitGift();
@@ -148,6 +149,21 @@ public class UISpecialOffer : BaseWindow
             GameRecord.User.SelfShowSpecialPack = false;
             TSingleton<GameRecord>.Singleton.SaveUser(true);
         }
+    }
+
+    private int _chooseCount;
+
+    public void CloseWindow()
+    {
+        _chooseCount = 1;
+        Close();
+    }
+
+    protected override void OnHide()
+    {
+        base.OnHide();
+        if (_chooseCount == 1 && MainPanelControl.instance != null)
+            MainPanelControl.instance.ShowWindow();
     }
 
     public void Buy(GiftItems giftObj)

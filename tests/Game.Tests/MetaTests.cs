@@ -198,6 +198,20 @@ namespace Game.Tests
             Assert.Equal("True", Saved(run, "IsOpenGoldGift"));
         }
 
+        // The hall's popups queue: each one's close hands on to the next, the special offer's too.
+        [Fact]
+        public void QueuedPopupsShowOneAfterAnother()
+        {
+            string end = DateTime.Now.AddHours(30).ToString(System.Globalization.CultureInfo.GetCultureInfo("en-US"));
+            var run = InHall(new { level = 26, UserLoginCount = 5, OpenPiggyGift = true, PiggyGoldNum = 1000, PreviousMoney = 1000,
+                PiggyCurrentPriceLevel = 3021, PiggtGiftEndTime = end });
+            string output = run.Do("click Popup/GiftBox/Close", "run 40", "click Popup/LuckyGuy/Close", "run 40",
+                "click Popup/ActiveHint/Close", "run 40", "tree Popup");
+            Assert.Contains("\n  SpecialOffer\n", output);
+            Assert.DoesNotContain("\n  PiggyGift\n", output);
+            Assert.Contains("\n  PiggyGift\n", run.Do("click Popup/SpecialOffer/Close", "run 40", "tree Popup"));
+        }
+
         // Job 24: the win that takes the player to level 20 shows its reward and opens the piggy bank with its first
         // deposit; the piggy window then counts up to the banked gold. (Level 19, weekly, cannot be won yet: the boss level
         // 18 is won with the debug panel's level set to 19.)
@@ -205,12 +219,13 @@ namespace Game.Tests
         public void TheWinToLevel20OpensThePiggyBank()
         {
             var run = InHall(new { level = 18, stamina = 5, staminaLastTime = Now(), UserLoginCount = 5 });
+            run.CloseQueuedPopups();
             string victory = run.Do("click PlayLevel", "run 30", "click Retry/Play", "run 200", "option level 19",
                 "drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100", "run 900", "tree GameVictory");
             Assert.Matches("Reward\n\\s+Count \"\\d+\"", victory);
             Assert.Contains("cunQianGuanText \"$200\"", victory);
             run.Do("click GameVictory/Collect", "run 300");
-            string saved = run.Do("click Meta/Piggy", "run 200", "tree PiggyGift/Panel/Saved");
+            string saved = run.Do("run 200", "tree PiggyGift/Panel/Saved");   // the piggy window opens in the hall's queue
             Assert.Equal("Saved \"$" + Saved(run, "PiggyGoldNum") + "\"\n", saved);
         }
 
