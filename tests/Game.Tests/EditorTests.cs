@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     // Issue "The level editor": open it, paint, level mechanics, targets and settings, save, load and run.
-    // Levels are saved under numbers no shipped level uses (91xx; 9001 and 4101, which have table rows, are run) and deleted after each test.
+    // Levels are saved under numbers no shipped level uses (91xx) and deleted after each test; the README's level is the shipped 21.
     public class EditorTests
     {
         static readonly string Levels = Path.Combine(GameRun.Root, "Assets", "Config", "Levels");
@@ -102,22 +102,18 @@ namespace Game.Tests
         [Fact]
         public void SaveListLoadAndRunTheLevel()
         {
-            WithLevel("9001", run =>
+            // The README's level made anew saves as the shipped level 21 (which has its DifficultControl and levelgold rows).
+            string[] shipped21 = { File.ReadAllText(Path.Combine(Levels, "21.txt")), File.ReadAllText(Path.Combine(Targets, "21.txt")) };
+            try
             {
-                Assert.DoesNotContain("log error", run.Do(Board("3", "5")));
-                var level = Saved(Levels, "9001");
-                Assert.Equal(5, level.GetProperty("step").GetInt32());
-                Assert.Equal("100,0,0,0", string.Join(",", level.GetProperty("star").EnumerateArray()));
-                Assert.Equal(1, Piece(level, 1, 2, 1));
-                Assert.Equal(211, Piece(level, 1, 3, 0));
-                var target = Saved(Targets, "9001");
-                Assert.Equal("common", target.GetProperty("leveltype").GetString());
-                Assert.Equal(1, Piece(target, 1, 0, 0));
+                var run = GameRun.Started("editor");
+                Assert.DoesNotContain("log error", run.Do(new[] { "click 新建", "type 关卡名 21", "click 新建#2" }.Concat(Board("3", "1")).ToArray()));
+                Assert.Equal(shipped21, new[] { File.ReadAllText(Path.Combine(Levels, "21.txt")), File.ReadAllText(Path.Combine(Targets, "21.txt")) });
 
                 // a shipped level loads from the list and saves back byte for byte
                 var again = GameRun.Started("editor");
                 string list = again.Do("click 读取", "tree");
-                Assert.Contains("Text \"9001\"", list);
+                Assert.Contains("Text \"21\"", list);
                 string[] shipped = { File.ReadAllText(Path.Combine(Levels, "10.txt")), File.ReadAllText(Path.Combine(Targets, "10.txt")) };
                 Assert.DoesNotContain("log error", again.Do("click 10", "click 保存"));
                 string[] saved = { File.ReadAllText(Path.Combine(Levels, "10.txt")), File.ReadAllText(Path.Combine(Targets, "10.txt")) };
@@ -125,25 +121,28 @@ namespace Game.Tests
                 File.WriteAllText(Path.Combine(Targets, "10.txt"), shipped[1]);
                 Assert.Equal(shipped, saved);
 
-                string loaded = again.Do("click 9001", "click 关闭", "tree");
+                string loaded = again.Do("click 21", "click 关闭", "tree");
                 Assert.DoesNotContain("log error", loaded);
-                Assert.Contains("当前关卡:9001", loaded);
-                Assert.Matches("\\[input \"5\"\\]\\n *Title \"步数\"", loaded);
+                Assert.Contains("当前关卡:21", loaded);
+                Assert.Matches("\\[input \"1\"\\]\\n *Title \"步数\"", loaded);
 
                 string ran = again.Do("click 运行", "run 200", "tree GamePanel/Top");
-                Assert.Contains("Level \"Lv:9001\"", ran);
-                Assert.Contains("Count \"5\"", ran);
+                Assert.Contains("Level \"Lv:21\"", ran);
                 string won = again.Do("drag piece 2,1 0 -100", "run 900", "tree Popup");   // three blue: the target is met
                 Assert.DoesNotContain("log error", ran + won);
                 Assert.Contains("GameVictory", won);
-            });
-            // 4101: six blue in one move; the move leaves three (a new player's first loss shows guide 100 first)
-            WithLevel("4101", run =>
-            {
-                string lost = run.Do(Board("6", "1").Concat(new[] { "click 运行", "run 200", "drag piece 2,1 0 -100", "run 900", "click Tap", "run 60", "tree Popup" }).ToArray());
+
+                // the green line instead spends the one move and leaves the three blue (a new player's first loss shows guide 100 first)
+                string lost = GameRun.Started("editor").Do("click 读取", "click 21", "click 关闭", "click 运行", "run 200",
+                    "drag piece 7,1 0 -100", "run 900", "click Tap", "run 60", "tree Popup");
                 Assert.DoesNotContain("log error", lost);
                 Assert.Contains("Out Of Moves", lost);
-            });
+            }
+            finally
+            {
+                File.WriteAllText(Path.Combine(Levels, "21.txt"), shipped21[0]);
+                File.WriteAllText(Path.Combine(Targets, "21.txt"), shipped21[1]);
+            }
         }
 
         [Fact]

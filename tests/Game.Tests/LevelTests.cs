@@ -351,10 +351,12 @@ namespace Game.Tests
         [Fact]
         public void WinningTheLastShippedLevelLeavesNoLevelToPlay()
         {
-            var run = InHall(u => u["level"] = 20);
-            EnterLevel(run, 20);
-            string output = run.Do("drag piece 1,0 -100 0", "run 900", "click Collect", "run 200", "click PlayLevel", "run 30", "tree NoLevel");
-            Assert.Equal(21, (int)User(run)["level"]);
+            // Level 21, the editor session's level (README): the blue line on 0..2,0 is its one move.
+            var run = InHall(u => u["level"] = 21);
+            EnterLevel(run, 21);
+            string output = run.Do("drag piece 2,1 0 -100", "run 900", "click Collect", "run 200", "click PiggyGift/Panel/Close", "run 40")
+                + run.CloseQueuedPopups() + run.Do("click PlayLevel", "run 30", "tree NoLevel");
+            Assert.Equal(22, (int)User(run)["level"]);
             Assert.Contains("Title \"No More Levels\"", output);
             Assert.DoesNotContain("log error", output);
         }
