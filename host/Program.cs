@@ -53,7 +53,7 @@ namespace Host
                 Console.Out.Write(session.Execute(line));
                 if (UnityEngine.Player.QuitRequested) break;   // the game quit (Application.Quit, or the quit command)
             }
-            if (!UnityEngine.Player.QuitRequested) session.Execute("quit");
+            session.Execute("quit");   // the player closes: a game still running quits first
             return 0;
         }
     }

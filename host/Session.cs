@@ -85,7 +85,7 @@ namespace Host
                     case "cell": Cell(arg, sb); break;
                     case "option": if (Debug.isDebugBuild) Option(arg, sb); else sb.AppendLine("no debug panel: the game starts it in debug builds only"); break;
                     case "pause": Player.Pause(arg != "off"); Player.Step(); break;
-                    case "quit": if (!Player.QuitRequested) Player.Quit(); break;
+                    case "quit": Application.Quit(); break;
                     default: sb.AppendLine("unknown command: " + parts[0]); break;
                 }
             }
