@@ -81,6 +81,15 @@ namespace Game.Tests
             return output;
         }
 
+        // Runs frames, ten at a time, until the command's output holds the text or the frames are spent: a won level's
+        // refills and bonus moves follow the seed it takes from the clock, so its victory (Collect shows 4 s in) comes late or early.
+        public string Until(string command, string text, int frames = 1500)
+        {
+            string output = Do(command);
+            for (int i = 0; i < frames && !output.Contains(text); i += 10) output = Do("run 10", command);
+            return output;
+        }
+
         public string Prefs => File.ReadAllText(Path.Combine(Persistent, "playerprefs.json"));
 
         static string FindRoot([System.Runtime.CompilerServices.CallerFilePath] string source = "")

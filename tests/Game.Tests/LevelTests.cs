@@ -112,7 +112,7 @@ namespace Game.Tests
         {
             var run = InHall(u => { });   // past the new-player guide, so the hall shows its panel on return
             EnterLevel(run);
-            string output = run.Do("drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100", "run 900", "tree Popup");
+            string output = run.Do("drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100") + run.Until("tree Popup", "Collect [button]");
             Assert.DoesNotContain("log error", output);
             Assert.Contains("GameVictory", output);
             Assert.Contains("Collect [button]", output);
@@ -317,7 +317,7 @@ namespace Game.Tests
             Assert.Contains("Target1\n      Count \"6\"", shown);
             Assert.Equal("zs_yuansu_gift\n", run.Do("tree zs_yuansu_gift"));
             Assert.Equal("zs_yuansu_pz\n", run.Do("tree zs_yuansu_pz"));
-            string output = run.Do("drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100", "run 900", "tree Popup");
+            string output = run.Do("drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100") + run.Until("tree Popup", "Collect [button]");
             Assert.DoesNotContain("log error", output);
             Assert.Contains("GameVictory", output);
             Assert.Equal(19, (int)User(run)["level"]);
@@ -354,7 +354,8 @@ namespace Game.Tests
             // Level 21, the editor session's level (README): the blue line on 0..2,0 is its one move.
             var run = InHall(u => u["level"] = 21);
             EnterLevel(run, 21);
-            string output = run.Do("drag piece 2,1 0 -100", "run 900", "click Collect", "run 200", "click PiggyGift/Panel/Close", "run 40")
+            run.Do("drag piece 2,1 0 -100");
+            string output = run.Until("tree Popup", "Collect [button]") + run.Do("click Collect", "run 200", "click PiggyGift/Panel/Close", "run 40")
                 + run.CloseQueuedPopups() + run.Do("click PlayLevel", "run 30", "tree NoLevel");
             Assert.Equal(22, (int)User(run)["level"]);
             Assert.Contains("Title \"No More Levels\"", output);

@@ -221,7 +221,7 @@ namespace Game.Tests
             var run = InHall(new { level = 18, stamina = 5, staminaLastTime = Now(), UserLoginCount = 5 });
             run.CloseQueuedPopups();
             string victory = run.Do("click PlayLevel", "run 30", "click Retry/Play", "run 200", "option level 19",
-                "drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100", "run 900", "tree GameVictory");
+                "drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100") + run.Until("tree GameVictory", "Collect [button]");
             Assert.Matches("Reward\n\\s+Count \"\\d+\"", victory);
             Assert.Contains("cunQianGuanText \"$200\"", victory);
             run.Do("click GameVictory/Collect", "run 300");
@@ -465,7 +465,8 @@ namespace Game.Tests
         static GameRun WonLevelOne()
         {
             var run = InHall(new { level = 1, stamina = 5, silver = 10, staminaLastTime = Now(), UserLoginCount = 5, DiminiRank = 1 });
-            run.Do("click PlayLevel", "run 30", "click Start", "run 200", "drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100", "run 900");
+            run.Do("click PlayLevel", "run 30", "click Start", "run 200", "drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100");
+            run.Until("tree GameVictory", "Collect [button]");
             return run;
         }
 
@@ -544,7 +545,8 @@ namespace Game.Tests
             var run = InHall(new { level = 1, stamina = 5, silver = 10, staminaLastTime = Now(), UserLoginCount = 5,
                 IsFoodActiveOpen = true, IsFirstFood = false, foodTime = end, ThroughCount = 1 });
             Assert.Matches("Time \"29:5\\d:\\d\\d\"", run.Do("click PlayLevel", "run 60", "tree Popup/Gourmetfestival"));
-            string won = run.Do("click Start", "run 200", "drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100", "run 900", "tree Popup/Gourmetfestival");
+            run.Do("click Start", "run 200", "drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100");
+            string won = run.Until("tree Popup", "Collect [button]");
             Assert.Contains("Layer1", won);
             run.Do("click GameVictory/Collect", "run 200");
             int gold = int.Parse(Regex.Match(run.Do("tree GameVictory/Gold"), "Count \"(\\d+)\"").Groups[1].Value);

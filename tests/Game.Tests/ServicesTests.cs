@@ -161,7 +161,9 @@ namespace Game.Tests
 
             // Back in the hall after a won level, a button plays its clip again.
             LevelTests.EnterLevel(run);
-            run.Do("drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100", "run 900", "click Collect", "run 300");
+            run.Do("drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100");
+            run.Until("tree Popup", "Collect [button]");
+            run.Do("click Collect", "run 300");
             ((System.Collections.IList)Member(sound, "playedSFX")).Clear();
             run.Do("click Setting");
             Assert.StartsWith("sfx_22", Played(sound));
