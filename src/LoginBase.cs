@@ -137,6 +137,7 @@ public abstract class LoginBase {
        
         UIBlackScreen.FadeIn(() => {
             MapObjectManager.instance.PreLoad();
+            UIManager.instance.PreLoadWindows((int)SceneType.HALL);
             OnEnterGame();
         });
     }

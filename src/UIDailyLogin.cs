@@ -356,6 +356,8 @@ public class UIDailyLogin : BaseWindow
 		
 		objReward.SetActive (false);
 		Close ();
+		if (MainPanelControl.instance != null)
+			MainPanelControl.instance.ShowWindow ();
 
 	}
 

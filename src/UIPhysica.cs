@@ -299,7 +299,7 @@ public class UIPhysica : BaseWindow
             if (SceneManager.GetActiveScene().name == "MainScene")
             {
                 var window = TSingleton<UIManager>.Singleton.GetWindow<UIStartGame>("StartLevel", true);
-                if (window != null) window.IsFromBuyState = 1; // not created yet when opened from the main panel
+                window.IsFromBuyState = 1;
                 var startLevel = TSingleton<UIManager>.Singleton.ShowWindow("StartLevel", null, UILayer.Popup, null, true).GetComponent<UIStartGame>();
             }
         }

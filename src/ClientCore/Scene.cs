@@ -228,6 +228,7 @@ namespace ClientCore
         {
             try
             {
+                TSingleton<UIManager>.Singleton.PreLoadWindows((int)this.SceneType);
                 if (this.SceneType == SceneType.HALL)
                 {
                     TSingleton<UIManager>.Singleton.ShowWindow("MainPanel", null, UILayer.HUD, null, false);

@@ -255,6 +255,20 @@ namespace ClientCore
 		}
 	}
 	
+	/// <summary>
+	/// Creates, hidden, the windows that UIConfig preloads (IsPreLoad 1) in the scene type: path is their folder.
+	/// The UIManager is made for BeginGame before the tables load, so their rows are read at the first scene.
+	/// </summary>
+	public void PreLoadWindows(int sceneType){
+		if(configs.Count == 0)
+			Init();
+		if(!configs.TryGetValue(sceneType, out _preloadUIList))
+			return;
+		foreach(var row in _preloadUIList)
+			if(!m_Windows.ContainsKey(row.m_Name))
+				CreateWindow(row.m_Path, row.m_Name, (UILayer)row.layer);
+	}
+	
 	private GameObject LoadWindow(string path, string windowName)
 	{
 		GameObject t_lWnd = null;

@@ -72,6 +72,17 @@ namespace Game.Tests
             Assert.Equal("9", Saved(run, "silver"));
         }
 
+        // Job 22: with too little gold Refill shows the notice and the Shop; the Shop's Close offers StartLevel, which the
+        // hall preloads (UIConfig) for this branch.
+        [Fact]
+        public void RefillWithTooLittleGoldOpensTheShopWhoseCloseOffersTheLevel()
+        {
+            var run = InHall(new { level = 6, stamina = 0, silver = 0, staminaLastTime = Now(), UserLoginCount = 5 });
+            Assert.Contains("insufficient balance", run.Do("click AddLives", "run 30", "click Refill", "run 30", "tree Notice"));
+            Assert.DoesNotContain("log error", run.Do("click Shop/Close", "run 60"));
+            Assert.StartsWith("StartLevel\n  Title \"Level 6\"", run.Do("tree Popup/StartLevel"));
+        }
+
         // Job 22: the rewarded video of "Physica" gives one life; the free box (first days, no lives) gives 30 minutes of infinite lives.
         [Fact]
         public void FreeLifeByVideoAndInfiniteLivesBox()
@@ -198,14 +209,16 @@ namespace Game.Tests
             Assert.Equal("True", Saved(run, "IsOpenGoldGift"));
         }
 
-        // The hall's popups queue: each one's close hands on to the next, the special offer's too.
+        // The hall's popups queue: each one's close hands on to the next, the daily login's and the special offer's too.
         [Fact]
         public void QueuedPopupsShowOneAfterAnother()
         {
             string end = DateTime.Now.AddHours(30).ToString(System.Globalization.CultureInfo.GetCultureInfo("en-US"));
+            var yesterday = DateTime.Now.AddDays(-1);
             var run = InHall(new { level = 26, UserLoginCount = 5, OpenPiggyGift = true, PiggyGoldNum = 1000, PreviousMoney = 1000,
-                PiggyCurrentPriceLevel = 3021, PiggtGiftEndTime = end });
+                PiggyCurrentPriceLevel = 3021, PiggtGiftEndTime = end, OnDay = 2, DailyLoginData = new[] { yesterday.Day }, LastDayTime = yesterday.ToString() });
             string output = run.Do("click Popup/GiftBox/Close", "run 40", "click Popup/LuckyGuy/Close", "run 40",
+                "click DailyLogin/Content/Get", "run 60", "click DailyLogin/Reward", "run 90",
                 "click Popup/ActiveHint/Close", "run 40", "tree Popup");
             Assert.Contains("\n  SpecialOffer\n", output);
             Assert.DoesNotContain("\n  PiggyGift\n", output);
