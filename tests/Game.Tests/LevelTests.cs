@@ -123,6 +123,20 @@ namespace Game.Tests
             Assert.True(int.Parse(System.Text.Encoding.UTF8.GetString(Convert.FromBase64String((string)User(run)["silver"]))) >= 50);
         }
 
+        // A second level in one run (a quit, then the level again): the first level's panel is destroyed and gets no more
+        // messages, so the second counts its moves and its target down to "Done" without an error.
+        [Fact]
+        public void ASecondLevelInOneRunCountsItsTargetWithoutAnError()
+        {
+            var run = InHall();
+            EnterLevel(run);
+            run.Do("click Setting", "run 30", "click Quit", "run 200");
+            EnterLevel(run);
+            string output = run.Do("drag piece 2,1 0 -100", "run 150", "tree GamePanel/Top", "drag piece 9,1 0 -100", "run 150");
+            Assert.Contains("Moves\n    Count \"9\"", output);
+            Assert.DoesNotContain("log error", output);
+        }
+
         [Fact]
         public void OutOfMovesOffersFiveMovesForGold()
         {

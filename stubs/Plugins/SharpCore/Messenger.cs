@@ -1,6 +1,8 @@
 // Stand-in for SharpCore.Messaging (SharpCore utility library): a messenger with named channels. Publish<T>(channel,
 // message) calls, in subscription order, every subscriber of that channel whose message type the message is.
-// Disposing the subscription stops it. Messenger.Default belongs to the engine's world (a Player.Reset empties it).
+// Disposing the subscription stops it, and so does the engine's destroying the subscriber (the object the handler
+// belongs to): the game keeps a window's subscriptions in fields and never disposes them. Messenger.Default belongs to
+// the engine's world (a Player.Reset empties it).
 using System;
 using System.Collections.Generic;
 using StandIns;
@@ -30,7 +32,7 @@ namespace SharpCore.Messaging
 
         public IDisposable Subscribe<T>(string channel, Action<T> action)
         {
-            var s = new Subscription(this, channel, typeof(T), m => action((T)m));
+            var s = new Subscription(this, channel, typeof(T), action.Target, m => action((T)m));
             _subscriptions.Add(s);
             return s;
         }
@@ -40,6 +42,7 @@ namespace SharpCore.Messaging
             foreach (var s in _subscriptions.ToArray())
             {
                 if (s.Channel != channel || !_subscriptions.Contains(s)) continue;
+                if (s.Subscriber is UnityEngine.Object o && o == null) { s.Dispose(); continue; }
                 if (message == null ? s.MessageType.IsValueType : !s.MessageType.IsInstanceOfType(message)) continue;
                 s.Action(message);
             }
@@ -50,13 +53,15 @@ namespace SharpCore.Messaging
             private readonly Messenger _owner;
             public readonly string Channel;
             public readonly Type MessageType;
+            public readonly object Subscriber;
             public readonly Action<object> Action;
 
-            public Subscription(Messenger owner, string channel, Type messageType, Action<object> action)
+            public Subscription(Messenger owner, string channel, Type messageType, object subscriber, Action<object> action)
             {
                 _owner = owner;
                 Channel = channel;
                 MessageType = messageType;
+                Subscriber = subscriber;
                 Action = action;
             }
 
