@@ -569,5 +569,23 @@ namespace Game.Tests
             Assert.InRange(away - rag, 19, 21);
             Assert.DoesNotContain("log error", output);
         }
+    
+
+        // Late in the story the hall brings Nakia (plots 157-162 and 173) and at plot 173 Gorden with two dishes by her.
+        // Entering logs no error but Sam's second registration (PlayerMoveAi's sitting Sam beside SimpleResAiProduce's, from plot 25).
+        [Fact]
+        public void LatePlotsBringNakiaAndGordenWithTheirDishes()
+        {
+            string samTwice = "log error: MapObject instanceId重复2Sam(Clone)";
+            var run = Returning(u => u["progressPlot"] = 158);
+            Assert.DoesNotContain("log error", Entered.Replace(samTwice, ""));
+            Assert.Equal(new[] { 36.824f, 0f, 6.9f }, Position(run, "Nakia(Clone)"));
+            run = Returning(u => u["progressPlot"] = 173);
+            Assert.DoesNotContain("log error", Entered.Replace(samTwice, ""));
+            Assert.Equal(new[] { 36.75f, 0f, 6.92f }, Position(run, "Nakia(Clone)"));
+            Assert.Equal(new[] { 34.08f, 0f, 6.44f }, Position(run, "Gorden(Clone)"));
+            Assert.Equal(new[] { 34.77f, 1.01f, 6.68f }, Position(run, "Pasta(Clone)"));
+            Assert.Equal(new[] { 35.53f, 1.5f, 6.11f }, Position(run, "Pie(Clone)"));
+        }
     }
 }
