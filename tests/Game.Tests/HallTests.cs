@@ -102,9 +102,12 @@ namespace Game.Tests
             Assert.DoesNotContain("log error", output);
         }
 
+        // A new player has no Profits button; one with 11 stories finished has it.
         [Fact]
         public void ProfitsTimerRunsDownShowsTheDotAndClaimingPaysTheGoldAndStartsTheNextCycle()
         {
+            var fresh = GameRun.Started(persistent: GameRun.SaveFolder("{\"IsFinishGuide\":{\"i\":1}}"));
+            Assert.Equal("not found: Hall/Profits\n", fresh.Do("click Play", "run 120", "tree Hall/Profits"));
             var run = Returning(u =>
             {
                 u["finishPoint"] = new JsonArray(1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11);
@@ -118,7 +121,9 @@ namespace Game.Tests
                 prefs["profitsCount"] = new JsonObject { ["i"] = 150 };
                 prefs["profitsId"] = new JsonObject { ["i"] = 1 };
             });
-            Assert.DoesNotContain("Red", run.Do("tree Hall/Profits"));
+            string profits = run.Do("tree Hall/Profits");
+            Assert.StartsWith("Profits [button]", profits);
+            Assert.DoesNotContain("Red", profits);
             string output = run.Do("run 90");
             Assert.Contains("Red", run.Do("tree Hall/Profits"));
             output += run.Do("click Hall/Profits", "run 20");
