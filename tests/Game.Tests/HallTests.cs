@@ -102,9 +102,12 @@ namespace Game.Tests
             Assert.DoesNotContain("log error", output);
         }
 
+        // A new player has no Profits button; one with 11 stories finished has it.
         [Fact]
         public void ProfitsTimerRunsDownShowsTheDotAndClaimingPaysTheGoldAndStartsTheNextCycle()
         {
+            var fresh = GameRun.Started(persistent: GameRun.SaveFolder("{\"IsFinishGuide\":{\"i\":1}}"));
+            Assert.Equal("not found: Hall/Profits\n", fresh.Do("click Play", "run 120", "tree Hall/Profits"));
             var run = Returning(u =>
             {
                 u["finishPoint"] = new JsonArray(1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11);
@@ -118,7 +121,9 @@ namespace Game.Tests
                 prefs["profitsCount"] = new JsonObject { ["i"] = 150 };
                 prefs["profitsId"] = new JsonObject { ["i"] = 1 };
             });
-            Assert.DoesNotContain("Red", run.Do("tree Hall/Profits"));
+            string profits = run.Do("tree Hall/Profits");
+            Assert.StartsWith("Profits [button]", profits);
+            Assert.DoesNotContain("Red", profits);
             string output = run.Do("run 90");
             Assert.Contains("Red", run.Do("tree Hall/Profits"));
             output += run.Do("click Hall/Profits", "run 20");
@@ -568,6 +573,24 @@ namespace Game.Tests
             Assert.True(rag >= 0);
             Assert.InRange(away - rag, 19, 21);
             Assert.DoesNotContain("log error", output);
+        }
+    
+
+        // Late in the story the hall brings Nakia (plots 157-162 and 173) and at plot 173 Gorden with two dishes by her.
+        // Entering logs no error but Sam's second registration (PlayerMoveAi's sitting Sam beside SimpleResAiProduce's, from plot 25).
+        [Fact]
+        public void LatePlotsBringNakiaAndGordenWithTheirDishes()
+        {
+            string samTwice = "log error: MapObject instanceId重复2Sam(Clone)";
+            var run = Returning(u => u["progressPlot"] = 158);
+            Assert.DoesNotContain("log error", Entered.Replace(samTwice, ""));
+            Assert.Equal(new[] { 36.824f, 0f, 6.9f }, Position(run, "Nakia(Clone)"));
+            run = Returning(u => u["progressPlot"] = 173);
+            Assert.DoesNotContain("log error", Entered.Replace(samTwice, ""));
+            Assert.Equal(new[] { 36.75f, 0f, 6.92f }, Position(run, "Nakia(Clone)"));
+            Assert.Equal(new[] { 34.08f, 0f, 6.44f }, Position(run, "Gorden(Clone)"));
+            Assert.Equal(new[] { 34.77f, 1.01f, 6.68f }, Position(run, "Pasta(Clone)"));
+            Assert.Equal(new[] { 35.53f, 1.5f, 6.11f }, Position(run, "Pie(Clone)"));
         }
     }
 }
