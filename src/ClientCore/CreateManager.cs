@@ -648,7 +648,8 @@ namespace ClientCore
                     {
                         LeanTween.alpha(gm.m_grids[i, j].topPiece.getGameObject().GetComponentInChildren<SpriteRenderer>().gameObject, 0, alphaHide).delay = delayTime;
                     }
-                    if (gm.m_grids[i, j].middlePiece != null && grid.middlePiece.getGameObject() != null && grid.middlePiece.getGameObject().GetComponentInChildren<SpriteRenderer>().gameObject != null)
+                    // (true): as in GridShow, a moving cell's GridObstacleMask is inactive outside demo mode, yet a middle piece.
+                    if (gm.m_grids[i, j].middlePiece != null && grid.middlePiece.getGameObject() != null && grid.middlePiece.getGameObject().GetComponentInChildren<SpriteRenderer>(true).gameObject != null)
                     {
                         SpriteRenderer[] sps = grid.middlePiece.getGameObject().GetComponentsInChildren<SpriteRenderer>();
                         for (int m = 0; m < sps.Length; m++)

@@ -59,6 +59,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ALevelWithAMovingCellQuitsFromItsPauseToTheHall()
+        {
+            // Level 14: the hidden mask of the moving cell on 6,5 is a middle piece that the board's fade-out goes through.
+            var run = InLevel(14);
+            string output = run.Do("click GamePanel/Setting", "run 30", "click Quit", "run 200", "tree HUD");
+            Assert.DoesNotContain("log error", output);
+            Assert.Contains("MainPanel", output);
+            Assert.DoesNotContain("GamePanel", output);
+        }
+
+        [Fact]
         public void ACollectFallsIntoItsPocketAndTheNextOneDropsIn()
         {
             // Level 15 (collect): a collect on 1,1 over the pocket at 1,0; one more comes in from the entries once it is out.
