@@ -277,21 +277,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AWeeklyLevelPlayedFirstShowsItsGoalAndPlays()
-        {
-            // Level 19: leveltype "weekly" of weekly type 1 (one fish of energy to gather), an ice road under 0..2,0.
-            var run = InHall(u => u["level"] = 19);
-            string shown = EnterLevel(run, 19) + run.Do("tree GamePanel/Top");
-            Assert.DoesNotContain("log error", shown);
-            Assert.Contains("Level \"Lv:19\"", shown);
-            Assert.Contains("Target1\n      Count \"1\"", shown);
-            string output = run.Do("drag piece 2,1 0 -100", "run 150", "tree GamePanel/Top");
-            Assert.DoesNotContain("log error", output);
-            Assert.Contains("Moves\n    Count \"9\"", output);
-            Assert.Equal("ice_3\n", run.Do("tree ice_3"));   // the road takes no hits
-        }
-
-        [Fact]
         public void ZsPocketsOpenBesideAMatchAndTheFourCellGridSurvivesItsFishBatch()
         {
             // Level 17: a 2x2 zs4grid on 3..4,0..1 (a batch of fish on every fifth hit), pockets on 6,1 (jf) and 1,0 (add5).

@@ -213,18 +213,21 @@ namespace Game.Tests
         }
 
         // Job 24: the win that takes the player to level 20 shows its reward and opens the piggy bank with its first
-        // deposit; the piggy window then counts up to the banked gold. (Level 19, weekly, cannot be won yet: the boss level
-        // 18 is won with the debug panel's level set to 19.)
+        // deposit; the piggy window then counts up to the banked gold. Level 19 (6 blue in 2 moves) is won by its two
+        // blue lines.
         [Fact]
         public void TheWinToLevel20OpensThePiggyBank()
         {
-            var run = InHall(new { level = 18, stamina = 5, staminaLastTime = Now(), UserLoginCount = 5 });
+            var run = InHall(new { level = 19, stamina = 5, staminaLastTime = Now(), UserLoginCount = 5 });
             run.CloseQueuedPopups();
-            string victory = run.Do("click PlayLevel", "run 30", "click Retry/Play", "run 200", "option level 19",
-                "drag piece 2,1 0 -100", "run 150", "drag piece 9,1 0 -100") + run.Until("tree GameVictory", "Collect [button]");
+            string victory = run.Do("click PlayLevel", "run 30", "click Retry/Play", "run 200",
+                "drag piece 2,1 0 -100", "run 150", "drag piece 7,0 0 100") + run.Until("tree GameVictory", "Collect [button]");
+            Assert.DoesNotContain("log error", victory);
             Assert.Matches("Reward\n\\s+Count \"\\d+\"", victory);
             Assert.Contains("cunQianGuanText \"$200\"", victory);
-            run.Do("click GameVictory/Collect", "run 300");
+            // The hall's queue, held back at level 19 by its booster guide, opens with the lucky wheel.
+            run.Do("click GameVictory/Collect", "run 300", "click Popup/LuckyGuy/Close");
+            Assert.Equal("20", Saved(run, "level"));
             string saved = run.Do("run 200", "tree PiggyGift/Panel/Saved");   // the piggy window opens in the hall's queue
             Assert.Equal("Saved \"$" + Saved(run, "PiggyGoldNum") + "\"\n", saved);
         }
