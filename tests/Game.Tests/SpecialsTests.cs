@@ -27,6 +27,19 @@ namespace Game.Tests
             return p.GetType().GetField("x").GetValue(p) + "," + p.GetType().GetField("y").GetValue(p);
         }
 
+        // A swap that lines the crystal ball on x,y up with two pieces of its colour: one of that colour moved sideways into
+        // a cell beside the ball, with another beyond that cell or across the ball.
+        static string LineUp(GameRun run, int x, int y)
+        {
+            string colour = PieceAt(run, x, y).Replace("_crystalBall", "");
+            foreach (var (dx, dy) in new[] { (1, 0), (-1, 0), (0, 1), (0, -1) })
+                if (PieceAt(run, x + 2 * dx, y + 2 * dy) == colour || PieceAt(run, x - dx, y - dy) == colour)
+                    foreach (int s in new[] { 1, -1 })
+                        if (PieceAt(run, x + dx + s * dy, y + dy + s * dx) == colour)
+                            return "drag piece " + (x + dx + s * dy) + "," + (y + dy + s * dx) + " " + -s * dy * 100 + " " + -s * dx * 100;
+            return "no line for " + colour;
+        }
+
         // The count shown for target n of the goal panel (0 once it shows Done).
         static int Target(GameRun run, int n)
         {
@@ -108,11 +121,13 @@ namespace Game.Tests
             output += run.Do("drag piece 2,1 0 -100", "run 150");
             Assert.Equal("bomb_Little", PieceAt(run, 2, 0));
             Assert.Equal("yellow_fish", PieceAt(run, 3, 0));
+            output += run.Do(LineUp(run, 10, 4), "run 200");                   // lined up with two of its colour, it goes
+            Assert.DoesNotContain("_crystalBall", string.Join(",", Enumerable.Range(0, 108).Select(i => PieceAt(run, i % 12, i / 12))));
             output += run.Do("drag piece 3,0 -100 0", "run 200");
             Assert.DoesNotContain("log error", output);
             Assert.DoesNotContain(PieceAt(run, 2, 0), new[] { "bomb_Little", "yellow_fish" });
             Assert.DoesNotContain(PieceAt(run, 3, 0), new[] { "bomb_Little", "yellow_fish" });
-            Assert.Equal(7, Moves(run));
+            Assert.Equal(6, Moves(run));
         }
         [Fact]
         public void ChocolateAMouseAHiddenBearAStreamAndAnXShapeReactToMatchesAndWhiteChocolateGrowsWhenLeftAlone()
@@ -219,40 +234,35 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TwoFishFlyWithTheirLoadsABombFiresAnXShapeAndACrystalBallWithIt()
+        public void TwoFishFlyWithTheirLoadsAndABombFiresAnXShapeWithIt()
         {
-            // Level 12: a striped fish (vertical) on 0,8 beside a wrapped fish on 1,8; row 0 lines up four orange under a blue
-            // crystal ball on 9,0 and four blue under a red x-shape on 2,0 (each special goes up one as its bomb is made).
+            // Level 12: a striped fish (vertical) on 0,8 beside a wrapped fish on 1,8; row 0 lines up four blue under a red
+            // x-shape on 2,0 (the x-shape goes up one as the bomb is made).
             var run = InLevel(12);
             string output = run.Do("drag piece 0,8 100 0", "run 250");
             Assert.DoesNotContain("yellow_fish", new[] { PieceAt(run, 0, 8), PieceAt(run, 1, 8) });
             Assert.Equal(9, Moves(run));
             run = InLevel(12);
-            output += run.Do("drag piece 9,1 0 -100", "run 150");
-            Assert.Equal("bomb_Little", PieceAt(run, 9, 0));
-            Assert.EndsWith("_crystalBall", PieceAt(run, 9, 1));
-            output += run.Do("drag piece 9,0 0 100", "run 200");
-            Assert.Equal("red_digitalBomb", PieceAt(run, 9, 0));            // both went: the digital bomb from 9,3 fell
             output += run.Do("drag piece 2,1 0 -100", "run 150");
             Assert.Equal("bomb_Little", PieceAt(run, 2, 0));
             int both = Target(run, 1) + Target(run, 2);
             output += run.Do("drag piece 2,0 0 100", "run 300");
             Assert.DoesNotContain("log error", output);
             Assert.True(Target(run, 1) + Target(run, 2) <= both - 8);         // its row, its column and its diagonals
-            Assert.Equal(6, Moves(run));
+            Assert.Equal(8, Moves(run));
         }
 
         [Fact]
-        public void ARainbowTurnsThePiecesOfAnXShapesColourIntoXShapesAndClearsTheColourOfADigitalBombOrACrystalBall()
+        public void ARainbowTurnsThePiecesOfAnXShapesColourIntoXShapesAndClearsTheColourOfADigitalBomb()
         {
-            // Level 12: rainbows on 8,5 8,3 8,7 beside a red x-shape, a red digital bomb and a blue crystal ball, and on 2,8.
-            foreach (var (y, n) in new[] { (5, 1), (3, 1), (7, 2) })
+            // Level 12: rainbows on 8,5 and 8,3 beside a red x-shape and a red digital bomb, and on 2,8.
+            foreach (int y in new[] { 5, 3 })
             {
                 var run = InLevel(12);
-                int before = Target(run, n);
+                int before = Target(run, 1);
                 string output = run.Do("drag piece 8," + y + " 100 0", "run 400");
                 Assert.DoesNotContain("log error", output);
-                Assert.True(Target(run, n) <= before - 12, "rainbow on 8," + y);
+                Assert.True(Target(run, 1) <= before - 12, "rainbow on 8," + y);
                 Assert.Equal(9, Moves(run));
             }
             var last = InLevel(12);
@@ -260,6 +270,21 @@ namespace Game.Tests
             Assert.DoesNotContain("log error", fish);
             Assert.Equal("rainbow", PieceAt(last, 1, 8));                      // the fish flew, the rainbow stays
             Assert.NotEqual("yellow_fish", PieceAt(last, 2, 8));
+        }
+
+        // A crystal ball that a coloring piece or a tree colours loses its object and the board takes no more swaps, so no
+        // shipped level holds the two (kinds named by the Piece and Obstacle tables).
+        [Fact]
+        public void NoShippedLevelHoldsACrystalBallWithAPieceThatColours()
+        {
+            var kinds = new[] { "Piece", "Obstacle" }.SelectMany(t => File.ReadLines(Path.Combine(GameRun.Root, "Assets", "Config", "Client", t + ".txt")).Skip(1))
+                .Select(l => l.Split('\t')).ToDictionary(c => int.Parse(c[0]), c => c[2]);
+            foreach (var file in Directory.GetFiles(Path.Combine(GameRun.Root, "Assets", "Config", "Levels"), "*.txt"))
+            {
+                var names = JsonNode.Parse(File.ReadAllText(file))["piece"].AsArray().SelectMany(l => l["row"].AsArray())
+                    .SelectMany(r => r["col"].AsArray()).Select(id => (int)id).Where(kinds.ContainsKey).Select(id => kinds[id]).ToList();
+                Assert.False(names.Contains("crystalBall") && (names.Contains("coloring") || names.Contains("tree")), file);
+            }
         }
 
         [Fact]
