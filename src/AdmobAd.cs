@@ -103,6 +103,7 @@ public class AdmobAd : BaseAd
             _interstitial.OnAdOpening -= HandleInterstitialOnAdOpened;
             _interstitial.OnAdClosed -= HandleInterstitialOnAdClosed;
             _interstitial.OnAdLeavingApplication -= HandleInterstitialOnAdLeavingApplication;
+            _interstitial.Destroy();
         }
         // A new interstitial object is created on every call, and LoadInterstitial calls this
         // before each load.

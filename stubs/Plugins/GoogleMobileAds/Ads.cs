@@ -154,6 +154,11 @@ namespace GoogleMobileAds.Api
         {
             Load();
         }
+
+        // Frees the native ad; the stand-in holds nothing native.
+        public void Destroy()
+        {
+        }
     }
 }
 
