@@ -24,6 +24,7 @@ public class AnimCtrl : MonoBehaviour {
 				
 			}
 			
+			num = 0;
 			InvokeRepeating("doit",0,TimeInterval);
 		}
 		else
