@@ -147,6 +147,7 @@ public class AssetBundleManager
 	public void UnloadBundle(bool isCommon){
 		List<IBundle> _bundles = GetPreloadBundle(isCommon);
 		foreach(var bundle in _bundles){
+			if(bundle == null) continue;
 			this._bundles.Remove(bundle.Name);
 			bundle.Dispose();
 		}
