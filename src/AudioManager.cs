@@ -197,7 +197,7 @@ class AudioManager : MonoBehaviour {
 			}
 			if (bus_delay_past > 0) {
 				bus_volume -= bus_resume_volume_past * Time.deltaTime;
-				if (bus_volume > bus_resume_past && bus_resume_volume_past != 0) {
+				if (bus_resume_volume_past > 0 && bus_volume < bus_resume_past || bus_resume_volume_past < 0 && bus_volume > bus_resume_past) {
                     bus_volume = bus_resume_past;
                     mVolume(1);
                 } else {
@@ -217,7 +217,7 @@ class AudioManager : MonoBehaviour {
             if (bus_delay_now > 0) {
                 mBusStart();
                 bus_volume -= bus_resume_volume_now * Time.deltaTime;
-                if (bus_resume_volume_now > 0 && bus_volume < bus_resume_volume_now || bus_resume_volume_now < 0 && bus_volume > bus_resume_volume_now)
+                if (bus_resume_volume_now > 0 && bus_volume < bus_resume_now || bus_resume_volume_now < 0 && bus_volume > bus_resume_now)
                 {
                     bus_volume = bus_resume_now;
                     mVolume(1);
