@@ -53,7 +53,7 @@ public class BaseGameRequest
             {
                 System.Collections.Generic.Dictionary<string, object> map = content as System.Collections.Generic.Dictionary<string, object>;
 
-                if (map.ContainsKey("result"))
+                if (map != null && map.ContainsKey("result"))
                 {
                     int result = int.Parse(map["result"].ToString());
                     string msg = map["msg"].ToString();
@@ -70,9 +70,11 @@ public class BaseGameRequest
                         int errorCode = int.Parse(map["errorCode"].ToString());
                         OnResponseFailure(errorCode, utfmsg);
                     }
+                    return;
                 }
             }
         }
+        OnResponseFailure(-1, "异常,可能是网络或服务器问题");
     }
 
     protected virtual void OnResponseSuccess(string msg, object retContent)
