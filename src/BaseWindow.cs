@@ -177,9 +177,16 @@ public class BaseWindow : MonoBehaviour
 
         if (uiLayer == UILayer.Popup)
         {
-            // Cleared for any popup, including child popups that never set it.
-            UIManager.instance.topPopupWnd = null;
-            UIManager.instance.HideWindow("BackgroundMask");
+            // Cleared only when no parent popup is still shown; a child hands the top back to it.
+            if (parentUI == null || !parentUI.visible)
+            {
+                UIManager.instance.topPopupWnd = null;
+                UIManager.instance.HideWindow("BackgroundMask");
+            }
+            else if (UIManager.instance.topPopupWnd == this)
+            {
+                UIManager.instance.topPopupWnd = parentUI;
+            }
         }
 
         OnHide();
@@ -205,15 +212,16 @@ public class BaseWindow : MonoBehaviour
         if (_animator != null)
         {
             // The animator drives the hide, and Hide itself runs later from ExitAnimationState.
-            // Without an animator the object is only deactivated and Hide is not called here.
+            // Without an animator Hide is called here and the object is deactivated.
             _animator.SetInteger("state", 1);
         }
         else
         {
+            Hide();
             gameObject.SetActive(false);
         }
 
-        if (uiLayer == UILayer.Popup && _backgroundMask != null)
+        if (uiLayer == UILayer.Popup && _backgroundMask != null && (parentUI == null || !parentUI.visible))
         {
             _backgroundMask.Close();
         }
