@@ -95,6 +95,9 @@ public class BranAIController : MonoBehaviour
             if (current.Value.gameObject.activeSelf)
             {
                 current.Value.gameObject.SetActive(false);
+            }
+            if (!this.CanCreateViewersID.Contains(current.Key))
+            {
                 this.CanCreateViewersID.Add(current.Key);
             }
         }
@@ -142,7 +145,7 @@ public class BranAIController : MonoBehaviour
         this.ViewersPos.Clear();
         for (int i = 0; i < this.branai.ViewersPos.Length; i++)
         {
-            this.ViewersPos.Add(base.transform.TransformPoint(this.branai.ViewersPos[i].position));
+            this.ViewersPos.Add(this.branai.ViewersPos[i].position);
         }
     }
 
