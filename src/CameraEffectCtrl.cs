@@ -17,6 +17,7 @@ public class CameraEffectCtrl : CinemaCamearaEvent
                 CameraEffect ce = _mapCamera.gameObject.AddComponent<CameraEffect>();
                 GameObject filter = ClientCore.RPrefab.instance.Instantiate("Prefabs/Food/", "Filter", null);
                 ce.shader = filter.GetComponent<MeshRenderer>().sharedMaterial.shader;
+                GameObject.Destroy(filter);
                 ce.speed = yellowspeed;
                 if (ce.shader != null) { ce.material = new Material(ce.shader); }
                 else { print("shader加载目录无效！"); }
