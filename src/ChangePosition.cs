@@ -14,6 +14,9 @@ public class ChangePosition : CinemaActorEvent
             GameRecord.User.mariaposition = this.position;
             TSingleton<GameRecord>.Singleton.SaveUser(true);
         }
-        actor.transform.position = this.position;
+        if (actor != null)
+        {
+            actor.transform.position = this.position;
+        }
     }
 }
