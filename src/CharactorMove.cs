@@ -20,7 +20,7 @@ public class CharactorMove : MonoBehaviour {
 
         endevent.RemoveAllListeners();
 
-        endevent.AddListener(() => { callback(); });
+        endevent.AddListener(() => { if (callback != null) callback(); });
 
         if(walkaction != null)
 		    walkaction();
