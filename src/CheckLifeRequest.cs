@@ -14,8 +14,8 @@ public class CheckLifeRequest : BaseGameRequest
 
     protected override void OnResponseSuccess(string msg, object retContent)
     {
-        base.OnResponseSuccess(msg, content);
-        if(content != null)
+        base.OnResponseSuccess(msg, retContent);
+        if(retContent != null)
         {
             var contentdic = retContent as Dictionary<string, object>;
             if (contentdic != null && contentdic.ContainsKey("sender_list"))
