@@ -35,9 +35,11 @@ public class ChooseLevel : MonoBehaviour {
 				{
                     list.Add(i);
                     i++;
+                    www.Dispose();
 				}
 				else
 				{
+                    www.Dispose();
                     ShowLevel();
                     break;
 				}
