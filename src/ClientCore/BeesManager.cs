@@ -82,7 +82,8 @@ namespace ClientCore
 			if(list == null && normalList.Count > 0)
 			{
 				Dictionary<Grid,int>.Enumerator iter = normalList.GetEnumerator ();
-				for(int i = 0; i <= ToolsFunctions.GetRandom(0, normalList.Count); ++i)
+				int pick = ToolsFunctions.GetRandom(0, normalList.Count);
+				for(int i = 0; i <= pick; ++i)
 				{     
 					if(iter.MoveNext())
 					{
