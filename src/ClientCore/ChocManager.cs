@@ -29,7 +29,7 @@ namespace ClientCore
             if (normalList.Count > 0)
             {
                 Dictionary<Grid, int>.Enumerator e = normalList.GetEnumerator();
-                for (int i = 0; i <= ToolsFunctions.GetRandom(0, normalList.Count); i++)
+                for (int i = 0, n = ToolsFunctions.GetRandom(0, normalList.Count); i <= n; i++)
                 {
                     if (e.MoveNext())
                     {
@@ -41,7 +41,7 @@ namespace ClientCore
             if (target == null && specialList.Count > 0)
             {
                 Dictionary<Grid, int>.Enumerator e = specialList.GetEnumerator();
-                for (int i = 0; i <= ToolsFunctions.GetRandom(0, specialList.Count); i++)
+                for (int i = 0, n = ToolsFunctions.GetRandom(0, specialList.Count); i <= n; i++)
                 {
                     if (e.MoveNext())
                     {
@@ -73,7 +73,7 @@ namespace ClientCore
             if (normalList.Count > 0)
             {
                 Dictionary<Grid, int>.Enumerator e = normalList.GetEnumerator();
-                for (int i = 0; i <= ToolsFunctions.GetRandom(0, normalList.Count); i++)
+                for (int i = 0, n = ToolsFunctions.GetRandom(0, normalList.Count); i <= n; i++)
                 {
                     if (e.MoveNext())
                     {
@@ -85,7 +85,7 @@ namespace ClientCore
             if (target == null && specialList.Count > 0)
             {
                 Dictionary<Grid, int>.Enumerator e = specialList.GetEnumerator();
-                for (int i = 0; i <= ToolsFunctions.GetRandom(0, specialList.Count); i++)
+                for (int i = 0, n = ToolsFunctions.GetRandom(0, specialList.Count); i <= n; i++)
                 {
                     if (e.MoveNext())
                     {
