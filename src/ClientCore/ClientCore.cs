@@ -260,6 +260,7 @@ namespace ClientCore
             // The source's countdown effect is returned to the pool, and initGridObstacles later
             // draws a fresh one on the target.
             TSingleton<PrefabPoolManager>.Singleton.DespawnObject(from.gridObstacleEffect, PREFAB_TYPE.EFFECT);
+            from.gridObstacleEffect = null;
             from.m_grid.SetActive(false);
             to.m_grid.SetActive(true);
 
