@@ -71,8 +71,10 @@ namespace ClientCore
 					endValue = new Vector3(1f, 1f, z);
 					to = new Vector3(1.5f, 1.5f, z);
 					LeanTween.scale(animation, endValue, 0.967f).setEase(LeanTweenType.easeInQuad).setOnComplete(()=>{		
-						PrefabPoolManager.Singleton.DespawnObject(animation, PREFAB_TYPE.EFFECT);												
-						comboAnimations.Remove(animation);
+						if (comboAnimations.Remove(animation))
+						{
+							PrefabPoolManager.Singleton.DespawnObject(animation, PREFAB_TYPE.EFFECT);
+						}
 						isComboTween = false;
 					});
 					GSoundManager.instance.PlayAudio(soundIndex, 0f, false);
