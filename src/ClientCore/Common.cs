@@ -142,7 +142,7 @@ namespace ClientCore
 			int offsetY = gridRange.minY - (8 - gridRange.maxY);
 			int offsetX = gridRange.minX - (11 - gridRange.maxX);
 		
-			return new Vector3 (x - offsetX / 2, y - offsetY / 2f + 0.5f);
+			return new Vector3 (x - offsetX / 2f, y - offsetY / 2f + 0.5f);
 		}
 
 		/// <summary>
