@@ -129,6 +129,7 @@ namespace ClientCore
 					BasePiece lastPieceBottom = GridManager.Instance ().m_grids [allRoutes [i] [allRoutes [i].Count - 1].x, allRoutes [i] [allRoutes [i].Count - 1].y].bottomPiece;
 					GridManager.Instance ().m_grids [allRoutes [i] [allRoutes [i].Count - 1].x, allRoutes [i] [allRoutes [i].Count - 1].y].middlePiece = null;
 					GridManager.Instance ().m_grids [allRoutes [i] [allRoutes [i].Count - 1].x, allRoutes [i] [allRoutes [i].Count - 1].y].topPiece = null;
+					GridManager.Instance ().m_grids [allRoutes [i] [allRoutes [i].Count - 1].x, allRoutes [i] [allRoutes [i].Count - 1].y].bottomPiece = null;
 					for (int j = allRoutes [i].Count - 1; j >= 0; j--) {
 						int before = (j != 0) ? j - 1 : allRoutes [i].Count - 1;
 						Point fromPoint = allRoutes [i] [before];
