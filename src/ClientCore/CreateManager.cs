@@ -320,7 +320,7 @@ namespace ClientCore
                 Num = 0;
                 for (int j = 0; j < col; j++)
                 {
-                    if (GridManager.Instance().level.isValid(i, j))
+                    if (GridManager.Instance().level.isValid(j, i))
                     {
                         Num += 1;
                     }
