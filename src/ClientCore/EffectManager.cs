@@ -1194,7 +1194,7 @@ namespace ClientCore
 					','
 				}));
 			}
-			EffectManager.m_effectIndexs[type] = ((EffectManager.m_effectIndexs[type] != EffectManager.m_effectHolders[type].Length) ? (EffectManager.m_effectIndexs[type] + 1) : 0);
+			EffectManager.m_effectIndexs[type] = ((EffectManager.m_effectIndexs[type] < EffectManager.m_effectHolders[type].Length - 1) ? (EffectManager.m_effectIndexs[type] + 1) : 0);
 		}
 	}
 }
