@@ -172,7 +172,10 @@ namespace ClientCore
             Grid grid = GridManager.Instance().m_grids[point.x, point.y];
             if (grid.gridObstacleEffect != null)
             {
-                
+                if (GridManager.Instance().createManager._dicParticle.ContainsKey(new Vector2(grid.x, grid.y)))
+                {
+                    GridManager.Instance().createManager._dicParticle[new Vector2(grid.x, grid.y)].Remove(grid.gridObstacleEffect.GetComponentInChildren<ParticleSystem>());
+                }
                 TSingleton<PrefabPoolManager>.Singleton.DespawnObject(grid.gridObstacleEffect, PREFAB_TYPE.EFFECT);
             }
             grid.gridObstacleEffect = EffectManager.initEffectByName(EffectManager.getFileNameFromPieceEffctTable(PIECE_EFFCT_TYPE.FILPDOOR) + count);

@@ -179,6 +179,10 @@ namespace ClientCore
         {
             if (effect != null)
             {
+                if (GridManager.Instance().createManager._dicParticle.ContainsKey(new Vector2(this.x, this.y)))
+                {
+                    GridManager.Instance().createManager._dicParticle[new Vector2(this.x, this.y)].Remove(effect.GetComponentInChildren<ParticleSystem>());
+                }
                 TSingleton<PrefabPoolManager>.Singleton.DespawnObject(effect, PREFAB_TYPE.EFFECT);
             }
             effect = EffectManager.initEffectByName(EffectManager.getFileNameFromPieceEffctTable(PIECE_EFFCT_TYPE.FILPDOOR) + count);
