@@ -359,7 +359,7 @@ namespace ClientCore.MatchGame.Item
     {
         public BigHammer(Action action) : base(action)
         {
-            itemID = 6;
+            itemID = 12;
         }
 
         public override void onClickPiece(int x, int y)
