@@ -238,8 +238,8 @@ namespace ClientCore
         /// First counts the ids greater than 6, then spawns each of those at 0.4 scale one row
         /// above the cell and spreads them by that count: one stays centred, two sit at -0.12 and
         /// +0.12, and three make one raised by 0.1 with two lowered by 0.1 and spread. The offsets
-        /// use j, the index in the full list, so with two pieces the one at index 0 goes left and
-        /// any other goes right.
+        /// use k, the index among the special pieces only, so with two pieces the first special
+        /// one goes left and the second goes right.
         /// </summary>
         private void createTapPieces()
         {
@@ -251,6 +251,7 @@ namespace ClientCore
                     specialnum++;
                 }
             }
+            int k = 0;
             for (int j = 0; j < this.portType.pieces.Count; j++)
             {
                 if (this.portType.pieces[j] > 6)
@@ -263,17 +264,18 @@ namespace ClientCore
                         case 1:
                             break;
                         case 2:
-                            piece.m_piece.transform.position += new Vector3(j == 0 ? -0.12f : 0.12f, 0, 0);
+                            piece.m_piece.transform.position += new Vector3(k == 0 ? -0.12f : 0.12f, 0, 0);
                             break;
                         case 3:
-                            if (j == 0)
+                            if (k == 0)
                                 piece.m_piece.transform.position += new Vector3(0, 0.1f, 0);
                             else
-                                piece.m_piece.transform.position += new Vector3(j == 1 ? -0.12f : 0.12f, -0.1f, 0);
+                                piece.m_piece.transform.position += new Vector3(k == 1 ? -0.12f : 0.12f, -0.1f, 0);
                             break;
                         default:
                             break;
                     }
+                    k++;
                 }
             }
         }
