@@ -917,8 +917,8 @@ namespace ClientCore
                 int index2;
                 do
                 {
-                    index = ToolsFunctions.GetRandom(0, this.level.getRow());
-                    index2 = ToolsFunctions.GetRandom(0, this.level.getColumn());
+                    index = ToolsFunctions.GetRandom(0, this.level.getColumn());
+                    index2 = ToolsFunctions.GetRandom(0, this.level.getRow());
                 }
                 while (this.m_grids[index, index2].getHighestPiece() == null || !(this.m_grids[index, index2].getHighestPiece().name == "normal"));
                 this.m_grids[index, index2].middlePiece.ToSpecial("bomb");
@@ -1329,17 +1329,19 @@ namespace ClientCore
                 if (pieceTouched.gameObject == null)
                 {
                     Debug.LogErrorFormat("piece touched gameObject is null:{0},{1}", pieceTouched.x, pieceTouched.y);
-                    return;
                 }
-                LeanTween.scale(this.pieceTouched.getGameObject(), new Vector3(1f, 1f, 1f), 0.2f).setEase(LeanTweenType.easeOutQuad);
-                if (this.pieceTouched.name == "normal")
+                else
                 {
-                    this.pieceTouched.getGameObject().GetComponentInChildren<SpriteRenderer>().enabled = true;
-                }
-                if (this.pieceTouched.pieceColor == "bomb")
-                {
-                    this.pieceTouched.animator.SetInteger("State", 7);
-                    LeanTween.scale(this.pieceTouched.getGameObject().GetComponentInChildren<ParticleScaler>().gameObject, new Vector3(0.12f, 0.12f, 0.12f), 0.2f).setEase(LeanTweenType.easeOutQuad);
+                    LeanTween.scale(this.pieceTouched.getGameObject(), new Vector3(1f, 1f, 1f), 0.2f).setEase(LeanTweenType.easeOutQuad);
+                    if (this.pieceTouched.name == "normal")
+                    {
+                        this.pieceTouched.getGameObject().GetComponentInChildren<SpriteRenderer>().enabled = true;
+                    }
+                    if (this.pieceTouched.pieceColor == "bomb")
+                    {
+                        this.pieceTouched.animator.SetInteger("State", 7);
+                        LeanTween.scale(this.pieceTouched.getGameObject().GetComponentInChildren<ParticleScaler>().gameObject, new Vector3(0.12f, 0.12f, 0.12f), 0.2f).setEase(LeanTweenType.easeOutQuad);
+                    }
                 }
                 this.pieceTouched = null;
             }
