@@ -162,7 +162,7 @@ namespace ClientCore
 
         public void Parse(string s)
         {
-            itemMap.Clear();
+            Clear();
             if (string.IsNullOrEmpty(s))
             {
                 Clear();
@@ -202,6 +202,24 @@ namespace ClientCore
             if (!TableDB.Singleton.ItemTable.ContainsRow(realid))
             {
                 ToolsFunctions.LogError(StringUtils.LinkText("use item error item realid error! Item realid:", id));
+                return false;
+            }
+
+            var totalCount = 0;
+            if (m_ItemLimitMap.ContainsKey(realid))
+            {
+                foreach (var kv in m_ItemLimitMap[realid])
+                {
+                    totalCount += kv.Value;
+                }
+            }
+            var normalKey = new ItemKey(realid, -1);
+            if (itemMap.ContainsKey(normalKey))
+            {
+                totalCount += itemMap[normalKey];
+            }
+            if (totalCount < quantity)
+            {
                 return false;
             }
 
@@ -296,7 +314,7 @@ namespace ClientCore
             {
                 if (getTime == other.getTime)
                 {
-                    return 0;
+                    return id.CompareTo(other.id);
                 }
                 if (getTime == -1)
                 {
