@@ -20,8 +20,11 @@ namespace ClientCore
 
 		public static string Get(byte[] input)
 		{
-			MD5 mD = MD5.Create();
-			byte[] value = mD.ComputeHash(input);
+			byte[] value;
+			using (MD5 mD = MD5.Create())
+			{
+				value = mD.ComputeHash(input);
+			}
 			StringBuilder stringBuilder = new StringBuilder();
 			byte[] value2 = value;
 			for (int i = 0; i < value2.Length; i++)
@@ -35,9 +38,12 @@ namespace ClientCore
 
 		public static string Get(Stream stream)
 		{
-			MD5 mD = MD5.Create();
-			// Hashes from the stream's current position to its end.
-			byte[] value = mD.ComputeHash(stream);
+			byte[] value;
+			using (MD5 mD = MD5.Create())
+			{
+				// Hashes from the stream's current position to its end.
+				value = mD.ComputeHash(stream);
+			}
 			StringBuilder stringBuilder = new StringBuilder();
 			byte[] value2 = value;
 			for (int i = 0; i < value2.Length; i++)

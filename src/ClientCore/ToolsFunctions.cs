@@ -157,8 +157,10 @@ namespace ClientCore {
             // ASCII encoding turns each non-ASCII char into '?' before hashing; the result is 32
             // lowercase hex digits with no dashes.
             byte[] buffer = new System.Text.ASCIIEncoding().GetBytes(stringMessage);
-            System.Security.Cryptography.MD5CryptoServiceProvider md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
-            return BitConverter.ToString(md5.ComputeHash(buffer)).Replace("-", String.Empty).ToLower();
+            using (System.Security.Cryptography.MD5CryptoServiceProvider md5 = new System.Security.Cryptography.MD5CryptoServiceProvider())
+            {
+                return BitConverter.ToString(md5.ComputeHash(buffer)).Replace("-", String.Empty).ToLower();
+            }
         }
 
         /// <summary>
