@@ -18,12 +18,12 @@ namespace ClientCore
             return instance;
         }
 
-        protected void OnEnter(LogicMain Entity)
+        protected override void OnEnter(LogicMain Entity)
         {
 
         }
 
-        protected void OnUpdate(LogicMain Entity)
+        protected override void OnUpdate(LogicMain Entity)
         {
             if (GridManager.Instance().runningSpecialCount == 0)
             {
@@ -32,7 +32,7 @@ namespace ClientCore
 
         }
 
-        protected void OnExit(LogicMain Entity)
+        protected override void OnExit(LogicMain Entity)
         {
             for (int i = 0; i < crushList.Count; i++)
             {
