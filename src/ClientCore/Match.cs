@@ -201,12 +201,17 @@ namespace ClientCore
 
 		public void getNewResult(BasePiece from, BasePiece to)
 		{
-			// When either argument is null, the previous swap positions are kept and still count
-			// as a manual crush.
+			// When either argument is null, the swap positions are reset to (-1, -1) and the
+			// search does not count as a manual crush.
 			if(from != null && to != null)
 			{
 				this.pieceFrom = new Vector2(from.x,from.y);
 				this.pieceTo = new Vector2(to.x,to.y);
+			}
+			else
+			{
+				this.pieceFrom = new Vector2(-1f, -1f);
+				this.pieceTo = new Vector2(-1f, -1f);
 			}
 			this.clearVars();
 			this.initComputeMap();
