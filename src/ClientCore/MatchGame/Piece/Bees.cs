@@ -126,6 +126,7 @@ namespace ClientCore.MatchGame.Piece
             if (hp <= 0 && !isCrushing && !gridManager.targetManager.isFinishTarget)
             {
                 isCrushing = true;
+                isRemoved = true;
                 //重置智能呼吸
                 stopBreath();
 
@@ -147,7 +148,7 @@ namespace ClientCore.MatchGame.Piece
         /// </returns>
         private void startBreath()
         {
-            if (isRemoved)
+            if (isRemoved || m_piece == null)
                 return;
             if (!isCrushing && !isBreathing && !_isJumping && m_piece != null)
             {

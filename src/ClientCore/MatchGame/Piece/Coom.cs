@@ -153,7 +153,7 @@ namespace ClientCore.MatchGame.Piece
         /// </returns>
         private void startBreath()
         {
-            if (isRemoved)
+            if (isRemoved || m_piece == null)
                 return;
 
             if (!isCrushing && !isBreathing && !_isJumping && m_piece != null)
