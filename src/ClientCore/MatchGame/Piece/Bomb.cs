@@ -44,8 +44,7 @@ namespace ClientCore.MatchGame.Piece {
 
                 if (GridManager.Instance().createManager._dicParticle.ContainsKey(new Vector2(this.x, this.y))==true)
                 {
-                    ps.Add(ip);
-                    GridManager.Instance().createManager._dicParticle[new Vector2(this.x, this.y)].Add(ps[0]);
+                    GridManager.Instance().createManager._dicParticle[new Vector2(this.x, this.y)].Add(ip);
                 }
                 if (GridManager.Instance().createManager._dicParticle.ContainsKey(new Vector2(this.x, this.y)) == false)
                 {
