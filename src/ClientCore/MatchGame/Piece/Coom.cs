@@ -119,6 +119,7 @@ namespace ClientCore.MatchGame.Piece
             if (hp > 0 || isCrushing)
                 return;
             isCrushing = true;
+            isRemoved = true;
             stopBreath();
             LeanTween.scale(this.m_piece, new Vector3(0.0f, 0.0f, 1f), 0.01f);
             EffectManager.playCoomDisappearEffect(Common.getPiecePosition(x, y), () =>
