@@ -52,8 +52,8 @@ namespace ClientCore.MatchGame.Piece
             {
                 if (GridManager.Instance().createManager._dicParticle.ContainsKey(new Vector2(x, y)))
                 {
-                    psList.Add(particleSystem);
-                    GridManager.Instance().createManager._dicParticle[new Vector2(x, y)].Add(psList[0]);
+                    GridManager.Instance().createManager._dicParticle[new Vector2(x, y)].Add(particleSystem);
+                    continue;
                 }
 
                 if (!GridManager.Instance().createManager._dicParticle.ContainsKey(new Vector2(x, y)))
@@ -132,7 +132,7 @@ namespace ClientCore.MatchGame.Piece
 
                             ints[j] = StringUtils.StringToInt(strings[j]);
                         }
-                        int a = UnityEngine.Random.Range(ints[0], ints[ints.Length - 1]);
+                        int a = UnityEngine.Random.Range(ints[0], ints[ints.Length - 1] + 1);
                         hp = a;
                     }
                 }
