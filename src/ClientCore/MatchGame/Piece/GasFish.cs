@@ -75,8 +75,7 @@ namespace ClientCore.MatchGame.Piece
             {
                 if (GridManager.Instance().createManager._dicParticle.ContainsKey(new Vector2(x, y)))
                 {
-                    psList.Add(particleSystem);
-                    GridManager.Instance().createManager._dicParticle[new Vector2(x, y)].Add(psList[0]);
+                    GridManager.Instance().createManager._dicParticle[new Vector2(x, y)].Add(particleSystem);
                 }
                 if (!GridManager.Instance().createManager._dicParticle.ContainsKey(new Vector2(x, y)))
                 {
