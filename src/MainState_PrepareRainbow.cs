@@ -55,7 +55,7 @@ public class MainState_PrepareRainbow : State<LogicMain>
 
         if (flySrcPosition.x == spawnPiece.transform.position.x)
         {
-            temp1.x = ToolsFunctions.GetRandom(0, 2) != 0 ? -Constants.gapoffest / 2 : Constants.gapoffest / 2;
+            temp1.x += ToolsFunctions.GetRandom(0, 2) != 0 ? -Constants.gapoffest / 2 : Constants.gapoffest / 2;
         }
 
         

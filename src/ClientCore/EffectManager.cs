@@ -162,7 +162,7 @@ namespace ClientCore
 			bool flag2 = (double)from.x == (double)to.x;
 			if (flag2)
 			{
-				vector2.x = ((ToolsFunctions.GetRandom(0, 2) != 0) ? (-Constants.gapoffest) : Constants.gapoffest);
+				vector2.x += ((ToolsFunctions.GetRandom(0, 2) != 0) ? (-Constants.gapoffest) : Constants.gapoffest);
 			}
 			Vector3[] path = new Vector3[]
 			{
