@@ -91,6 +91,7 @@ namespace ClientCore.MatchGame.Piece
                 {
                     gridManager.jellyManager.jellyMachinePieces.Remove(gridManager.m_grids[x, y].middlePiece);
                     gridManager.jellyManager.CreateBlackchoc();
+                    return;
                 }
             }
             applyBlackChocToRandomGrid(normalList, specialList);
@@ -134,7 +135,8 @@ namespace ClientCore.MatchGame.Piece
             if (normalList.Count > 0)
             {
                 Dictionary<Grid, int>.Enumerator normalEnum = normalList.GetEnumerator();
-                for (int i = 0; i <= ToolsFunctions.GetRandom(0, normalList.Count); i++)
+                int normalPick = ToolsFunctions.GetRandom(0, normalList.Count);
+                for (int i = 0; i <= normalPick; i++)
                 {
                     if (normalEnum.MoveNext())
                     {
@@ -146,7 +148,8 @@ namespace ClientCore.MatchGame.Piece
             if (target == null && specialList.Count > 0)
             {
                 Dictionary<Grid, int>.Enumerator specialEnum = specialList.GetEnumerator();
-                for (int i = 0; i <= ToolsFunctions.GetRandom(0, specialList.Count); i++)
+                int specialPick = ToolsFunctions.GetRandom(0, specialList.Count);
+                for (int i = 0; i <= specialPick; i++)
                 {
                     if (specialEnum.MoveNext())
                     {
