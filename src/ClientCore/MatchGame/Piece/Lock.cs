@@ -16,6 +16,7 @@ namespace ClientCore.MatchGame.Piece
         /// onCrush keeps handling the lock after its first hit.
         /// </summary>
         private bool isDoubleLock;
+        private bool isDisappearing;
         private SpriteRenderer[] spriteRenderList;
 
         /// <summary>
@@ -42,17 +43,18 @@ namespace ClientCore.MatchGame.Piece
         }
 
         /// <summary>
-        /// In both branches the lock disappears only when hp is zero or less and no crush animation
-        /// is running. isCrushing guards against starting a second disappear effect on the same
-        /// lock.
+        /// In both branches the lock disappears only when hp is zero or less and its disappear
+        /// effect has not started. isCrushing and isDisappearing guard against starting a second
+        /// disappear effect on the same lock.
         /// </summary>
         public override void onCrush(string origin)
         {
             if (this.isDoubleLock)
             {
                 base.onCrush(origin);
-                if (this.hp <= 0 && !this.isCrushing)
+                if (this.hp <= 0 && !this.isDisappearing)
                 {
+                    this.isDisappearing = true;
                     this.isCrushing = true;
                     this.m_piece.transform.localScale = Vector3.zero;
                     EffectManager.playLockDisappearEffect(Common.getPiecePosition(this.x, this.y), delegate
@@ -60,17 +62,20 @@ namespace ClientCore.MatchGame.Piece
                         this.onDisappear();
                     });
                 }
-                else
+                else if (this.hp > 0)
                 {
-                    // isCrushing stays true until the effect's callback clears it, so a crush that
-                    // arrives during the effect does not reach the disappear branch.
+                    // isCrushing stays true until the effect's callback clears it; a crush that
+                    // arrives during the effect and brings hp to zero still starts the disappear.
                     this.isCrushing = true;
                     // Index 1 depends on the order in which GetComponentsInChildren returns the
                     // lock_2 prefab's renderers.
                     this.spriteRenderList[1].transform.localScale = Vector3.zero;
                     EffectManager.playLockDisappearEffect(Common.getPiecePosition(this.x, this.y), delegate
                     {
-                        this.isCrushing = false;
+                        if (!this.isDisappearing)
+                        {
+                            this.isCrushing = false;
+                        }
                     });
                 }
             }
