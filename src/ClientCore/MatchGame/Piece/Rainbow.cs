@@ -41,8 +41,7 @@ namespace ClientCore.MatchGame.Piece
 			{
 				if (GridManager.Instance().createManager._dicParticle.ContainsKey(new Vector2(x, y)))
 				{
-					list.Add(particleSystem);
-					GridManager.Instance().createManager._dicParticle[new Vector2(x, y)].Add(list[0]);
+					GridManager.Instance().createManager._dicParticle[new Vector2(x, y)].Add(particleSystem);
 				}
 				if (!GridManager.Instance().createManager._dicParticle.ContainsKey(new Vector2(x, y)))
 				{
