@@ -78,7 +78,7 @@ namespace ClientCore.MatchGame.Piece
 
                         if (piece.transform.position.x == Common.getPiecePosition(to.x, to.y).x)
                         {
-                            _otherPos.x = ToolsFunctions.GetRandom(0, 2) != 0 ? -Constants.gapoffest / 2 : Constants.gapoffest / 2;
+                            _otherPos.x += ToolsFunctions.GetRandom(0, 2) != 0 ? -Constants.gapoffest / 2 : Constants.gapoffest / 2;
                         }
 
                         Vector3[] path = new Vector3[] { piece.transform.position, _otherPos, _mePos, Common.getPiecePosition(to.x, to.y) };
