@@ -23,6 +23,7 @@ namespace ClientCore.MatchGame.Util
 		/// </summary>
 		private static List<GameObject> effects = new List<GameObject>();
 		private static List<ConnectedGraphs> graphs = new List<ConnectedGraphs>();
+		private static List<GameObject> hintPieces = new List<GameObject>();
 		/// <summary>
 		/// Cells of the current hint, cleared at the start of each check and refilled by
 		/// chooseHighPropertityMoves or by a special swap.
@@ -82,7 +83,7 @@ namespace ClientCore.MatchGame.Util
 			{
 				pieces.Clear();
 				// Picks one of the equally large groups at random, so repeated hints can differ.
-				int index = ToolsFunctions.GetRandom(0, _tempLines.Count-1);
+				int index = ToolsFunctions.GetRandom(0, _tempLines.Count);
 				List<Vector2> pointList = _tempLines[index];
 				for(int i = 0; i<pointList.Count; i++)
 				{
@@ -349,7 +350,7 @@ namespace ClientCore.MatchGame.Util
 				list = refreshList(list);
 				count++;
 			}
-			if (count == bigCount)
+			if (count == bigCount && checkNoMoves())
 			{
 				GridManager.Instance().targetManager.isEnd = true;
 				TSingleton<UIManager>.Singleton.ShowWindow("NoTarget", new object[]{"Sorry, this situation gets stuck, please try again for FREE"}, UILayer.Popup, null, false);
@@ -388,6 +389,15 @@ namespace ClientCore.MatchGame.Util
 					TSingleton<PrefabPoolManager>.Singleton.DespawnObject(effects[i], PREFAB_TYPE.EFFECT);
 				}
 			}
+			for (int i = 0; i < hintPieces.Count; i++)
+			{
+				if (hintPieces[i] != null && (GridManager.Instance().pieceTouched == null || GridManager.Instance().pieceTouched.getGameObject() != hintPieces[i]))
+				{
+					LeanTween.cancel(hintPieces[i]);
+					hintPieces[i].transform.localScale = new Vector3(1f, 1f, 1f);
+				}
+			}
+			hintPieces.Clear();
 			effects.Clear();
 			pieces.Clear();
 			graphs.Clear();
@@ -415,6 +425,7 @@ namespace ClientCore.MatchGame.Util
 				{
 					GameObject obj = GridManager.Instance().m_grids[pieces[i].x, pieces[i].y].middlePiece.getGameObject();
 					Common.scaleGameObjectMoveHelper(obj, new Vector3(1.2f, 1.2f, 1.0f), 0.8f, 0, 65535);
+					hintPieces.Add(obj);
 					effects.Add(obj);		
 					effects[i] = TSingleton<PrefabPoolManager>.Singleton.SpawnObject ("E_MoveTiShi", PREFAB_TYPE.EFFECT, 1);
 					effects[i].transform.position = obj.transform.position + new Vector3(0, 0, 0.1f);
