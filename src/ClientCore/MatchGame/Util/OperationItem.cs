@@ -55,12 +55,14 @@ namespace ClientCore.MatchGame.Util
             List<OperationItem> recordList = new List<OperationItem>();
             // Splits only on the current platform's newline, so text saved with a different line
             // ending stays as one line. An empty line, such as the one after a trailing newline,
-            // has no second part, and reading keyvalue[1] then throws IndexOutOfRangeException.
+            // holds no record and is skipped.
             string[] recordStrArr = Regex.Split(str, System.Environment.NewLine, RegexOptions.IgnoreCase);
 
 
             for (int i = 0; i < recordStrArr.Length; i++)
             {
+                if (string.IsNullOrEmpty(recordStrArr[i]))
+                    continue;
                 OperationItem item = new OperationItem();
 
                 string[] keyvalue = recordStrArr[i].Split('|');
