@@ -589,7 +589,7 @@ namespace ClientCore.MatchGame.Util
 									}
 									else
 									{
-										_isColor1[i] = Mathf.Max((int)(m_colorsFull.Count * bigNum), (int)(_isColor1[i] * (1 + A1 * 1.0f / _difficultLevel))); 
+										if (_difficultLevel != 0) _isColor1[i] = Mathf.Max((int)(m_colorsFull.Count * bigNum), (int)(_isColor1[i] * (1 + A1 * 1.0f / _difficultLevel))); 
 
 										_bIsChangeobs = false;
 										_changedColors.Add (_pieceList1[i]);
@@ -604,13 +604,14 @@ namespace ClientCore.MatchGame.Util
 				          	if (gm.targetManager.targetsDic[key].finish){}
 				          	else
 				          	{
-				          		for(int i=0;i<_pieceList.Count;i++){ //遍历目标，替换棋子
+				          		for(int i=0; _difficultLevel != 0 && i<_pieceList.Count;i++){ //遍历目标，替换棋子
 				          			if (_pieceList[i] == obsColor && _bIsPieceObs == false)
 				          			{
 				          				_bIsPieceObs = true;
-				          				_itemList[i] = Mathf.Max(_MinPieceItem, (int)(_itemList[i] * (1 + A1*1.0f/_difficultLevel)));
+				          				int _obsItem = (int)(_itemList[i] * (1 + A1*1.0f/_difficultLevel));
+				          				_itemList[i] = Mathf.Max(_MinPieceItem, _obsItem);
 				          				
-				          				if ((int)(_itemList[i] * (1 + A1*1.0f/_difficultLevel)) <= _MinPieceItem 
+				          				if (_obsItem <= _MinPieceItem 
 				          				    && _bIsChangeobs && PlayerData.instance.ContinuousFailLevels <= _m_difficult_n
 				          				    )
 				          				{
@@ -874,7 +875,7 @@ namespace ClientCore.MatchGame.Util
 									}
 									else
 									{
-										_isColor1[i] = Mathf.Max((int)(m_colorsFull.Count * bigNum), (int)(_isColor1[i] * (1 + A2 * 1.0f / _difficultLevel))); 
+										if (_difficultLevel != 0) _isColor1[i] = Mathf.Max((int)(m_colorsFull.Count * bigNum), (int)(_isColor1[i] * (1 + A2 * 1.0f / _difficultLevel))); 
 
 										_bIsChangeobs = false;
 										_changedColors.Add (_pieceList1[i]);
@@ -888,13 +889,14 @@ namespace ClientCore.MatchGame.Util
 				          	if (gm.targetManager.targetsDic[key].finish){}
 				          	else
 				          	{
-				          		for(int i=0;i<_pieceList.Count;i++){ //遍历目标，替换棋子
+				          		for(int i=0; _difficultLevel != 0 && i<_pieceList.Count;i++){ //遍历目标，替换棋子
 				          			if (_pieceList[i] == obsColor && _bIsPieceObs == false)
 				          			{
 				          				_bIsPieceObs = true;
-				          				_itemList[i] = Mathf.Max(_MinPieceItem, (int)(_itemList[i] * (1 + A2*1.0f/_difficultLevel)));
+				          				int _obsItem = (int)(_itemList[i] * (1 + A2*1.0f/_difficultLevel));
+				          				_itemList[i] = Mathf.Max(_MinPieceItem, _obsItem);
 				          				
-				          				if ((int)(_itemList[i] * (1 + A2*1.0f/_difficultLevel)) <= _MinPieceItem 
+				          				if (_obsItem <= _MinPieceItem 
 				          				    && _bIsChangeobs && PlayerData.instance.ContinuousFailLevels <= _m_difficult_n
 				          				    )
 				          				{
@@ -1156,7 +1158,7 @@ namespace ClientCore.MatchGame.Util
 									}
 									else
 									{
-										_isColor1[i] = Mathf.Max((int)(m_colorsFull.Count * bigNum), (int)(_isColor1[i] * (1 + A3 * 1.0f / _difficultLevel))); 
+										if (_difficultLevel != 0) _isColor1[i] = Mathf.Max((int)(m_colorsFull.Count * bigNum), (int)(_isColor1[i] * (1 + A3 * 1.0f / _difficultLevel))); 
 
 										_bIsChangeobs = false;
 										_changedColors.Add (_pieceList1[i]);
@@ -1171,13 +1173,14 @@ namespace ClientCore.MatchGame.Util
 				          	if (gm.targetManager.targetsDic[key].finish){}
 				          	else
 				          	{
-				          		for(int i=0;i<_pieceList.Count;i++){ //遍历目标，替换棋子
+				          		for(int i=0; _difficultLevel != 0 && i<_pieceList.Count;i++){ //遍历目标，替换棋子
 				          			if (_pieceList[i] == obsColor && _bIsPieceObs == false)
 				          			{
 				          				_bIsPieceObs = true;
-				          				_itemList[i] = Mathf.Max(_MinPieceItem, (int)(_itemList[i] * (1 + A3*1.0f/_difficultLevel)));
+				          				int _obsItem = (int)(_itemList[i] * (1 + A3*1.0f/_difficultLevel));
+				          				_itemList[i] = Mathf.Max(_MinPieceItem, _obsItem);
 				          				
-				          				if ((int)(_itemList[i] * (1 + A3*1.0f/_difficultLevel)) <= _MinPieceItem 
+				          				if (_obsItem <= _MinPieceItem 
 				          				    && _bIsChangeobs && PlayerData.instance.ContinuousFailLevels <= _m_difficult_n
 				          				    )
 				          				{
@@ -1200,7 +1203,7 @@ namespace ClientCore.MatchGame.Util
 			{
 				if(_isColor1.Count > 0)
 				{
-					for (int i=0; i<_isColor1.Count;i++){ //遍历目标，替换棋子
+					for (int i=0; _difficultLevel != 0 && i<_isColor1.Count;i++){ //遍历目标，替换棋子
 						_isColor1[i] = Mathf.Max(_MinPieceItem, (int)(_isColor1[i] * (1 + (A1+A2+A3)/Num*1.0f/_difficultLevel)));
 						
 						if ((int)(_isColor1[i] * (1 + (A1+A2+A3)/Num*1.0f/(_difficultLevel))) <= _MinPieceItem && PlayerData.instance.ContinuousFailLevels <= _m_difficult_n)
@@ -1219,7 +1222,7 @@ namespace ClientCore.MatchGame.Util
 						}
 					}
 					
-					for (int i=0; i<_tempcolor.Count;i++){ //遍历目标，替换棋子
+					for (int i=0; _difficultLevel != 0 && i<_tempcolor.Count;i++){ //遍历目标，替换棋子
 						for (int j=0; j<_pieceList.Count;j++){ //遍历目标，替换棋子
 							if (_tempcolor[i] == _pieceList[j])
 							{
@@ -1305,7 +1308,7 @@ namespace ClientCore.MatchGame.Util
 						if (!_ind.Contains(i))
 						{
 							_itemList[i] = _itemList[i] + _grasum/(_itemList.Count - _ind.Count);
-							_MinPieceItem = _itemList[i];                          
+							_MinPieceItem = Mathf.Min(_MinPieceItem, _itemList[i]);
 						}						
 					}
 				}
@@ -1380,7 +1383,8 @@ namespace ClientCore.MatchGame.Util
 
         public void InitDropPieceInBuyStep()
         {
-            m_colorsFull = _pieceDrop;
+            if (_pieceDrop.Count > 0)
+                m_colorsFull = _pieceDrop;
         }
 
 		//initConfig的简单配置版本.
