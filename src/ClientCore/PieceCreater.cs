@@ -20,7 +20,7 @@ public class PieceCreater
 	{
 		if (!GridManager.Instance().getLevelConfig().isValid(piece.x - 1, piece.y) || !GridManager.Instance().getLevelConfig().isValid(piece.x + 1, piece.y))
 		{
-         	 if (piece.getGameObject().GetComponent<BoxCollider>() != null) 
+         	 if (piece.getGameObject().GetComponent<BoxCollider2D>() != null) 
 			{ 
 				bool left = !GridManager.Instance().getLevelConfig().isValid(piece.x - 1, piece.y);
 				piece.getGameObject().GetComponent<BoxCollider2D>().size = new Vector3(0.8f, 0.69f, 0.2f); 
