@@ -252,7 +252,10 @@ namespace ClientCore
 		public Sprite GetPieceSprite (string prefabName)
 		{
 			if (!_pieceSprite.ContainsKey (prefabName)) {
-				SpawnObject (prefabName, PREFAB_TYPE.PIECE);
+				GameObject go = SpawnObject (prefabName, PREFAB_TYPE.PIECE);
+				if (!_pieceSprite.ContainsKey (prefabName)) {
+					_pieceSprite [prefabName] = go.GetComponentInChildren<SpriteRenderer> ().sprite;
+				}
 			}
 
 			return _pieceSprite [prefabName];
@@ -260,7 +263,7 @@ namespace ClientCore
 
 		public void PreLoadEffect (string prefabName, int preloadCount, EffectType effectType)
 		{
-			if (!prefabPools [(int)PREFAB_TYPE.EFFECT].ContainsKey (prefabName)) {
+			if (!prefabPools [(int)PREFAB_TYPE.EFFECT].ContainsKey (GetPrefabName (prefabName))) {
 				ApplicationContext context = Context.GetApplicationContext ();
 				AssetBundleManager bundleMgr = context.GetService<AssetBundleManager> ();
 				var bundle = bundleMgr.GetBundle ("effect/prefabs/" + effectType.ToString ().ToLower ());
@@ -279,7 +282,7 @@ namespace ClientCore
 
 		public void PreLoadPiece (string prefabName, int preloadCount)
 		{
-			if (!prefabPools [(int)PREFAB_TYPE.PIECE].ContainsKey (prefabName)) {
+			if (!prefabPools [(int)PREFAB_TYPE.PIECE].ContainsKey (GetPrefabName (prefabName))) {
 				ApplicationContext context = Context.GetApplicationContext ();
 				AssetBundleManager bundleMgr = context.GetService<AssetBundleManager> ();
 				var bundle = bundleMgr.GetBundle ("piece/prefabs/element");
