@@ -1,6 +1,6 @@
 /*
- * Serves as a generic singleton base for resource loaders. Load passes only the path to
- * Resources.Load and ignores the type argument. Fullname joins a folder and a name through one
+ * Serves as a generic singleton base for resource loaders. Load passes the path and the type
+ * argument to Resources.Load. Fullname joins a folder and a name through one
  * shared static builder.
  */
 using System.Text;
@@ -17,7 +17,7 @@ namespace ClientCore
 
         public UnityEngine.Object Load(string path, System.Type systemTypeInstance)
         {
-             return Resources.Load(path);
+             return systemTypeInstance == null ? Resources.Load(path) : Resources.Load(path, systemTypeInstance);
         }
 
         public static string Fullname(string path, string name)
