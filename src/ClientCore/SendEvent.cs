@@ -75,18 +75,19 @@ namespace ClientCore
 					{
 						haveStream = true;
 					}
+					int delayFrame = frame;
 					if (haveStream)
 					{
 						FrameScheduler.Instance().add(frame, delegate
 						{
-							SendEvent.sendEventToGrid(grid, eventName, direction, color, true, frame);
+							SendEvent.sendEventToGrid(grid, eventName, direction, color, true, delayFrame);
 						});
 					}
 					else
 					{
 						FrameScheduler.Instance().add(frame, delegate
 						{
-							SendEvent.sendEventToGrid(grid, eventName, direction, color, false, frame);
+							SendEvent.sendEventToGrid(grid, eventName, direction, color, false, delayFrame);
 						});
 					}
 					if (grid.getHighestPiece() != null && grid.getHighestPiece().name == "shield")
@@ -379,13 +380,18 @@ namespace ClientCore
 						LeanTween.moveZ(grid.getGameObject(), 0f, EffectManager.bombFlyTime).setOnComplete(delegate()
 						{
 							GridManager.Instance().rainbowCount = 0;
+							bool originAffected = false;
 							for (int i = 0; i < piece.Count; i++)
 							{
 								if (piece[i] != null && piece[i].getGameObject() != null && piece[i].animator != null)
 								{
 									piece[i].animator.SetInteger("State", 4);
 									SendEvent.sendEventToGrid(SendEvent.getGrid(new Vector2((float)piece[i].x, (float)piece[i].y)), SendEvent.composeEventName(eventName), string.Empty, param[1], haveStream, 0);
-									SendEvent.sendEventToNeighbors(column, row, "NormalAffect");
+									if (!originAffected)
+									{
+										SendEvent.sendEventToNeighbors(column, row, "NormalAffect");
+										originAffected = true;
+									}
 									SendEvent.sendEventToNeighbors(piece[i].x, piece[i].y, "NormalAffect");
 								}
 							}
