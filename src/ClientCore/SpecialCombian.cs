@@ -633,7 +633,7 @@ namespace ClientCore
                     string[] str = new string[]{m_piece1.pieceColor,"3",m_piece1.x.ToString(),m_piece1.y.ToString()};
                     GridManager.Instance().targetManager.addScore((int)(m_piece1.specialScore*1.5f), str);
                     str = new string[]{m_piece2.pieceColor,"3",m_piece2.x.ToString(),m_piece2.y.ToString()};
-                    GridManager.Instance().targetManager.addScore((int)(m_piece1.specialScore*1.5f), str);
+                    GridManager.Instance().targetManager.addScore((int)(m_piece2.specialScore*1.5f), str);
                 }
                 else
                 {
