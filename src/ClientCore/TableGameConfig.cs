@@ -169,8 +169,10 @@ namespace ClientCore
 			// 两个回调都结束后，就开始下一段剧情
 			if(!dialogEnd || !aniEnd)
 				return;
+			dialogEnd = false;
+			aniEnd = false;
 			index += 1;
-			if(index < 2)
+			if(index < Math.Min(dialogId.Length, aniId.Length))
 				playStory();
 		}
 	}
