@@ -183,7 +183,7 @@ namespace ClientCore
         /// </summary>
         public void checkStar()
         {
-            if (star < 3 && score.getValue() >= GridManager.Instance().getLevelConfig().getStar()[star])
+            while (star < 3 && score.getValue() >= GridManager.Instance().getLevelConfig().getStar()[star])
             {
                 star++;
             }
