@@ -188,7 +188,7 @@ namespace ClientCore {
 
         public static bool IsEquals(float sfloat, float dfloat)
         {
-            return sfloat - dfloat <= float.Epsilon && sfloat - dfloat >= -float.Epsilon;
+            return Mathf.Approximately(sfloat, dfloat);
         }
 
         /// <summary>
