@@ -334,7 +334,7 @@ namespace ClientCore
 	/// <param name="onCreated"></param>
 	public void LoadWindow(string windowName, UILayer layer, System.Action<BaseWindow> onCreated){
 		Load(new string[]{"03.UI/Prefabs/" + windowName + ".prefab"}, (prefab) => {
-			var wnd = CreateWindow(prefab, windowName, layer);
+			var wnd = m_Windows.ContainsKey(windowName) ? m_Windows[windowName] : CreateWindow(prefab, windowName, layer);
 			if(onCreated != null){
 				onCreated(wnd);
 			}
@@ -448,7 +448,7 @@ namespace ClientCore
 		foreach(var bundle in result.Result)
 		{
 			Debug.Log("add bundle:" + bundle.Name);
-			_bundles.Add(bundle.Name, bundle);
+			_bundles[bundle.Name] = bundle;
 		}
 		
 		if(onLoaded != null)
