@@ -360,8 +360,13 @@ namespace ClientCore
                 if (info == null)
                 {
                     ToolsFunctions.LogError("load user data error!");
+                    userData = new UserData();
+                    Clear();
                 }
-                userData = info;
+                else
+                {
+                    userData = info;
+                }
             }
         }
 
@@ -580,6 +585,7 @@ namespace ClientCore
             {
                 if (value != stamina)
                 {
+                    userData.stamina = StringUtils.IntToBase64String(value);
                     Messenger.Default.Publish("ChangeStamina", this);
                 }
                 userData.stamina = StringUtils.IntToBase64String(value);
@@ -631,7 +637,7 @@ namespace ClientCore
             }
             set
             {
-                if (userData.itemZhaDanCount < 0)
+                if (value < 0)
                     userData.itemZhaDanCount = 0;
                 else
                     userData.itemZhaDanCount = value;
@@ -647,7 +653,7 @@ namespace ClientCore
             }
             set
             {
-                if (userData.itemZhaYaoCount < 0)
+                if (value < 0)
                     userData.itemZhaYaoCount = 0;
                 else
                     userData.itemZhaYaoCount = value;
@@ -663,7 +669,7 @@ namespace ClientCore
             }
             set
             {
-                if (userData.itemCaihongCount < 0)
+                if (value < 0)
                     userData.itemCaihongCount = 0;
                 else
                     userData.itemCaihongCount = value;
@@ -678,7 +684,7 @@ namespace ClientCore
             }
             set
             {
-                if (userData.itemChuiziCount < 0)
+                if (value < 0)
                     userData.itemChuiziCount = 0;
                 else
                     userData.itemChuiziCount = value;
@@ -694,7 +700,7 @@ namespace ClientCore
             }
             set
             {
-                if (userData.itemSwitchCount < 0)
+                if (value < 0)
                     userData.itemSwitchCount = 0;
                 else
                     userData.itemSwitchCount = value;
@@ -710,7 +716,7 @@ namespace ClientCore
             }
             set
             {
-                if (userData.itemBigHammerCount < 0)
+                if (value < 0)
                     userData.itemBigHammerCount = 0;
                 else
                     userData.itemBigHammerCount = value;
