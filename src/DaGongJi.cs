@@ -261,7 +261,11 @@ public class DaGongJi : BaseObstacle
         {
             LeanTween.alpha(renders[i].gameObject, 0, 1f).delay = time;
         }
-        LeanTween.delayedCall(time,()=> { m_piece.SetActive(false); });
+        for (int i = 0; i < meshInstance.Length; i++)
+        {
+            LeanTween.alpha(meshInstance[i].gameObject, 0, 1f).delay = time;
+        }
+        LeanTween.delayedCall(time + 1f,()=> { m_piece.SetActive(false); });
     }
 
     public void Show(float time)
@@ -486,7 +490,7 @@ public class DaGongJi : BaseObstacle
 
         if (piece.transform.position.x == Common.getPiecePosition(to.x, to.y).x)
         {
-            mid.x = ToolsFunctions.GetRandom(0, 2) != 0 ? -Constants.gapoffest / 2 : Constants.gapoffest / 2;
+            mid.x += ToolsFunctions.GetRandom(0, 2) != 0 ? -Constants.gapoffest / 2 : Constants.gapoffest / 2;
         }
 
 
