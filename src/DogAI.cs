@@ -40,7 +40,7 @@ public class DogAI : FilmInvolvedAI
     private void Update()
     {
         extraRotation();
-        if (!isStop && Vector3.Distance(transform.position,nav.destination) <= 0.1f)
+        if (isWorking && !isStop && Vector3.Distance(transform.position,nav.destination) <= 0.1f)
         {
             nav.isStopped = true;
             transform.position = nav.destination;
