@@ -8,8 +8,12 @@ public abstract class FilmInvolvedAI : AbstractCharactor
 
     protected void Awake()
     {
-        StartCoroutine(AddEvent());
         Init();
+    }
+
+    protected virtual void OnEnable()
+    {
+        StartCoroutine(AddEvent());
     }
 
     protected virtual void Start()
