@@ -78,7 +78,10 @@ public class FilmInvolvedAICtrl : MonoBehaviour
     IEnumerator startai()
     {
         yield return new WaitForSeconds(5f);
-        StartAI();
+        if (StartAI != null)
+        {
+            StartAI();
+        }
     }
 
     void OnDisable()
