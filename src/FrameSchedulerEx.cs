@@ -117,17 +117,18 @@ public class FrameSchedulerEx
     /// </summary>
     public void Update()
     {
-        if (_delayList.ContainsKey(_curFrameID))
+        List<FrameTrigger> triggers;
+        if (_delayList.TryGetValue(_curFrameID, out triggers))
         {
+            _delayList.Remove(_curFrameID);
             // Any new Add uses a delay of at least 1, so it targets a later frame and never grows
             // the list being walked here.
-            for (int i = 0; i < _delayList[_curFrameID].Count; i++)
+            for (int i = 0; i < triggers.Count; i++)
             {
-                FrameTrigger frameObj = _delayList[_curFrameID][i];
+                FrameTrigger frameObj = triggers[i];
                 frameObj.Trigger();
                 _frameTriggerPool.Free(frameObj);
             }
-            _delayList.Remove(_curFrameID);
         }
         _curFrameID++;
     }
