@@ -113,16 +113,14 @@ public class FriendsNews : MonoBehaviour
         }
         for (int i = 0; i < _list.Count; i++)
         {
-            if (GoodsManager.Singleton._newsID.Contains(_list[i]))
+            int index = GoodsManager.Singleton._newsID.IndexOf(_list[i]);
+            if (index >= 0)
             {
-                GoodsManager.Singleton._newsID.Remove(_list[i]);
-            }
-        }
-        for (int i = 0; i < _listType.Count; i++)
-        {
-            if (GoodsManager.Singleton._newRequestType.Contains(_listType[i]))
-            {
-                GoodsManager.Singleton._newRequestType.Remove(_listType[i]);
+                GoodsManager.Singleton._newsID.RemoveAt(index);
+                if (index < GoodsManager.Singleton._newRequestType.Count)
+                {
+                    GoodsManager.Singleton._newRequestType.RemoveAt(index);
+                }
             }
         }
 
