@@ -106,6 +106,7 @@ public class GSoundManager : MonoBehaviour
         {
             SoundManager.StopMusic();
             SoundManager.Instance.soundConnections.Clear();
+            _musicName = null;
             SoundManager.DeleteSFX();
         }
         _lastScene = sceneType;
@@ -212,6 +213,10 @@ public class GSoundManager : MonoBehaviour
         else if (sceneType == SceneType.GAME)
         {
             name = "bgm_game";
+        }
+        if (name == null)
+        {
+            return;
         }
         PlayMusic(sceneType, name);
     }

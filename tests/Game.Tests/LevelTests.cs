@@ -189,6 +189,7 @@ namespace Game.Tests
             Assert.Equal(1, (int)User(run)["stuckCount"]);
             string again = run.Do("click Retry/Play", "run 200", "tree GamePanel/Top");
             Assert.Contains("Moves\n    Count \"1\"", again);
+            Assert.Equal("GAME", ServicesTests.Member(ServicesTests.Member(ServicesTests.Static(run, "ClientCore.SoundManager", "Instance"), "currentConnection"), "level"));
             Assert.Equal(Base64(3), (string)User(run)["stamina"]);
         }
 

@@ -56,7 +56,7 @@ namespace Game.Tests
         }
 
         // A static member of a game type, read in the run's own load context.
-        static object Static(GameRun run, string typeName, string member)
+        internal static object Static(GameRun run, string typeName, string member)
         {
             var session = typeof(GameRun).GetField("_session", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(run);
             var game = AssemblyLoadContext.GetLoadContext(session.GetType().Assembly).Assemblies.First(a => a.GetName().Name == "Game");
@@ -66,7 +66,7 @@ namespace Game.Tests
             return prop != null ? prop.GetValue(null) : type.GetField(member, flags).GetValue(null);
         }
 
-        static object Member(object o, string member)
+        internal static object Member(object o, string member)
         {
             var flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
             var prop = o.GetType().GetProperty(member, flags);
