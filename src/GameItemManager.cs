@@ -110,7 +110,7 @@ public class GameItemManager: MonoBehaviour{
                 cancelUseItem();
                 GamePanelControl.instance.hammerFree.sortingOrder = 2;
                 GamePanelControl.instance.itemsMask.gameObject.SetActive(false);
-                items[index].transform.SetParent(GamePanelControl.instance.propsItems.transform);
+                items[select_index].transform.SetParent(GamePanelControl.instance.propsItems.transform);
             }
 
             if (isEnable && TSingleton<TableDB>.Singleton.ItemTable[opening_item[index]].m_ItemLockedLevel <= mLevel)
@@ -153,6 +153,7 @@ public class GameItemManager: MonoBehaviour{
             items[i].gouImage.gameObject.SetActive(false);
             items[i].numText.gameObject.SetActive(true);
         }
+        InitItemState();
     }
 
 
