@@ -94,8 +94,11 @@ public class GameLauncher : MonoBehaviour {
         // Only logs the sender, message id, title and body; the message causes no game action.
         Debug.Log("From: " + e.Message.From);
         Debug.Log("Message ID: " + e.Message.MessageId);
-        Debug.Log("Message Title:" + e.Message.Notification.Title);
-        Debug.Log("Message Notification:" + e.Message.Notification.Body);
+        if (e.Message.Notification != null)
+        {
+            Debug.Log("Message Title:" + e.Message.Notification.Title);
+            Debug.Log("Message Notification:" + e.Message.Notification.Body);
+        }
 
     }
 
