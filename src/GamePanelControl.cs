@@ -147,6 +147,7 @@ public class GamePanelControl : BaseWindow
         InitItemAd();
         _chooseCount = 0;
         isShowSkip = false;
+        _waitTime = 0f;
         isShowTips = true;
         SkipObj.SetActive(false);
         Target();
@@ -1128,6 +1129,9 @@ public class GamePanelControl : BaseWindow
 
     protected override void OnDestroy()
     {
+        if (_rainbowChangeEvent != null) _rainbowChangeEvent.Dispose();
+        if (_stepChangeEvent != null) _stepChangeEvent.Dispose();
+        if (_pieceChangeEvent != null) _pieceChangeEvent.Dispose();
         base.OnDestroy();
         for (int i = 0; i < gouImage.Length; i++)
         {
