@@ -40,7 +40,7 @@ public class Gradient : BaseMeshEffect
 			{
 				num2 = y;
 			}
-			else if (y < num)
+			if (y < num)
 			{
 				num = y;
 			}
