@@ -9,7 +9,7 @@ public class HotdogCustomer_GoToLineUpState : State<Hotdog_Customer>
     protected override void OnEnter(Hotdog_Customer owner)
     {
         base.OnEnter(owner);
-        owner.Order = true;
+        owner.Order = false;
         HotdogAIController.instance.WaitOnLine.Enqueue(owner);
         MovePos = HotdogAIController.instance.QueuePos[HotdogAIController.instance.WaitOnLine.Count-1];
 
