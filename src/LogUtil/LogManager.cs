@@ -548,6 +548,10 @@ namespace LogUtil
                 catch (IOException e)
                 {
 
+                    if (mergeStream != null)
+                    {
+                        mergeStream.Close();
+                    }
                     FileDelete(mergedFile);//如果merged file file clean up掉已经写入的log文件
                     throw e;
                 }
