@@ -111,22 +111,22 @@ public abstract class LoginBase {
 
             GameRecord.Singleton.SaveUser(true);
 
-            DateTime lastLoginDay = DateTimeUtilities.UnixMsToDateTime(lastLoginDayTimeStamp);
+            DateTime lastLoginDay = DateTimeUtilities.UnixMsToDateTime(lastLoginDayTimeStamp).ToLocalTime();
             GameRecord.User.LastLoginTime = lastLoginDay.ToString();
             GameRecord.Singleton.SaveUser(true);
-            TimeSpan delta = DateTime.UtcNow - lastLoginDay;
-            if (DateTime.Now.Day != lastLoginDay.Day)
+            TimeSpan delta = DateTime.Now.Date - lastLoginDay.Date;
+            if (DateTime.Now.Date != lastLoginDay.Date)
             {
                 CheckRateUs();
-                if (delta.TotalHours < 24)
+                if (delta.TotalDays <= 1)
                 {
                     //最近登录的日期不是今日0点以后，计算连续登陆时间
                     continueLoginDay++;
                 }
-            }
-            else {
+                else {
 
-                continueLoginDay = 0;
+                    continueLoginDay = 0;
+                }
             }
             lastLoginDayTimeStamp = DateTimeUtilities.CurrentUnixMs();
         }
@@ -157,7 +157,7 @@ public abstract class LoginBase {
 
     private void ResetVideoTimes() {
         DateTime TimeNowDate = DateTime.Now;
-        DateTime lastLoginDay = DateTimeUtilities.UnixMsToDateTime(lastLoginDayTimeStamp);
+        DateTime lastLoginDay = DateTimeUtilities.UnixMsToDateTime(lastLoginDayTimeStamp).ToLocalTime();
         if (lastLoginDay.Hour<12 && lastLoginDay.Hour>0 && TimeNowDate.Hour>12 && GameRecord.User.IsJudgeTwelve == false) {
             GameRecord.User.ShowTryDaoju = 0;
             GameRecord.User.ShowFreeStaminAdCount = 0;
