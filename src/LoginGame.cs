@@ -169,11 +169,16 @@ public class LoginGame
             if (FB.IsLoggedIn)
             {
                 Debug.Log("Is Logged In");
+                callback(false);
             }
             else
             {
                 StartFBLogin(callback, onLoginFailed);
             }
+        }
+        else if (onLoginFailed != null)
+        {
+            onLoginFailed();
         }
     }
 
@@ -285,11 +290,12 @@ public class LoginGame
             else
             {
                 DateTime lastLoginTime = Org.BouncyCastle.Utilities.Date.DateTimeUtilities.UnixMsToDateTime(lastLoginDayTimeStamp);
-                if ((DateTime.Now - lastLoginTime).Days == 1)
+                int elapsedDays = (DateTime.Now.Date - lastLoginTime.ToLocalTime().Date).Days;
+                if (elapsedDays == 1)
                 {
                     continueLoginDay++;
                 }
-                else
+                else if (elapsedDays != 0)
                 {
                     continueLoginDay = 0;
                 }
