@@ -1236,7 +1236,7 @@ public class MainPanelControl : BaseWindow
 
     public void ShowWindow()
     {
-        if (!GoodsManager.Singleton.isPlayFilm && (!GameRecord.User.IsOpenMachine || !GoodsManager.Singleton.isVectory) && (GameRecord.User.level != 10 || !GameRecord.User.HasZDItemsGuide) && (GameRecord.User.level != 16 || !GameRecord.User.HasChItemsGuide) && (GameRecord.User.level != 19 || !GameRecord.User.HasZYItemsGuide))
+        if (!GoodsManager.Singleton.isPlayFilm && (!GameRecord.User.IsOpenMachine || !GoodsManager.Singleton.isVectory) && (GameRecord.User.level != 10 || !GameRecord.User.HasZDItemsGuide) && (GameRecord.User.level != 16 || !GameRecord.User.HasChItemsGuide) && (GameRecord.User.level != 18 || !GameRecord.User.HasZYItemsGuide))
         {
             if (isWindowGuide)
             {
@@ -1383,7 +1383,7 @@ public class MainPanelControl : BaseWindow
 
     private bool IsSameWeek(DateTime baseTime, DateTime targetTime)
     {
-        return this.getWeekNumInMonth(baseTime) == this.getWeekNumInMonth(targetTime);
+        return baseTime.Year == targetTime.Year && baseTime.Month == targetTime.Month && this.getWeekNumInMonth(baseTime) == this.getWeekNumInMonth(targetTime);
     }
 
     public DateTime[] GetSaturday()
@@ -2243,6 +2243,10 @@ public class MainPanelControl : BaseWindow
     protected override void OnDestroy()
     {
         base.OnDestroy();
+        _goldChangeEvent?.Dispose();
+        _levelChangeEvent?.Dispose();
+        _apChangeEvent?.Dispose();
+        _staminaChangeEvent?.Dispose();
         instance = null;
         this.XinImage = null;
         for (int i = 0; i < this.startSpirte.Length; i++)
