@@ -3,7 +3,7 @@ using ClientCore;
 
 public class MainState_CheckDaGongJi : State<LogicMain>
 {
-    private static MainState_CheckSnowMonster instance = null;
+    private static MainState_CheckDaGongJi instance = null;
     public bool haveCheck = true;
     private bool hold = false;
 
@@ -39,11 +39,11 @@ public class MainState_CheckDaGongJi : State<LogicMain>
 
     }
 
-    public static MainState_CheckSnowMonster Instance()
+    public static MainState_CheckDaGongJi Instance()
     {
         if (instance == null)
         {
-            instance = new MainState_CheckSnowMonster();
+            instance = new MainState_CheckDaGongJi();
         }
         return instance;
     }
