@@ -34,6 +34,7 @@ public class MainState_PrepareBomb : State<LogicMain>
         int count = Mathf.Min(GridManager.Instance().targetManager.getStep(), pieces.Count);
         for (int i = 0; i < count; i++)
         {
+            int stepIndex = i;
             FrameScheduler.Instance().add((i*10), () =>
             {
                 if (gridManager.isFinishSkip)
@@ -50,7 +51,7 @@ public class MainState_PrepareBomb : State<LogicMain>
 
                     FlyArg arg = new FlyArg
                     {
-                        index = i,
+                        index = stepIndex,
                         piece = piece
                     };
 
