@@ -28,6 +28,14 @@ public class MainState_PrepareRainbow : State<LogicMain>
         });
         GameObject effect = null;
         
+        if (pieces.Count == 0)
+        {
+            if (onCreated != null)
+            {
+                onCreated();
+            }
+            return;
+        }
         int index = UnityEngine.Random.Range(0, pieces.Count);
         BasePiece spawnPiece = pieces[index];
         if(spawnPiece == null)
