@@ -253,6 +253,7 @@ public class MapCamera : MonoBehaviour
                 if (Mathf.Abs(zoomAmount) <= 0.0001f)
                 {
                     this._prevMouseZoomAmount = 0f;
+                    zoomAmount = 0f;
                 }
                 this._prevMouseZoomAmount = zoomAmount;
                 this._camera.orthographicSize += zoomAmount * 100f;
@@ -303,6 +304,11 @@ public class MapCamera : MonoBehaviour
     private void UpdateSpeedInfo(Vector3 srcPos, float deltaTime)
     {
         this.FixCamera();
+        if (deltaTime <= 0f)
+        {
+            this.ResetSpeed();
+            return;
+        }
         this._moveSpeed = (this._cameraTransform.localPosition - srcPos) / deltaTime;
         this._inchAccelerated = -this._moveSpeed / MapCamera.inchAcceleratedTime;
     }
