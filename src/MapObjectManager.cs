@@ -109,8 +109,14 @@ public class MapObjectManager : MonoBehaviour
 
 		if(curScene == (int)SceneState.BigMap)
 		{
-			PreLoad ();
+			StartCoroutine (PreLoadNextFrame ());
 		}
+	}
+
+	private IEnumerator PreLoadNextFrame()
+	{
+		yield return null;
+		PreLoad ();
 	}
 
 	/// <summary>
