@@ -97,9 +97,10 @@ public class MariaAiAction : MonoBehaviour
         {
             SetAIInRes();
         }
-        catch
+        catch (System.Exception e)
         {
             print("MariaAI开始方法错误！");
+            Debug.LogException(e, this);
         }
     }
 
