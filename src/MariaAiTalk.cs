@@ -83,7 +83,7 @@ public class MariaAiTalk : MonoBehaviour
     {
         screenPos = mainCamera.WorldToScreenPoint(DialogBubblePos.position);
 
-        if (screenPos.x >= -50 && screenPos.x <= 1920 && screenPos.y >= 0 && screenPos.y <= 1080)
+        if (screenPos.x >= -50 && screenPos.x <= Screen.width && screenPos.y >= 0 && screenPos.y <= Screen.height)
         {
             if (!isSaying)
             {
