@@ -17,6 +17,10 @@ namespace MatchGame.MapEditor
         }
         public void endConveyor()
         {
+            if (list.Count == 0)
+            {
+                return;
+            }
             EditorModelConveyorItem item = new EditorModelConveyorItem();
             item.list = new EditorModelPoint[list.Count];
             for (int i = 0; i < list.Count; i++)
