@@ -54,11 +54,22 @@ namespace MatchGame.MapEditor
 					uIButton.addOnClickListener(delegate
 					{
 						this.gridManager.m_grids[x, y].isDigital = true;
-						this.inputs[this.index] = StringUtils.StringToInt(input.getText());
-						this.toggles[this.index] = toggle.isChecked();
-						this.pointsX[this.index] = x;
-						this.pointY[this.index] = y;
-						this.index++;
+						int slot = this.index;
+						for (int k = 0; k < this.index; k++)
+						{
+							if (this.pointsX[k] == x && this.pointY[k] == y)
+							{
+								slot = k;
+							}
+						}
+						this.inputs[slot] = StringUtils.StringToInt(input.getText());
+						this.toggles[slot] = toggle.isChecked();
+						this.pointsX[slot] = x;
+						this.pointY[slot] = y;
+						if (slot == this.index)
+						{
+							this.index++;
+						}
 						uIPanel.destroy();
 					});
 				}
