@@ -64,13 +64,12 @@ namespace MatchGame.MapEditor
 		public static string[] StringSplit(string str, string pattern)
 		{
 			ArrayList list = new ArrayList();
-			str = str.Replace(pattern, "$");
-			string[] temp = str.Split('$');
+			string[] temp = str.Split(new string[] { pattern }, System.StringSplitOptions.None);
 			for (int i = 0; i < temp.Length; i++)
 			{
 				list.Add(temp[i]);
 			}
-			return str.Split('$');
+			return temp;
 		}
 		
 		public static void WriteFile(string filename, string str)
