@@ -249,7 +249,7 @@ namespace MatchGame.MapEditor
 			{
 				this.main.level.piece[layer].row[this.y].col[this.x] = id;
 			}
-			if (this.main.target.piece.Length > layer)
+			if (this.main.target != null && this.main.target.piece.Length > layer)
 			{
 				this.main.target.piece[layer].row[this.y].col[this.x] = id;
 			}
