@@ -70,7 +70,10 @@ namespace MatchGame.MapEditor
 		private void endRandom()
 		{
 			count = countrandom;
-			addHidden();
+			if (list.Count > 0)
+			{
+				addHidden();
+			}
 			countmax = 0;
 			count = 0;
 			countrandom = 0;
@@ -205,6 +208,12 @@ namespace MatchGame.MapEditor
 			}
 			if (num != -1)
 			{
+				for (int k = 0; k < hiddens[num].list.Length; k++)
+				{
+					first = hiddens[num].list[k].from;
+					second = hiddens[num].list[k].to;
+					setSquareGridHidden(true);
+				}
 				hiddens.RemoveAt(num);
 			}
 		}
