@@ -201,6 +201,10 @@ namespace MatchGame.MapEditor
 			EditorGridManager module = this.main.moduleManager.GetModule<EditorGridManager>();
 			int x = grid.x;
 			int y = grid.y;
+			if (x + 1 >= module.m_grids.GetLength(0) || y + 1 >= module.m_grids.GetLength(1))
+			{
+				return;
+			}
 			module.m_grids[x + 1, y].setPieceForLayer(1, this.pieceSelected.id, this.pieceSelected.name);
 			module.m_grids[x + 1, y + 1].setPieceForLayer(1, this.pieceSelected.id, this.pieceSelected.name);
 			module.m_grids[x, y + 1].setPieceForLayer(1, this.pieceSelected.id, this.pieceSelected.name);
