@@ -189,7 +189,7 @@ namespace Game.Tests
                     "click 虫洞", "click 普通虫洞", "cell 0 0", "cell 5 5", "click 隐藏虫洞", "cell 1 0", "cell 6 5", "click 移除虫洞", "cell 1 0",
                     "click 入口", "click 入口开关", "cell 0 8", "click 掉落东西", "cell 3 0",
                     "click 自定义设置", "click UIPiece(Clone)#9", "click 添加", "click 确认", "cell 2 8",
-                    "click 水龙头设置", "click UIPiece(Clone)#10", "click 添加", "type Grid/UIImage(Clone)/UIInputField(Clone) 4", "click 确认", "cell 3 8",
+                    "click 水龙头设置", "click UIPiece(Clone)#10", "click 添加", "click 添加", "type Grid/UIImage(Clone)/UIInputField(Clone)#2 4", "click 确认", "cell 3 8",
                     "click 埋藏", "click 埋藏1", "cell 0 2", "cell 1 3",
                     "click 随机开始", "type 数量 2", "click 新建#2", "cell 4 2", "cell 4 3", "cell 6 2", "cell 6 3", "click 随机结束", "click OK!",
                     "click 传送带", "click 传送带开始", "cell 0 4", "cell 1 4", "cell 2 4", "click 传送带结束", "click OK!",

@@ -98,7 +98,7 @@ namespace MatchGame.MapEditor
 							Dictionary<UIInputField, int> row = this.items[j];
 							foreach (KeyValuePair<UIInputField, int> item in row)
 							{
-								this.list.Add(item.Value, StringUtils.StringToInt(item.Key.getText()));
+								this.list[item.Value] = StringUtils.StringToInt(item.Key.getText());
 							}
 						}
 						if (isEdit)
