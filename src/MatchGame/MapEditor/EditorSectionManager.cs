@@ -20,6 +20,7 @@ namespace MatchGame.MapEditor
 		private void createSection()
 		{
 			this.index.y++;
+			this.refreshPage();
 			this.main.moduleManager.GetModule<EditorGridManager>().updateToJson();
 			EditorModelExtendPiece extendPiece = new EditorModelExtendPiece
 			{
