@@ -57,6 +57,16 @@ public class NewbieGuideControl : BaseWindow
 		_tutorialChangeEvent = Messenger.Default.Subscribe<TutorialManager>("ChangeTutotial", OnGuideChanged);
 	}
 
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+		if (_tutorialChangeEvent != null)
+		{
+			_tutorialChangeEvent.Dispose();
+			_tutorialChangeEvent = null;
+		}
+	}
+
 	private void OnGuideChanged(TutorialManager guide)
 	{
 		init();
@@ -165,6 +175,8 @@ public class NewbieGuideControl : BaseWindow
 			if (trans == null)
 			{
 				Debug.LogErrorFormat("{0} can't find {1}", guide.m_WindowName, guide.m_transformPath);
+				_lastParent = null;
+				return;
 			}
             trans.SetParent(transform);
             _lastTrans = trans;
