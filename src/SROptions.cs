@@ -572,6 +572,11 @@ public class SROptions
 
     void OnPostResp(BestHTTP.HTTPRequest originalRequest, BestHTTP.HTTPResponse response)
     {
+        if (response == null)
+        {
+            Debug.Log("OnPostResp failed:" + originalRequest.State);
+            return;
+        }
         Debug.Log("OnPostResp:"+response.DataAsText);
     }
 
