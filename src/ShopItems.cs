@@ -82,7 +82,8 @@ public class ShopItems : MonoBehaviour
                 StatManager.instance.Buy(goldGoods.m_StatisticsId.ToString(), goldGoods.m_Count, goldGoods.m_Price);
                 Dictionary<StatEventParam, string> statParam = new Dictionary<StatEventParam, string>();
                 statParam[StatEventParam.Item_Id] = goldGoods.m_ID.ToString();
-                statParam[StatEventParam.Operate_Type] = UIShop.instance.openFromType.ToString();
+                if (UIShop.instance != null)
+                    statParam[StatEventParam.Operate_Type] = UIShop.instance.openFromType.ToString();
                 StatManager.instance.Event(StatEvent.Buy, statParam);
                 if (UIShop.instance != null)
                 {
