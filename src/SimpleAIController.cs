@@ -201,6 +201,11 @@ public class SimpleAIController : MonoBehaviour
         int IntervalTime = 1;
         //随机选择一个桌子
         int TableIndex = RandomATable(ids.Count);
+        if (TableIndex < 0)
+        {
+            CanCreateCustomIDs.AddRange(ids);
+            return;
+        }
         //把能上菜的桌子序号入队
         DishUpTableIndexQueue.Enqueue(TableIndex);
         //随机获取顾客生成点
@@ -302,6 +307,10 @@ public class SimpleAIController : MonoBehaviour
             }
         }
 
+        if (tempTables.Count == 0)
+        {
+            return -1;
+        }
         int TableIndex = tempTables[UnityEngine.Random.Range(0, tempTables.Count)];
         return TableIndex;
     }
