@@ -126,6 +126,7 @@ public class SimpleResAiAction : MonoBehaviour
     private void OnDisable()
     {
         StopAllCoroutines();
-        Smove.events.Clear();
+        foreach (UnityEvent e in Smove.events)
+            e.RemoveAllListeners();
     }
 }
