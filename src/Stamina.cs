@@ -56,7 +56,7 @@ using UnityEngine;
                
                 if (addValue >= 1)
                 {
-                    ClientCore.GameRecord.User.staminaLastTime = DateTimeUtilities.CurrentUnixMs();  
+                    ClientCore.GameRecord.User.staminaLastTime += (long)addValue * _timerSpacing;  
                     IncreaseStamina( addValue , IncreaseStaminaSource.Recove );
                 }
                 return true;

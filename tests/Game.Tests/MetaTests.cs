@@ -60,7 +60,7 @@ namespace Game.Tests
             var run = InHall(new { level = 1, stamina = 0, silver = 10, staminaLastTime = Now(1800 + 30), UserLoginCount = 5 });
             string top = run.Do("tree MainPanel/Top/Lives");
             Assert.Contains("Count \"1\"", top);
-            Assert.Matches("Time \"29:[0-5]\\d\"", top);
+            Assert.Matches("Time \"29:[0-3]\\d\"", top);
 
             run = InHall(new { level = 1, stamina = 0, silver = 10, staminaLastTime = Now(), UserLoginCount = 5 });
             string physica = run.Do("click AddLives", "run 30", "tree Physica");
