@@ -700,7 +700,7 @@ public class Level
             _levelType = "collect";
             m_TargetType = TARGET_TYPE.COLLECT;
             targets.Clear();
-            targets.Add(new EditorModelPieceItem(0, 201, config.target_collect.Length));
+            targets.Add(new EditorModelPieceItem(0, 201, (config.target_collect == null) ? 0 : config.target_collect.Length));
         }
 
         if (_levelType == "boss" || (config.target_boss != null && config.target_boss.target.Length > 0))
@@ -820,7 +820,7 @@ public class Level
                     {
                         if (tempTarget == null)
                         {
-                            targets.Add(new EditorModelPieceItem(0, 201, config.target_collect.Length));
+                            targets.Add(new EditorModelPieceItem(0, 201, (config.target_collect == null) ? 0 : config.target_collect.Length));
                         }
                         else
                         {

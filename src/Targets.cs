@@ -79,7 +79,7 @@ public class Targets
 				{
 					if (editorModelPieceItem == null)
 					{
-						targets.Add(new EditorModelPieceItem(0, 201, targetConfig.target_collect.Length));
+						targets.Add(new EditorModelPieceItem(0, 201, (targetConfig.target_collect == null) ? 0 : targetConfig.target_collect.Length));
 					}
 					else
 					{
@@ -209,6 +209,11 @@ public class Targets
 	public void initGridMap()
 	{
 		gridMap = new bool[getColumn(), getRow()];
+		gridRang = new GridRange();
+		gridRang.minX = getColumn();
+		gridRang.minY = getRow();
+		gridRang.maxX = -1;
+		gridRang.maxY = -1;
 		for (int i = 0; i < getColumn(); i++)
 		{
 			for (int j = 0; j < getRow(); j++)
@@ -281,7 +286,7 @@ public class Targets
 			_levelType = "collect";
 			m_TargetType = ClientCore.TARGET_TYPE.COLLECT;
 			targets.Clear();
-			targets.Add(new EditorModelPieceItem(0, 201, targetConfig.target_collect.Length));
+			targets.Add(new EditorModelPieceItem(0, 201, (targetConfig.target_collect == null) ? 0 : targetConfig.target_collect.Length));
 		}
 	}
 
