@@ -62,6 +62,7 @@ public class TelleVanStat : IStat
 		_customEventInfo.level = 0;
 		_customEventInfo.fb_id = NativeTools.instance.GetUniquePsuedoID();
 		_customEventInfo.string_param = string.Empty;
+		_customEventInfo.int_param = 0;
 		_customEventInfo.cnt = 1;
 		_customEventInfo.version = VersionManager.instance.localVersionCode;
 		_customEventInfo.platform = Application.platform.ToString().ToLower();
@@ -96,6 +97,8 @@ public class TelleVanStat : IStat
 		attributes.TryGetValue(StatEventParam.Level, out inputValue);
 		_customEventInfo.level = string.IsNullOrEmpty(inputValue) ? 0 : int.Parse(inputValue);
 		_customEventInfo.fb_id = NativeTools.instance.GetUniquePsuedoID();
+		_customEventInfo.string_param = string.Empty;
+		_customEventInfo.int_param = 0;
 		if (attributes.ContainsKey(StatEventParam.Gold_Source))
 		{
 			_customEventInfo.string_param = attributes[StatEventParam.Gold_Source];
