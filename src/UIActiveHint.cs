@@ -28,7 +28,7 @@ public class UIActiveHint : BaseWindow
         if(currentType == ACTIVITY_TYPE.JUICE)
         {
             TimeSpan timeSpan = DateTime.Parse(PlayerData.instance.LastJuiceTime) - DateTime.Now;
-            TimeText.text = timeSpan.Hours.ToString().PadLeft(2, '0') + ":" + timeSpan.Minutes.ToString().PadLeft(2, '0') + ":" + timeSpan.Seconds.ToString().PadLeft(2, '0');
+            TimeText.text = ((int)timeSpan.TotalHours).ToString().PadLeft(2, '0') + ":" + timeSpan.Minutes.ToString().PadLeft(2, '0') + ":" + timeSpan.Seconds.ToString().PadLeft(2, '0');
         }
         if (currentType == ACTIVITY_TYPE.GOURMETMACHINE)
         {
