@@ -168,6 +168,7 @@ public class UIBeginGame : BaseWindow
             if (downloadResult.Exception != null)
             {
                 Debug.LogFormat("Downloads AssetBundle failure.Error:{0}", downloadResult.Exception);
+                OnDownloadCompleted();
                 yield break;
             }
 
