@@ -118,6 +118,11 @@ public class UIBuySteps : BaseWindow
 
     protected override void OnShow(params object[] param)
 	{
+		if (_goldChangeEvent == null)
+		{
+			_goldChangeEvent = Messenger.Default.Subscribe<UserSetting>("ChangeGold", OnGoldChanged);
+			OnGoldChanged(null);
+		}
 		_chooseCount = 0;
 		isDigitalBomb = false;
 		jiahaoImage.gameObject.SetActive(value: false);
@@ -357,6 +362,11 @@ public class UIBuySteps : BaseWindow
     protected override void OnHide()
     {
         base.OnHide();
+        if (_goldChangeEvent != null)
+        {
+            _goldChangeEvent.Dispose();
+            _goldChangeEvent = null;
+        }
         if (_chooseCount == 1)
         {
             if (Stamina.instance.enoughStamina)
@@ -418,6 +428,7 @@ public class UIBuySteps : BaseWindow
     public void Target()
     {
         int num = 0;
+        leftAllNum = 0;
         Dictionary<string, TargetNum>.Enumerator enumerator = GridManager.instance.targetManager.targetsDic.GetEnumerator();
         while (enumerator.MoveNext())
         {

@@ -329,6 +329,16 @@ public class UIShop : BaseWindow
         Close();
     }
 
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        if (_goldChangeEvent != null)
+        {
+            _goldChangeEvent.Dispose();
+            _goldChangeEvent = null;
+        }
+    }
+
     protected override void OnHide()
     {
         base.OnHide();
