@@ -62,7 +62,7 @@ public class UICameraEffect : MonoBehaviour
                 if (gos[i] != null || gObjects[i] != null)
                 {
                     //当前设置会包含孩子空物体
-                    if (!gos[i].Equals(gObjects[i]))
+                    if (!object.Equals(gos[i], gObjects[i]))
                     {
                         return false;
                     }
@@ -311,6 +311,10 @@ public class UICameraEffect : MonoBehaviour
             hlCamera = hlObject.gameObject.GetComponent<Camera>();
             hlCamera.depth = MainCamera.depth + 10f;
             hlCamera.transform.localScale = Vector3.one;
+            if (isActiveAndEnabled)
+            {
+                OnEnable();
+            }
             DontDestroyOnLoad(parent);
             ActiveBlur(true);
             ShowEffect(true);
@@ -340,7 +344,7 @@ public class UICameraEffect : MonoBehaviour
                 Destroy(blurs[i]);
             }
         }
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; list != null && i < list.Count; i++)
         {
             list[i].Reset();
         }
