@@ -325,6 +325,14 @@ public class UIDailyLogin : BaseWindow
 			GameRecord.User.itemCaihongCount += activity.m_CaiHongAward;
 			GameRecord.User.itemZhaYaoCount += activity.m_ZhaYaoAward;
 			GameRecord.User.itemBigHammerCount += activity.m_BigHammerAward;
+			if (activity.m_InfiniteStrength > 0) {
+				if (Stamina.instance.staminaIsInfinite) {
+					GameRecord.User.myTime = DateTime.Parse (GameRecord.User.myTime).AddMinutes (activity.m_InfiniteStrength).ToString ();
+				} else {
+					GameRecord.User.myTime = DateTime.Now.AddMinutes (activity.m_InfiniteStrength).ToString ();
+					GameRecord.User.staminaIsInfinite = 1;
+				}
+			}
 		}
 
 		if (GameRecord.User.OnDay == 7) {
