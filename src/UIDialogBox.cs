@@ -79,7 +79,7 @@ public class UIDialogBox : BaseWindow
             else
             {
                 StopAllCoroutines();
-                DialogContent.DOPause();
+                DialogContent.DOKill();
                 DialogContent.text = dialogContent[playIndex - 1].m_Content;
             }
         }
@@ -93,7 +93,7 @@ public class UIDialogBox : BaseWindow
             else
             {
                 StopAllCoroutines();
-                DialogContent.DOPause();
+                DialogContent.DOKill();
                 DialogContent.text = dialogContent[playIndex].m_Content;
             }
         }
@@ -249,7 +249,7 @@ public class UIDialogBox : BaseWindow
 
     void close()
     {
-        DialogContent.DOPause();
+        DialogContent.DOKill();
         DialogContent.text = string.Empty;
         SkipDialogBtn.SetActive(false);
         ContinueBtn.SetActive(false);
@@ -365,7 +365,7 @@ public class UIDialogBox : BaseWindow
                 OtherSymbols[i].SetActive(bs[i]);
                 if (bs[i] == true)
                 {
-                    Icon.transform.parent.gameObject.GetComponent<UIDialogBox>().symbol = OtherSymbols[0];
+                    Icon.transform.parent.gameObject.GetComponent<UIDialogBox>().symbol = OtherSymbols[i];
                 }
             }
         
@@ -381,6 +381,7 @@ public class UIDialogBox : BaseWindow
                     LeanTween.scale(Icon.gameObject, new Vector3(1.1f, 1.1f, 1.1f), 0.3f);
                     Icon.transform.SetSiblingIndex(3);
                     Name.transform.parent.gameObject.SetActive(true);
+                    return;
                 }
                 else
                 {

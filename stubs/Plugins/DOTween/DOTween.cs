@@ -1,6 +1,7 @@
 // Stand-in for DG.Tweening (DOTween): generic tweens (DOTween.To), the Text typewriter shortcut (DOText) and
-// pausing by target (DOPause). Tweens play at once and advance with the engine's frames (Time.deltaTime) on a
-// hidden runner; the default ease is OutQuad, as in DOTween. A tween whose target is destroyed is dropped.
+// pausing or killing by target (DOPause, DOKill). Tweens play at once and advance with the engine's frames
+// (Time.deltaTime) on a hidden runner; the default ease is OutQuad, as in DOTween. A tween whose target is destroyed
+// is dropped.
 using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;
@@ -84,6 +85,11 @@ namespace DG.Tweening
             return n;
         }
 
+        internal static int Kill(object target)
+        {
+            return _tweens.RemoveAll(t => Equals(t.target, target));
+        }
+
         private static void Tick()
         {
             if (FrameRunner.NewWorld(ref _world)) _tweens.Clear();
@@ -120,6 +126,12 @@ namespace DG.Tweening
         public static int DOPause(this Component target)
         {
             return DOTween.Pause(target);
+        }
+
+        // Kills the tweens of this target where they stand; returns how many were killed.
+        public static int DOKill(this Component target)
+        {
+            return DOTween.Kill(target);
         }
     }
 }
