@@ -38,6 +38,7 @@ public class UIDialogBox : BaseWindow
     {
         playIndex = 0;
 
+        _onPlayEnd = null;
         if (param.Length > 1)
         {
             _onPlayEnd = (System.Action)param[1];

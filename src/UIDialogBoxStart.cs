@@ -15,6 +15,7 @@ public class UIDialogBoxStart : BaseWindow {
 	{
 		base.OnShow (param);
 
+		_onPlayEnd = null;
 		if (param.Length > 1) {
 			_onPlayEnd = (Action)param [1];
 		}
