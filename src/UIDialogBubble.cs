@@ -68,8 +68,8 @@ public class UIDialogBubble : BaseWindow
         Font font = this.bgText.font;
         CharacterInfo ch = new CharacterInfo();
         int lenth = 0;
-        font.RequestCharactersInTexture(str, this.bgText.fontSize, this.bgText.fontStyle);
-        char[] chArray = str.ToCharArray();
+        font.RequestCharactersInTexture(newstr, this.bgText.fontSize, this.bgText.fontStyle);
+        char[] chArray = newstr.ToCharArray();
         for (var i = 0; i < chArray.Length; i++)
         {
             char ss = chArray[i];
