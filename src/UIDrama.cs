@@ -172,6 +172,7 @@ public class UIDrama : BaseWindow
         }
         public void setOnclick()
         {
+            DoIt.onClick.RemoveAllListeners();
             DoIt.onClick.AddListener(() =>
             {
                 if (parent.cancleClick) {
@@ -666,15 +667,18 @@ public class UIDrama : BaseWindow
     }
     //显示Daily奖励
     public void ShowDaily() {
-        StartCoroutine(waitForShow());
+        _dailyCoroutine = StartCoroutine(waitForShow());
     }
     private void CloseDaily() {
         showDailyReward.gameObject.SetActive(false);
         rewardButton.enabled = true;
         _isShowDaily = false;
-        StopAllCoroutines();
+        if (_dailyCoroutine != null) {
+            StopCoroutine(_dailyCoroutine);
+        }
     }
     bool _isShowDaily;
+    Coroutine _dailyCoroutine;
     private IEnumerator waitForShow() {
         rewardButton.enabled = false;
         showDailyReward.gameObject.SetActive(true);
@@ -724,6 +728,7 @@ public class UIDrama : BaseWindow
             {
                 int temp = i;
                 trendsButton[i].enabled = true;
+                trendsButton[i].onClick.RemoveAllListeners();
                 trendsButton[i].onClick.AddListener(() =>
                 {
                     SelectTrends(temp);
@@ -858,6 +863,7 @@ public class UIDrama : BaseWindow
                 && TSingleton<TableDB>.Singleton.StoryPointTable[GameRecord.User.currentPoint[i]].m_UnlockId[0] != 0)
             {
                 TaskItems[i].setInfo(TSingleton<TableDB>.Singleton.StoryPointTable[GameRecord.User.currentPoint[i]], this);
+                TaskItems[i].setOnclick();
             }
         }
     }

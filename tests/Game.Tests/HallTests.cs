@@ -186,6 +186,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheSecondListedStoryTaskIsDoneFromItsOwnButton()
+        {
+            var run = Returning(u =>
+            {
+                u["currentPoint"] = new JsonArray(2, 3);
+                u["finishPoint"] = new JsonArray();
+                u["progressPlot"] = 1;
+                u["linePower"] = Base64(5);
+            });
+            string output = run.Do("click Hall/Drama", "run 20", "click Task2/Do", "run 90");
+            Assert.StartsWith("Drama [hidden]", run.Do("tree Popup/Drama"));
+            Assert.Contains("Count \"3\"", run.Do("tree Top/LinePower"));
+            Assert.DoesNotContain("log error", output);
+        }
+
+        [Fact]
         public void BuyingAnItemWithoutEnoughGoldShowsTheNotice()
         {
             var run = Returning(u =>
