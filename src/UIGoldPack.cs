@@ -28,9 +28,9 @@ public class UIGoldPack : BaseWindow
         GoldPackManager.instance.ShowCount++;
 
         goldImage.gameObject.SetActive(true);
-        goldImage.SetNativeSize();
 
         SetGoosIDAndSprite();
+        goldImage.SetNativeSize();
         giftGoods = ClientCore.TSingleton<ClientCore.TableDB>.Singleton.GoodsTable[goodsId];
 
         if (ClientCore.GameRecord.User.SelfShowGoldPack)
@@ -120,7 +120,7 @@ public class UIGoldPack : BaseWindow
 
     public void CloseWindow()
     {
-        if (_chooseCount != 2)
+        if (_chooseCount != 2 && _chooseCount != 3 && _chooseCount != 4)
             _chooseCount = 1;
         Close();
     }
