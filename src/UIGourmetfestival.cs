@@ -43,6 +43,7 @@ public class UIGourmetfestival : BaseWindow
     {
         rewardId = -1;
         _chooseId = 0;
+        _addTime = 0f;
         JinduImage.fillAmount = PlayerData.instance.FoodLastProgress; 
         ShowProgress();
         isStopUpdate = true;
