@@ -322,6 +322,7 @@ public class UIHoldBar : BaseWindow
     protected override void OnDestroy()
     {
         base.OnDestroy();
+        TimerHeap.DelTimer(timerId);
         for (int i = 0; i < itemsImage.Length; i++)
         {
             itemsImage[i] = null;
