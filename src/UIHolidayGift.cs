@@ -95,7 +95,8 @@ public class UIHolidayGift : BaseWindow
             }
             else
             {
-                giftObj[1].gameObject.SetActive(true);
+                int index = giftObj[1].GoodsId == GameRecord.User.HolidayGift[0] ? 1 : 0;
+                giftObj[index].gameObject.SetActive(true);
             }
         }
     }
