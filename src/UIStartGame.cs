@@ -263,6 +263,7 @@ public class UIStartGame : BaseWindow
                 freeObj.SetActive(true);
                 FreePlayText.text = "Retry";
                 FreeAgagin.SetActive(true);
+                freeAgainAll.SetActive(true);
                 FreeAddStep.SetActive(false);
                 adGameObjectAll.SetActive(false);
                 GameRecord.User.IsShowFreeStaminAd = false;
@@ -1016,6 +1017,12 @@ public class UIStartGame : BaseWindow
     protected override void OnDestroy()
     {
         base.OnDestroy();
+
+        if (_levelChangeEvent != null)
+        {
+            _levelChangeEvent.Dispose();
+            _levelChangeEvent = null;
+        }
 
         rewardTipImage = null;
         machineImage = null;
