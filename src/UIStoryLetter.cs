@@ -11,6 +11,7 @@ public class UIStoryLetter : BaseWindow
     public Text Address;
     public Text Name;
     int picIndex;
+    string defaultName;
 
     protected override void OnShow(params object[] param)
     {
@@ -53,6 +54,13 @@ public class UIStoryLetter : BaseWindow
     void Reset()
     {
         Pictures[0].transform.parent.parent.gameObject.SetActive(true);
+        Pictures[0].enabled = true;
+        Pictures[1].enabled = false;
+        if (defaultName == null)
+            defaultName = Name.text;
+        else
+            Name.text = defaultName;
         Address.text = "To My Best Friend Maria";
+        onEnd = null;
     }
 }
