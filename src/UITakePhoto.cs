@@ -17,7 +17,7 @@ public class UITakePhoto : BaseWindow
     {
         if (param.Length > 0)
         {
-            onEnd = (System.Action)param[1];
+            onEnd = param.Length > 1 ? (System.Action)param[1] : null;
             foodId = (int)param[0];
         }
 
