@@ -34,6 +34,15 @@ public class UnityWebDownloader : AbstractDownloader
     {
         this.useCache = useCache;
     }
+    private static void DisposeTasks(List<KeyValuePair<BundleInfo, UnityWebRequest>> tasks)
+    {
+        foreach (KeyValuePair<BundleInfo, UnityWebRequest> task in tasks)
+        {
+            task.Value.Abort();
+            task.Value.Dispose();
+        }
+        tasks.Clear();
+    }
     protected override IEnumerator DoDownloadBundles(IProgressPromise<Progress, bool> promise, List<BundleInfo> bundles)
     {
         // Both totals are in bytes from BundleInfo.FileSize, not from response lengths. For
@@ -111,6 +120,8 @@ public class UnityWebDownloader : AbstractDownloader
                             }
                             // Ends the coroutine at the first failure; SetResult is not reached,
                             // and other open requests are no longer polled.
+                            www2.Dispose();
+                            DisposeTasks(tasks);
                             yield break;
                         }
                         try
@@ -157,8 +168,11 @@ public class UnityWebDownloader : AbstractDownloader
                                 ex
                                 });
                             }
+                            www2.Dispose();
+                            DisposeTasks(tasks);
                             yield break;
                         }
+                        www2.Dispose();
                     }
                     else
                     {
@@ -194,6 +208,14 @@ public class WWWDownloader : AbstractDownloader
     public WWWDownloader(Uri baseUri, int maxTaskCount, bool useCache) : base(baseUri, maxTaskCount)
     {
         this.useCache = useCache;
+    }
+    private static void DisposeTasks(List<KeyValuePair<BundleInfo, WWW>> tasks)
+    {
+        foreach (KeyValuePair<BundleInfo, WWW> task in tasks)
+        {
+            task.Value.Dispose();
+        }
+        tasks.Clear();
     }
     protected override IEnumerator DoDownloadBundles(IProgressPromise<Progress, bool> promise, List<BundleInfo> bundles)
     {
@@ -245,6 +267,8 @@ public class WWWDownloader : AbstractDownloader
                                 www2.error
                                 });
                             }
+                            www2.Dispose();
+                            DisposeTasks(tasks);
                             yield break;
                         }
                         try
@@ -286,8 +310,11 @@ public class WWWDownloader : AbstractDownloader
                                 ex
                                 });
                             }
+                            www2.Dispose();
+                            DisposeTasks(tasks);
                             yield break;
                         }
+                        www2.Dispose();
                     }
                     else
                     {
