@@ -28,6 +28,14 @@ public class MainState_PrepareRainbow : State<LogicMain>
         });
         GameObject effect = null;
         
+        if (pieces.Count == 0)
+        {
+            if (onCreated != null)
+            {
+                onCreated();
+            }
+            return;
+        }
         int index = UnityEngine.Random.Range(0, pieces.Count);
         BasePiece spawnPiece = pieces[index];
         if(spawnPiece == null)
@@ -55,7 +63,7 @@ public class MainState_PrepareRainbow : State<LogicMain>
 
         if (flySrcPosition.x == spawnPiece.transform.position.x)
         {
-            temp1.x = ToolsFunctions.GetRandom(0, 2) != 0 ? -Constants.gapoffest / 2 : Constants.gapoffest / 2;
+            temp1.x += ToolsFunctions.GetRandom(0, 2) != 0 ? -Constants.gapoffest / 2 : Constants.gapoffest / 2;
         }
 
         

@@ -172,7 +172,10 @@ namespace ClientCore
             Grid grid = GridManager.Instance().m_grids[point.x, point.y];
             if (grid.gridObstacleEffect != null)
             {
-                
+                if (GridManager.Instance().createManager._dicParticle.ContainsKey(new Vector2(grid.x, grid.y)))
+                {
+                    GridManager.Instance().createManager._dicParticle[new Vector2(grid.x, grid.y)].Remove(grid.gridObstacleEffect.GetComponentInChildren<ParticleSystem>());
+                }
                 TSingleton<PrefabPoolManager>.Singleton.DespawnObject(grid.gridObstacleEffect, PREFAB_TYPE.EFFECT);
             }
             grid.gridObstacleEffect = EffectManager.initEffectByName(EffectManager.getFileNameFromPieceEffctTable(PIECE_EFFCT_TYPE.FILPDOOR) + count);
@@ -260,6 +263,7 @@ namespace ClientCore
             // The source's countdown effect is returned to the pool, and initGridObstacles later
             // draws a fresh one on the target.
             TSingleton<PrefabPoolManager>.Singleton.DespawnObject(from.gridObstacleEffect, PREFAB_TYPE.EFFECT);
+            from.gridObstacleEffect = null;
             from.m_grid.SetActive(false);
             to.m_grid.SetActive(true);
 

@@ -162,7 +162,7 @@ namespace ClientCore
 			bool flag2 = (double)from.x == (double)to.x;
 			if (flag2)
 			{
-				vector2.x = ((ToolsFunctions.GetRandom(0, 2) != 0) ? (-Constants.gapoffest) : Constants.gapoffest);
+				vector2.x += ((ToolsFunctions.GetRandom(0, 2) != 0) ? (-Constants.gapoffest) : Constants.gapoffest);
 			}
 			Vector3[] path = new Vector3[]
 			{
@@ -1194,7 +1194,7 @@ namespace ClientCore
 					','
 				}));
 			}
-			EffectManager.m_effectIndexs[type] = ((EffectManager.m_effectIndexs[type] != EffectManager.m_effectHolders[type].Length) ? (EffectManager.m_effectIndexs[type] + 1) : 0);
+			EffectManager.m_effectIndexs[type] = ((EffectManager.m_effectIndexs[type] < EffectManager.m_effectHolders[type].Length - 1) ? (EffectManager.m_effectIndexs[type] + 1) : 0);
 		}
 	}
 }

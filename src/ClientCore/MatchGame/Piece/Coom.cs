@@ -119,6 +119,7 @@ namespace ClientCore.MatchGame.Piece
             if (hp > 0 || isCrushing)
                 return;
             isCrushing = true;
+            isRemoved = true;
             stopBreath();
             LeanTween.scale(this.m_piece, new Vector3(0.0f, 0.0f, 1f), 0.01f);
             EffectManager.playCoomDisappearEffect(Common.getPiecePosition(x, y), () =>
@@ -153,7 +154,7 @@ namespace ClientCore.MatchGame.Piece
         /// </returns>
         private void startBreath()
         {
-            if (isRemoved)
+            if (isRemoved || m_piece == null)
                 return;
 
             if (!isCrushing && !isBreathing && !_isJumping && m_piece != null)
