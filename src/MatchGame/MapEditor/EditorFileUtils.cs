@@ -63,13 +63,7 @@ namespace MatchGame.MapEditor
 		
 		public static string[] StringSplit(string str, string pattern)
 		{
-			ArrayList list = new ArrayList();
-			string[] temp = str.Split(new string[] { pattern }, System.StringSplitOptions.None);
-			for (int i = 0; i < temp.Length; i++)
-			{
-				list.Add(temp[i]);
-			}
-			return temp;
+			return str.Split(new string[] { pattern }, System.StringSplitOptions.None);
 		}
 		
 		public static void WriteFile(string filename, string str)
