@@ -583,12 +583,12 @@ namespace ClientCore
             }
             set
             {
-                if (value != stamina)
+                bool changed = value != stamina;
+                userData.stamina = StringUtils.IntToBase64String(value);
+                if (changed)
                 {
-                    userData.stamina = StringUtils.IntToBase64String(value);
                     Messenger.Default.Publish("ChangeStamina", this);
                 }
-                userData.stamina = StringUtils.IntToBase64String(value);
             }
         }
 
