@@ -163,11 +163,7 @@ namespace ClientCore
         public void Parse(string s)
         {
             Clear();
-            if (string.IsNullOrEmpty(s))
-            {
-                Clear();
-            }
-            else
+            if (!string.IsNullOrEmpty(s))
             {
                 var sarr = s.Split("|".ToCharArray());
                 if (sarr != null && sarr.Length > 0)
