@@ -150,7 +150,7 @@ namespace ClientCore.MatchGame.Piece
         {
             if (isRemoved || m_piece == null)
                 return;
-            if (!isCrushing && !isBreathing && !_isJumping && m_piece != null)
+            if (!isCrushing && !isBreathing && !_isJumping)
             {
                 isBreathing = true;
                 breathEffect = EffectManager.playBeesBreathEffect(m_piece, Vector3.zero, () =>

@@ -157,7 +157,7 @@ namespace ClientCore.MatchGame.Piece
             if (isRemoved || m_piece == null)
                 return;
 
-            if (!isCrushing && !isBreathing && !_isJumping && m_piece != null)
+            if (!isCrushing && !isBreathing && !_isJumping)
             {
                 isBreathing = true;
 
