@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json.Nodes;
 using Xunit;
@@ -92,6 +93,23 @@ namespace Game.Tests
             Assert.Contains("Target1\n      Count \"3\"", output);
             Assert.NotNull(PieceAt(run, 0, 8));   // the columns refilled from the entries
             Assert.NotNull(PieceAt(run, 2, 8));
+        }
+
+        // Level 5 (60 blue in 10 moves): three moves that clear no blue (red, red, green). Each move's drop weights start again
+        // from the level's own (100 a colour): blue, behind on its target, gets at most 30 % of the drop pool (LevelDifficult
+        // row 10) or 100 * (1 + 6 / 10), where before each move scaled the last move's weights again (blue 252).
+        [Fact]
+        public void MovesBehindTheTargetRaiseItsDropWeightFromTheLevelsOwn()
+        {
+            var run = InLevel(5);
+            run.Do("drag piece 8,2 0 100", "run 150", "drag piece 8,0 0 100", "run 150", "drag piece 3,6 100 0", "run 150");
+            object session = typeof(GameRun).GetField("_session", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(run);
+            var grid = System.Runtime.Loader.AssemblyLoadContext.GetLoadContext(session.GetType().Assembly).Assemblies
+                .Select(a => a.GetType("ClientCore.GridManager")).First(t => t != null);
+            object pieces = grid.GetField("pieceControl").GetValue(grid.GetMethod("Instance").Invoke(null, null));
+            var pool = (System.Collections.Generic.List<string>)pieces.GetType().GetField("m_colorsFull").GetValue(pieces);
+            Assert.Equal(100, pool.Count(p => p == "red"));
+            Assert.InRange(pool.Count(p => p == "blue"), 150, 171);
         }
 
         [Fact]

@@ -12,9 +12,11 @@ namespace ClientCore.MatchGame.Util
         private List<int> _changePieceList;
         private List<string> _pieceList;
         private List<int> _itemList;
+        private List<int> _baseItemList;
 
 
         private int _MinPieceItem;
+        private int _baseMinPieceItem;
         private string _pieceColor = string.Empty;
         public bool IsIncDifficulty = false;
         private string obsColor = string.Empty;
@@ -183,6 +185,7 @@ namespace ClientCore.MatchGame.Util
               
               _pieceList = _pieces;
 			_itemList = _isColor;
+			_baseItemList = new List<int>(_isColor);
 			
 			m_colors=new List<string>();
 			m_colorsFull=new List<string>();
@@ -241,11 +244,14 @@ namespace ClientCore.MatchGame.Util
 
             _items.Sort();
 			_MinPieceItem = _items[0];
+			_baseMinPieceItem = _MinPieceItem;
               Debug.Log(_MinPieceItem);
 		}
 		
 		public void initPieceDropInGame()
 		{		
+			_itemList = new List<int>(_baseItemList);
+			_MinPieceItem = _baseMinPieceItem;
 			List<string> _pieceList1 = new List<string>();
 			List<int> _isColor1=new List<int>();
 			
