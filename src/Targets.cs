@@ -36,6 +36,10 @@ public class Targets
 		{
 			loadJson(false);
 		}
+		else
+		{
+			targetConfig = UnityEngine.JsonUtility.FromJson<EditorModelTarget>(_jsonStr);
+		}
 		initGridMap();
 		initTargets();
 		initHiddens();
