@@ -57,7 +57,7 @@ namespace ClientCore
 				} else {
 					hasChanged = true;
 					hold = true;
-					GridManager.Instance().CheckFlipDoor();
+					GridManager.Instance().CheckGridObstacle();
 					entity.GetFSM().ChangeState(MainState_CheckAndCrush.Instance());
 				}
 			}
