@@ -59,7 +59,8 @@ namespace ClientCore.MatchGame.Util
 			UnityEngine.Random.InitState(operation_list[0].position.x);
 
 			operation_list.RemoveAt(0);
-			operation_list.RemoveAt(0);
+			if (operation_list[0].type == GAME_RECORD_ITEM_TYPE.LEVEL)
+				operation_list.RemoveAt(0);
 
 			isRecord = false;
 		}
