@@ -195,6 +195,7 @@ namespace ClientCore
             int y = time / 10000;
             int m = (time % 10000) / 100;
             int d = time % 100;
+            if (m < 3) { m += 12; y--; }    // January and February count as months 13 and 14 of the year before
 
             return (d + 2 * m + 3 * (m + 1) / 5 + y + y / 4 - y / 100 + y / 400) % 7 + 1;
         }
@@ -213,7 +214,7 @@ namespace ClientCore
             DateTime firstTime = TSingleton<SystemTime>.Singleton._ConvertUTCDatetime(firstT);
             DateTime secondTime = TSingleton<SystemTime>.Singleton._ConvertUTCDatetime(secondT);
 
-            return Math.Abs(firstTime.Day - secondTime.Day);
+            return Math.Abs((firstTime.Date - secondTime.Date).Days);
         }
 
         public int GetDaysBetweenCurrent(long utc)
