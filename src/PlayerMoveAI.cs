@@ -89,6 +89,7 @@ public class PlayerMoveAi : MonoBehaviour
         else
         {
            AiList = AiPlayerID;           
+           count = AiPlayerID.Count;
         }
 
         List<int> usePathList = new List<int>();
