@@ -1,7 +1,7 @@
 /*
  * Cutscene actor event that points a canvas at the Camera field and can later restore the camera
- * it replaced. Trigger records the canvas's previous camera in initialCamera. Reverse and Stop
- * write that value back, so they depend on Trigger having run first on this event.
+ * it replaced. Trigger records the canvas's previous camera in initialCamera. Reverse writes that
+ * value back; Stop does so only while the canvas still targets Camera, as after a Trigger.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -25,8 +25,7 @@ namespace CinemaDirector
                 if(canvas.renderMode == RenderMode.ScreenSpaceOverlay)
                 {
                     Debug.LogWarning("Current canvas render mode does not target a camera");
-                    // Overlay canvases are left unchanged, but Camera.main is still recorded, so a
-                    // later Stop assigns it to worldCamera.
+                    // Overlay canvases are left unchanged; Camera.main is recorded all the same.
                     initialCamera = Camera.main;
                 }
                 else
@@ -57,10 +56,7 @@ namespace CinemaDirector
         public override void Stop(GameObject actor)
         {
             Canvas canvas = actor != null ? actor.GetComponent<Canvas>() : null;
-            // Unlike Trigger and Reverse, this ignores the render mode and whether Camera is set.
-            // If Trigger never ran, initialCamera is still null and is written as the canvas
-            // camera.
-            if (actor != null && canvas != null)
+            if (actor != null && Camera != null && canvas != null && canvas.renderMode != RenderMode.ScreenSpaceOverlay && canvas.worldCamera == Camera)
             {
                 canvas.worldCamera = initialCamera;
             }
