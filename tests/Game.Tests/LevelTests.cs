@@ -95,7 +95,7 @@ namespace Game.Tests
             Assert.NotNull(PieceAt(run, 2, 8));
         }
 
-        // Level 5 (60 blue in 10 moves): three moves that clear no blue (red, red, green). Each move's drop weights start again
+        // Level 5 (60 blue in 10 moves): three moves that clear no blue (red, red, purple). Each move's drop weights start again
         // from the level's own (100 a colour): blue, behind on its target, gets at most 30 % of the drop pool (LevelDifficult
         // row 10) or 100 * (1 + 6 / 10), where before each move scaled the last move's weights again (blue 252).
         [Fact]
